@@ -1,0 +1,40 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Essentials;
+
+using veldeTec.Models;
+using veldeTec.Services;
+
+using System.Windows.Input;
+
+namespace veldeTec.ViewModels
+{
+    public class SettingsViewModel : BaseViewModel
+    {
+        private ICommand tapCommand;
+        public ICommand TapCommand { get { return tapCommand; } }
+
+        public SettingsViewModel()
+        {
+            Title = "SETTINGS";
+
+            tapCommand = new Command(OnTapped);
+        }
+
+        void OnTapped(object s)
+        { 
+            if (s.ToString()=="glupdate")
+            {
+                System.DateTime UpdateLastDate = Preferences.Get("comrentetecivEs1UpdateLastDate",DateTime.Now);
+                string str = String.Format("{0:yyyy-MM-dd HH:mm:ss}", UpdateLastDate);                
+
+                int UpdateLastDateCount = Preferences.Get("comrentetecivEs1UpdateLastDateCount",-1);
+                str = str + " (" + UpdateLastDateCount.ToString() + ")";
+
+                Clipboard.SetTextAsync(str);
+
+                DependencyService.Get<IMessage>().LongAlert(str);
+            }
+        }
+    }
+}

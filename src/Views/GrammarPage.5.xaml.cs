@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using System.Xml.Serialization;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Plugin.TextToSpeech;
+using veldeTec.Model;
+using veldeTec.Services;
+using static veldeTec.Services.WebDownloadHelper;
+
+namespace veldeTec.Views
+{
+    public partial class GrammarPage : TabbedPage
+    {
+        /// <summary>
+        /// Tab-change handler: stores the index of the now-current child page, shows a notice in
+        /// assert mode, and on the first visit to a lesson tab runs the extra-sample download and
+        /// gesture setup once.
+        /// </summary>
+        private void ob(object sender, EventArgs e)
+        {
+            int pos = Children.IndexOf(this.CurrentPage);
+
+            currentPageIndex = pos;
+
+            // Debug info
+            string info = String.Format("({0} / {1} / {2})", currentPageIndex, _orientation, Children[currentPageIndex].Title);
+
+            if (App.IsAssert)
+            {
+                DependencyService.Get<IMessage>().ShortAlert(info);
+            }
+
+            string s = "";
+            // Indexes 1 to 8 map to lesson keys; every other index, including 0, gets an empty key
+            // and is flagged as done, so it never downloads or sets up gestures.
+            switch (currentPageIndex)
+            {
+                case 1: s = "T1"; break;
+                case 2: s = "T2"; break;
+                case 3: s = "T3"; break;
+                case 4: s = "T4"; break;
+                case 5: s = "T5"; break;
+                case 6: s = "T6"; break;
+                case 7: s = "T7"; break;
+                case 8: s = "I1"; break;
+                default:
+                    s = "";
+                    _isWebDownload[currentPageIndex] = true;
+                    break;
+            }
+
+            // The flag is set after the calls, so the one-time setup runs again if either call
+            // throws before it.
+            if (!_isWebDownload[currentPageIndex])
+            {
+                // Download extra sample from Cloud
+                this.RunCheck4ExtraFromWeb1(s);
+                // Set Gesture
+                this.SetupGestureRecognizers(s);
+                // Set Flag as Downloaded
+                _isWebDownload[currentPageIndex] = true;
+            }
+
+        }
+
+    }
+
+
+}

@@ -1,0 +1,2137 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using veldeTec.Misc;
+using veldeTec.Models;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+
+namespace veldeTec.Views
+{
+    public partial class TabbedPageBreakdown : TabbedPage
+    {
+        /// <summary>
+        /// Builds one tab per tense for the current verb. The selected tense comes first, then the
+        /// participle and gerund, then every other tense in the order of `tenses`. Regular forms
+        /// are re-split into stem and ending so the ending can be shown apart.
+        /// </summary>
+        private async Task ShowRegVerbStack1()
+        {
+            var reflIo = ""; var reflTu = ""; var reflLui = ""; var reflNoi = ""; var reflVoi = ""; var reflLoro = "";
+            // Only infinitives ending in -rsi get the reflexive pronouns. For all other verbs the
+            // six prefixes stay empty, so prepending them later changes nothing.
+            if (viewModel.counter.Inf.EndsWith("arsi") || viewModel.counter.Inf.EndsWith("ersi") ||
+                viewModel.counter.Inf.EndsWith("irsi") || viewModel.counter.Inf.EndsWith("rrsi"))
+            {
+                reflIo = "mi "; reflTu = "ti "; reflLui = "si "; reflNoi = "ci "; reflVoi = "vi "; reflLoro = "si ";
+            }
+            
+            var item = viewModel.counter;
+
+            var qLength = item.Inf.Length;
+            // `hasVerbEnding` is the last three characters and `fivsone` is everything before
+            // them. For "parlare" (length 7) that gives "are" and "parl". An infinitive shorter
+            // than three characters makes Substring throw.
+            string altag = "(abitare)", hasVerbEnding = item.Inf.Substring(qLength - 3);
+            string fivsone = item.Inf.Substring(0, qLength - 3);
+
+            // The ending chooses which model verb's endings are loaded for the cross-check column:
+            // abitare for -are, dormire for -ire, credere for -ere and -rre.
+            switch (hasVerbEnding)
+            {
+                case "are": altag = "(abitare)"; break;
+                case "ire": altag = "(dormire)"; break;
+                case "ere":
+                case "rre": altag = "(credere)"; break;
+                case "rsi":
+                    // A reflexive infinitive needs four characters to find its ending. For
+                    // "lavarsi" that is "arsi", and the stem becomes "lav" at the end of this
+                    // case.
+                    hasVerbEnding = item.Inf.Substring(qLength - 4); // für riflessivo verbs
+                    switch (hasVerbEnding)
+                    {
+                        case "arsi": hasVerbEnding = "arsi"; altag = "(abitare)"; break;
+                        case "irsi": hasVerbEnding = "irsi"; altag = "(dormire)"; break;
+                        case "ersi": hasVerbEnding = "ersi"; altag = "(credere)"; break;
+                        // Any other -rsi ending is treated as "rrsi" and uses the credere model.
+                        default: hasVerbEnding = "rrsi"; altag = "(credere)"; break;
+                    }
+                    // The stem is recomputed without the four-letter ending, so `gruCut` later
+                    // matches reflexive verbs too.
+                    fivsone = item.Inf.Substring(0, qLength - 4);
+                    break;
+                default:
+                    // For an infinitive written in parentheses, the ending is read from the three
+                    // characters before the closing one. For "(parlare)", Substring(5, 3) gives
+                    // "are". `fivsone` is not recomputed in this branch.
+                    if (item.Inf[0] == '(' && item.Inf[qLength - 1] == ')')
+                    {
+                        var lastChars = item.Inf.Substring(qLength - 4, 3);
+                        switch (lastChars)
+                        {
+                            case "are": hasVerbEnding = "are"; altag = "(abitare)"; break;
+                            case "ere": hasVerbEnding = "ere"; altag = "(credere)"; break;
+                            case "ire": hasVerbEnding = "ire"; altag = "(dormire)"; break;
+                        }
+                    }
+                    break;
+            }
+
+            var milaplus = "-";
+            
+            // The dash between stem and ending appears only when this preference is on. Otherwise
+            // a regular form is joined back together, for example "parlo" instead of "parl-o".
+            if (!Preferences.Get("comrentetecivEs1_IsRegVerbShowDash", false)) milaplus = "";
+
+            // Every row of the query result is filtered below, either by tense name or by
+            // infinitive.
+            var sb = await ShowQryResults_ItemDetailView();
+            int tag0 = 0, tag1 = 1, tag2 = 0, tag3 = 2, tag4 = 3;
+            var alvma = "-aux-";
+            var alcma = "-Meaning-";
+            var alasma = "-Dict-";
+            var labert = new List<string>();
+            // `pa` holds the rows for the selected tense. `pa3` and `pa4` hold the participle and
+            // gerund rows of the same verb.
+            var pa = sb.Where(o => o.Name.Equals(item.Name)).ToList();
+            var pa2 = sb.Where(o => o.Inf.Equals(item.Inf)).ToList();
+            var pa3 = pa2.Where(o => o.Name.Equals("PARTICIPIO")).ToList();
+            var pa4 = pa2.Where(o => o.Name.Equals("GERUNDIO")).ToList();
+            var pvc = new List<Counter>();
+            // Assumes at least one row matches the selected tense; `pa[0]` throws on an empty
+            // list.
+            var ce = new Counter { Inf = pa[0].Inf, Name = pa[0].Name, IsIrreg = pa[0].IsIrreg };
+            var labert1 = new List<string>();
+            var labert2 = new List<string>();
+            var labert3 = new List<string>();
+            var labert4 = new List<string>();
+            var labert5 = new List<string>();
+            var labert6 = new List<string>();
+            
+            var p1 = "";
+            var p2 = "";
+            var p3 = "";
+            var p4 = "";
+            var p5 = "";
+            var p6 = "";
+
+            // `gruCut` is the stem length used to cut each stored form. For the stem "parl" it is
+            // 4, so "parlo".Substring(4) gives "o".
+            var gruCut = fivsone.Length;
+
+            foreach (var mora in pa)
+            {
+                p1 = mora.P1;
+                p2 = mora.P2;
+                p3 = mora.P3;
+                p4 = mora.P4;
+                p5 = mora.P5;
+                p6 = mora.P6;
+
+                // The imperfect of avere is forced to count as regular. This mutates the row, so
+                // the later star marker and the IsIrreg sum both see it as regular.
+                if (viewModel.counter.Inf.Equals("avere") && viewModel.counter.Name.Equals("IND. IMPERFETTO"))
+                    mora.IsIrreg = 0;
+
+                if (mora.IsIrreg == 0)
+                {
+                    // A regular form is rebuilt as stem + optional dash + the part after the stem:
+                    // "parlo" becomes "parl-o". Each non-empty form must be at least `gruCut`
+                    // characters long.
+                    p1 = !string.IsNullOrEmpty(p1) ? fivsone + milaplus + p1.Substring(gruCut) : p1;
+                    // For participle and gerund rows only P1 is a verb form. P2–P6 carry other
+                    // data (translations, auxiliary code, meaning), so they are not split.
+                    if (!mora.Name.Equals("GERUNDIO") && !mora.Name.Equals("PARTICIPIO"))
+                    {
+                        p2 = !string.IsNullOrEmpty(p2) ? fivsone + milaplus + p2.Substring(gruCut) : p2;
+                        p3 = !string.IsNullOrEmpty(p3) ? fivsone + milaplus + p3.Substring(gruCut) : p3;
+                        p4 = !string.IsNullOrEmpty(p4) ? fivsone + milaplus + p4.Substring(gruCut) : p4;
+                        p5 = !string.IsNullOrEmpty(p5) ? fivsone + milaplus + p5.Substring(gruCut) : p5;
+                        p6 = !string.IsNullOrEmpty(p6) ? fivsone + milaplus + p6.Substring(gruCut) : p6;
+                    }
+                }
+
+                labert1.Add(p1);
+                labert2.Add(p2);
+                labert3.Add(p3);
+                labert4.Add(p4);
+                labert5.Add(p5);
+                labert6.Add(p6);
+                // The sum stays 0 only if every row in the group is regular. The star markers
+                // further down test for exactly 0.
+                ce.IsIrreg += mora.IsIrreg;
+            }
+
+            // Rows with different spellings of the same person are merged into "a | b". Distinct
+            // keeps identical variants from repeating.
+            ce.P1 = string.Join(" | ", labert1.Distinct().ToArray());
+            ce.P2 = string.Join(" | ", labert2.Distinct().ToArray());
+            ce.P3 = string.Join(" | ", labert3.Distinct().ToArray());
+            ce.P4 = string.Join(" | ", labert4.Distinct().ToArray());
+            ce.P5 = string.Join(" | ", labert5.Distinct().ToArray());
+            ce.P6 = string.Join(" | ", labert6.Distinct().ToArray());
+
+            if (ce.Name.Equals("PARTICIPIO")) 
+            {
+                // In a participle row, P6 feeds the preposition block (split on '|' later) and P5
+                // carries the auxiliary code read by the switch on `alvma`.
+                alcma = ce.P6;
+                alvma = ce.P5;
+            }
+
+            if (ce.Name.Equals("GERUNDIO"))
+            {
+                // In a gerund row, P6 is the meaning and P2–P5 are dictionary translations. They
+                // must be added in the order ES, FR, DE, PT, matching the `pronoms` list built in
+                // the GENERAL block, because the two lists are paired by index.
+                alasma = ce.P6;
+                
+                if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
+                    labert.Add(ce.P2);
+                
+                if (Preferences.Get("comrentetecivEs1_IsUnlockDictFr", false))
+                    labert.Add(ce.P4);
+                
+                if (Preferences.Get("comrentetecivEs1_IsUnlockDictDe", false))
+                    labert.Add(ce.P3);
+                
+                if (Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
+                    labert.Add(ce.P5);
+            }
+            
+
+            // The selected tense is always the first entry of `pvc`, so it becomes the first tab.
+            pvc.Add(ce);
+
+            // The participle group follows right after the selected tense. This keeps participle
+            // and gerund adjacent in `pvc`, which the GENERAL block depends on.
+            if (pa3.Count > 0)
+            {
+                ce = new Counter
+                     { Inf = pa3[0].Inf, Name = pa3[0].Name, IsIrreg = pa3[0].IsIrreg };
+                labert1 = new List<string>();
+                labert2 = new List<string>();
+                labert3 = new List<string>();
+                labert4 = new List<string>();
+                labert5 = new List<string>();
+                labert6 = new List<string>();
+
+                foreach (var mora in pa3)
+                {
+                    p1 = mora.P1;
+                    p2 = mora.P2;
+                    p3 = mora.P3;
+                    p4 = mora.P4;
+                    p5 = mora.P5;
+                    p6 = mora.P6;
+
+                    // Only P1 is a verb form here, so only P1 is split into stem and ending.
+                    if (mora.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? fivsone + milaplus + p1.Substring(gruCut) : p1;
+
+                    labert1.Add(p1);
+                    labert2.Add(p2);
+                    labert3.Add(p3);
+                    labert4.Add(p4);
+                    labert5.Add(p5);
+                    labert6.Add(p6);
+                    ce.IsIrreg += mora.IsIrreg;
+                }
+
+                ce.P1 = string.Join(" | ", labert1.Distinct().ToArray());
+                ce.P2 = string.Join(" | ", labert2.Distinct().ToArray());
+                ce.P3 = string.Join(" | ", labert3.Distinct().ToArray());
+                ce.P4 = string.Join(" | ", labert4.Distinct().ToArray());
+                ce.P5 = string.Join(" | ", labert5.Distinct().ToArray());
+                ce.P6 = string.Join(" | ", labert6.Distinct().ToArray());
+
+            
+                alcma = ce.P6;
+                alvma = ce.P5;
+            
+                // The joined participle is stored here because the compound-tense tiles of later
+                // tabs read `_participio`. It has to be set before those tabs are built.
+                this._participio = ce.P1;
+
+                pvc.Add(ce);
+            }
+
+            // The gerund group comes right after the participle group.
+            if (pa4.Count > 0)
+            {
+                ce = new Counter
+                     { Inf = pa4[0].Inf, Name = pa4[0].Name, IsIrreg = pa4[0].IsIrreg };
+                labert1 = new List<string>();
+                labert2 = new List<string>();
+                labert3 = new List<string>();
+                labert4 = new List<string>();
+                labert5 = new List<string>();
+                labert6 = new List<string>();
+
+                foreach (var mora in pa4)
+                {
+                    p1 = mora.P1;
+                    p2 = mora.P2;
+                    p3 = mora.P3;
+                    p4 = mora.P4;
+                    p5 = mora.P5;
+                    p6 = mora.P6;
+
+                    if (mora.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? fivsone + milaplus + p1.Substring(gruCut) : p1;
+
+                    labert1.Add(p1);
+                    labert2.Add(p2);
+                    labert3.Add(p3);
+                    labert4.Add(p4);
+                    labert5.Add(p5);
+                    labert6.Add(p6);
+                    ce.IsIrreg += mora.IsIrreg;
+                }
+
+                ce.P1 = string.Join(" | ", labert1.Distinct().ToArray());
+                ce.P2 = string.Join(" | ", labert2.Distinct().ToArray());
+                ce.P3 = string.Join(" | ", labert3.Distinct().ToArray());
+                ce.P4 = string.Join(" | ", labert4.Distinct().ToArray());
+                ce.P5 = string.Join(" | ", labert5.Distinct().ToArray());
+                ce.P6 = string.Join(" | ", labert6.Distinct().ToArray());
+
+                // The gerund's meaning and translations override anything taken from the selected
+                // tense.
+                alasma = ce.P6;
+                
+                if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
+                    labert.Add(ce.P2);
+                
+                if (Preferences.Get("comrentetecivEs1_IsUnlockDictFr", false))
+                    labert.Add(ce.P4);
+                
+                if (Preferences.Get("comrentetecivEs1_IsUnlockDictDe", false))
+                    labert.Add(ce.P3);
+                
+                if (Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
+                    labert.Add(ce.P5);
+                
+                pvc.Add(ce);
+            }
+            
+
+            // Participle and gerund are excluded here because they were already added above.
+            var pa5 = pa2.Where(o => !o.Name.Equals("PARTICIPIO") && !o.Name.Equals("GERUNDIO")).ToList();
+            foreach (var curTense in tenses)
+            {
+                // The selected tense is skipped because it already sits first in `pvc`.
+                if (!curTense.Equals(viewModel.counter.Name))
+                {
+                    labert1 = new List<string>();
+                    labert2 = new List<string>();
+                    labert3 = new List<string>();
+                    labert4 = new List<string>();
+                    labert5 = new List<string>();
+                    labert6 = new List<string>();
+                    ce = new Counter();
+
+                    var curTenses = new List<Counter>();
+                    curTenses.AddRange(pa5.Where(o => o.Name.Equals(curTense)));
+                    
+                    foreach (var mora in curTenses)
+                    {
+                        p1 = mora.P1;
+                        p2 = mora.P2;
+                        p3 = mora.P3;
+                        p4 = mora.P4;
+                        p5 = mora.P5;
+                        p6 = mora.P6;
+
+                        // Same avere imperfetto override as above, applied when that tense is not
+                        // the selected one.
+                        if (viewModel.counter.Inf.Equals("avere") && curTense.Equals("IND. IMPERFETTO"))
+                            mora.IsIrreg = 0;
+
+                        if (mora.IsIrreg == 0)
+                        {
+                            p1 = !string.IsNullOrEmpty(p1) ? fivsone + milaplus + p1.Substring(gruCut) : p1;
+                            p2 = !string.IsNullOrEmpty(p2) ? fivsone + milaplus + p2.Substring(gruCut) : p2;
+                            p3 = !string.IsNullOrEmpty(p3) ? fivsone + milaplus + p3.Substring(gruCut) : p3;
+                            p4 = !string.IsNullOrEmpty(p4) ? fivsone + milaplus + p4.Substring(gruCut) : p4;
+                            p5 = !string.IsNullOrEmpty(p5) ? fivsone + milaplus + p5.Substring(gruCut) : p5;
+                            p6 = !string.IsNullOrEmpty(p6) ? fivsone + milaplus + p6.Substring(gruCut) : p6;
+                        }
+
+                        labert1.Add(p1);
+                        labert2.Add(p2);
+                        labert3.Add(p3);
+                        labert4.Add(p4);
+                        labert5.Add(p5);
+                        labert6.Add(p6);
+                        ce.IsIrreg += mora.IsIrreg;
+                    }
+
+                    // A tense with no rows gets no entry and therefore no tab.
+                    if (curTenses.Count > 0)
+                    {
+                        ce.P1 = string.Join(" | ", labert1.Distinct().ToArray());
+                        ce.P2 = string.Join(" | ", labert2.Distinct().ToArray());
+                        ce.P3 = string.Join(" | ", labert3.Distinct().ToArray());
+                        ce.P4 = string.Join(" | ", labert4.Distinct().ToArray());
+                        ce.P5 = string.Join(" | ", labert5.Distinct().ToArray());
+                        ce.P6 = string.Join(" | ", labert6.Distinct().ToArray());
+
+                        ce.Name = curTense;
+                        pvc.Add(ce);
+                    }
+                }
+            }
+
+            // The auxiliary code from the participle row becomes text. Any other value falls back
+            // to essere for -rsi infinitives and to avere for the rest.
+            switch (alvma)
+            {
+                case "0": alvma = "avere"; break;
+                case "1": alvma = "essere"; break;
+                case "2": alvma = "avere / essere"; break;
+                default:
+                    if (viewModel.counter.Inf.EndsWith("rsi"))
+                        alvma = "essere";
+                    else
+                        alvma = "avere";
+
+                    break;
+            }
+
+            var ama = "";
+            var isGeneral = false;
+            var aus = "";
+            var aus1 = "";
+            var alas = "";
+            var r_abstand = 0;
+
+            var v_gt_Aus_Pro = "";
+
+            // The agreement note is added whenever essere may be used, including "avere / essere".
+            if (!"avere".Equals(alvma))
+                v_gt_Aus_Pro = "Note that the participle will either keep its original -o ending or change to -a, -i or -e when " +
+                               "the auxiliary is <essere>. ";
+
+            // `bb` counts the tabs built so far. The free-version cutoff further down uses it.
+            int tileRow = 1, tileCol = 1, bb = 0;
+            foreach (var r in pvc)
+            {
+                bb += 1;
+
+                // The grammar texts are repopulated for every tense tab.
+                var Util = new util();
+                Util.PopulateGrammar();
+                
+                bgrammar1 = "";
+                bgrammar = "-";
+                bgrammar3 = "A compound tense is formed using <avere> or <essere> as an " +
+                            "auxiliary or helping verb + the past participle (participio). " +
+                            v_gt_Aus_Pro + "The English equivalent of this particular tense is ";
+                                
+                bgrammar2 = "";
+
+                switch (r.Name)
+                {
+                    case "IND. PRESENTE":
+                        bgrammar1 = Util.T1bgrammar1;
+                        bgrammar = Util.T1bgrammar;
+
+                        bgrammar3 += "' I have spoken (ho parlato) '.          ";
+                        bgrammar2 = Util.T1bgrammar2;
+                        bgrammar3 = Util.T1bgrammar3;
+                        break;
+
+                    case "IND. PASSATO REMOTO":
+                        bgrammar1 = Util.T3bgrammar1;
+                        bgrammar = Util.T3bgrammar;
+
+                        bgrammar3 += "' I had spoken (ebbi parlato) '.         ";
+                        bgrammar2 = Util.T3bgrammar2;
+                        bgrammar3 = Util.T3bgrammar3;
+                        break;
+
+                    case "IND. IMPERFETTO":
+                        bgrammar1 = Util.T2bgrammar1;
+                        bgrammar = Util.T2bgrammar;
+
+                        bgrammar3 += "' I had spoken (avevo parlato) '.        ";
+                        bgrammar2 = Util.T2bgrammar2;
+                        bgrammar3 = Util.T2bgrammar3;
+                        break;
+
+                    case "IND. FUTURO":
+                        bgrammar1 = Util.T4bgrammar1;
+                        bgrammar = Util.T4bgrammar;
+                       
+                        bgrammar3 += "' I will have spoken (avrò parlato) '.   ";
+                        bgrammar2 = Util.T4bgrammar2;
+                        bgrammar3 = Util.T4bgrammar3;
+                        break;
+
+                    case "IND. CONDIZIONALE":
+                        bgrammar1 = Util.T5bgrammar1;
+                        bgrammar = Util.T5bgrammar;
+
+                        bgrammar3 += "' I would have spoken (avrei parlato) '. ";
+                        bgrammar2 = Util.T5bgrammar2;
+                        bgrammar3 = Util.T5bgrammar3;
+                        break;
+
+                    case "CONG. PRESENTE":
+                        bgrammar1 = Util.T6bgrammar1;
+                        bgrammar = Util.T6bgrammar;
+
+                        bgrammar3 += "' I may have spoken (abbia parlato) '.   ";
+                        bgrammar2 = Util.T6bgrammar2;
+                        bgrammar3 = Util.T6bgrammar3;
+                        break;
+
+                    case "CONG. IMPERFETTO":
+                        bgrammar1 = Util.T7bgrammar1;
+                        bgrammar = Util.T7bgrammar;
+                        bgrammar2 = Util.T7bgrammar2;
+                        bgrammar3 = Util.T7bgrammar3;
+                        break;
+
+                    case "PARTICIPIO":
+                    case "GERUNDIO":
+                        bgrammar1 = "progressive tense = stare + gerundio";
+                        bgrammar = "compound tense = avere/essere + participio";
+                        bgrammar3 = bgrammar2 = "";
+                        break;
+
+                    case "IMPERATIVO":
+                        bgrammar1 = Util.T9bgrammar1;
+                        bgrammar = Util.T9bgrammar;
+                        bgrammar2 = Util.T9bgrammar2;
+                        bgrammar3 = Util.T9bgrammar3;
+                        break;
+
+                    default:
+                        bgrammar = "-";
+                        bgrammar3 = bgrammar2 = bgrammar1 = "";
+                        break;
+                }
+
+                // The free version keeps only the first word of the short explanation and adds
+                // "...". For example, "Used for habits" becomes "Used ...". A text with no space
+                // becomes just "...". The longer texts are cleared.
+                if (!App.IsPro)
+                {
+                    var x_pos = bgrammar1.IndexOf(" ");
+
+                    if (x_pos != -1)
+                        bgrammar1 = bgrammar1.Substring(0, x_pos) + " ...";
+                    else
+                        bgrammar1 = "...";
+
+                    bgrammar3 = bgrammar2 = "";
+                }
+
+                // The tile grid holds the compound-tense conjugation or the auxiliary, meaning and
+                // preposition summary. It is added under the main chart.
+                var chartLayoutTile = new Grid
+                {
+                    HorizontalOptions = LayoutOptions.Start,
+                    VerticalOptions = LayoutOptions.Start,
+                    Padding = new Thickness(10, 0, 10, 0),
+                    Margin = new Thickness(0, 10, 0, 10),
+                    IsVisible = true,
+                };
+                
+                // `_c0`–`_c1` and `_r0`–`_r6` are shared by both tile layouts. Their heights are
+                // set to Auto again before reuse.
+                var _c0 = new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto), };
+                var _c1 = new ColumnDefinition { Width = new GridLength(8, GridUnitType.Star), };
+                
+                var _r0 = new RowDefinition { Height = new GridLength(1, GridUnitType.Auto), };
+                var _r1 = new RowDefinition { Height = new GridLength(1, GridUnitType.Auto), };
+                var _r2 = new RowDefinition { Height = new GridLength(1, GridUnitType.Auto), };
+                var _r3 = new RowDefinition { Height = new GridLength(1, GridUnitType.Auto), };
+                var _r4 = new RowDefinition { Height = new GridLength(1, GridUnitType.Auto), };
+                var _r5 = new RowDefinition { Height = new GridLength(1, GridUnitType.Auto), };
+                var _r6 = new RowDefinition { Height = new GridLength(1, GridUnitType.Auto), };
+
+                var lblspiegel = new Label
+                {
+                    Text = "", Margin = new Thickness(5, 0, 0, 5), FontSize = 12,
+                    HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                    VerticalTextAlignment = TextAlignment.Center, FontAttributes = FontAttributes.Bold,
+                };
+
+                var lblspiegel1 = new Label
+                {
+                    Text = "", Margin = new Thickness(5, 2, 0, 2), FontSize = 16,
+                    HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                    VerticalTextAlignment = TextAlignment.Center,
+                };
+
+                var lblspiegel2 = new Label
+                {
+                    Text = "", Margin = new Thickness(5, 2, 0, 2), FontSize = 16,
+                    HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                    VerticalTextAlignment = TextAlignment.Center,
+                };
+
+                var lblspiegel3 = new Label
+                {
+                    Text = "", Margin = new Thickness(5, 2, 0, 2), FontSize = 16,
+                    HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                    VerticalTextAlignment = TextAlignment.Center,
+                };
+
+                var lblspiegel4 = new Label
+                {
+                    Text = "", Margin = new Thickness(5, 2, 0, 2), FontSize = 16,
+                    HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                    VerticalTextAlignment = TextAlignment.Center,
+                };
+
+                var lblspiegel5 = new Label
+                {
+                    Text = "", Margin = new Thickness(5, 2, 0, 2), FontSize = 16,
+                    HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                    VerticalTextAlignment = TextAlignment.Center,
+                };
+
+                var lblspiegel6 = new Label
+                {
+                    Text = "", Margin = new Thickness(5, 2, 0, 2), FontSize = 16,
+                    HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                    VerticalTextAlignment = TextAlignment.Center,
+                };
+
+                var slo = new StackLayout
+                {
+                    HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Start,
+                    Padding = new Thickness(10, 0, 10, 0), Margin = new Thickness(0, 10, 0, 10),
+                };
+                sloWeb = new StackLayout
+                {
+                  VerticalOptions = LayoutOptions.Start, Padding = new Thickness(10, 0, 10, 0), Margin = new Thickness(0, 10, 0, 10), };
+                
+                var itemsSource = new List<Counter>();
+
+                // Loads the model verb's endings for this tense (abitare, credere or dormire).
+                // These fill the light-grey cross-check column.
+                foreach (var ending in await ShowQryResults_ItemDetailView(altag, r.Name, "0"))
+                    itemsSource.Add(ending);
+
+                // Assumes the model verb has at least one row for every tense shown;
+                // `itemsSource[0]` throws otherwise.
+                var regular = itemsSource[0];
+
+                // For -rre verbs the future and conditional endings have a doubled r. The first
+                // letter of each model ending is replaced by "r": "erò" becomes "rrò", and with
+                // the stem "po" from "porre" that gives "porrò". This mutates the loaded model
+                // row.
+                if (hasVerbEnding == "rre" || hasVerbEnding == "rrsi")
+                    if (r.Name == "IND. FUTURO" || r.Name == "IND. CONDIZIONALE")
+                    {
+                        regular.P1 = "r" + regular.P1.Substring(1); // abitare->abiterrà=>avEre->averrà
+                        regular.P2 = "r" + regular.P2.Substring(1);
+                        regular.P3 = "r" + regular.P3.Substring(1);
+                        regular.P4 = "r" + regular.P4.Substring(1);
+                        regular.P5 = "r" + regular.P5.Substring(1);
+                        regular.P6 = "r" + regular.P6.Substring(1);
+                    }
+
+                // Reset for each tab. Column 0 holds the pronoun, 1 the form, 2 the edit icon and
+                // cross-check ending, 3 the favourite heart or the infinitive ending.
+                tag0 = 0; tag1 = 1; tag2 = 0; tag3 = 2; tag4 = 3;
+
+                var chartLayout = new Grid
+                {
+                    HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start, Padding = new Thickness(10, 0, 10, 0), Margin = new Thickness(0, 0, 0, 0),
+                    IsVisible = true,
+                };
+
+                slo.Children.Add(chartLayout);
+
+                var c0 = new ColumnDefinition { Width = new GridLength(5, GridUnitType.Star), };
+                chartLayout.ColumnDefinitions.Add(c0);
+                var c1 = new ColumnDefinition { Width = new GridLength(10, GridUnitType.Star), };
+                chartLayout.ColumnDefinitions.Add(c1);
+                // Two Auto columns for the icon and the heart or ending, next to the 5:10 star
+                // columns for pronoun and form.
+                chartLayout.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
+                chartLayout.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
+
+                string rtemp = r.Name;
+                
+                // A star marks a regular tense. The forced-regular avere imperfetto is matched
+                // explicitly as well.
+                if (r.Inf == "avere" && r.Name == "IND. IMPERFETTO" || r.IsIrreg == 0)
+                    rtemp += " *";
+
+                chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
+
+                var tenseLabel = new Label
+                {
+                    Text = rtemp, Margin = new Thickness(0, 2, 0, 0), FontSize = 12,
+                    HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                    FontAttributes = FontAttributes.Bold,
+                };
+
+                chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
+                chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
+
+                var P1l = new Label
+                {
+                    Text = "io", Margin = new Thickness(5, 2, 0, 2), FontSize = 16,
+                    HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.TailTruncation,
+                    VerticalTextAlignment = TextAlignment.Center,
+                };
+
+                BoxView boxView = null;
+                
+                // The participle and gerund do not get a six-person table. Their single form is
+                // shown alone, or inside the GENERAL layout.
+                if (r.Name.Equals("GERUNDIO") || r.Name.Equals("PARTICIPIO"))
+                {
+                    if (r.Name.Equals("PARTICIPIO")) this._participio = r.P1;
+
+                    P1l.Text = r.P1;
+
+                    // The GENERAL layout is built only when participle and gerund come one after
+                    // the other, in either order. It reads `aus`, `aus1`, `alas` and `r_abstand`,
+                    // which were saved from the previous iteration.
+                    if (r.Name.Equals("GERUNDIO") && ama.Equals("PARTICIPIO") || r.Name.Equals("PARTICIPIO") && ama.Equals("GERUNDIO"))
+                    {
+                        var rowInt = 0;
+                        
+                        chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
+                        
+                        chartLayout.Children.Add(new Label
+                        {
+                            Text = "GENERAL",
+                            Margin = new Thickness(0, 2, 0, 5), FontSize = 12, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                            FontAttributes = FontAttributes.Bold, VerticalTextAlignment = TextAlignment.End,
+                        }, tag0, rowInt++);
+
+                        // The infinitive is split like a regular form: "parlare" with the dash on
+                        // becomes "parl-are".
+                        var lufnacheinfinitivo = fivsone + milaplus + viewModel.counter.Inf.Substring(gruCut);
+                        
+                        chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
+                        
+                        var InfEn = new Label
+                        {
+                            Text = lufnacheinfinitivo,
+                            Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                            VerticalTextAlignment = TextAlignment.Center,
+                        };
+
+                        // Shaded boxes span all four columns to stripe the rows. The boxes are
+                        // also tap targets that trigger the same action as the text.
+                        boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+
+                        chartLayout.Children.Add(boxView, tag0, rowInt);
+                        Grid.SetColumnSpan(boxView, 4);
+                        var boxViewLblInf = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                        chartLayout.Children.Add(boxViewLblInf, tag0, rowInt);
+
+                        var gerInf = new Label
+                        { Text = "INFINITIVO", Margin = new Thickness(5, 2, 0, 2), FontSize = 14, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.TailTruncation,
+                          VerticalTextAlignment = TextAlignment.Center, FontAttributes = FontAttributes.Bold
+                        };
+                        
+                        chartLayout.Children.Add(gerInf, tag0, rowInt);
+                        chartLayout.Children.Add(InfEn, tag1, rowInt);
+
+                        var labels = new List<Label>();
+
+                        var P1lb = new Label
+                        {
+                            Text = aus1, Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
+                            LineBreakMode = LineBreakMode.WordWrap, VerticalTextAlignment = TextAlignment.Center,
+                        };
+
+                        var spline = new Label
+                        {
+                            Text = "", Margin = new Thickness(5, 2, 0, 2), FontSize = 15, HorizontalOptions = LayoutOptions.StartAndExpand,
+                            LineBreakMode = LineBreakMode.TailTruncation, VerticalTextAlignment = TextAlignment.Center, FontAttributes = FontAttributes.Bold,
+                        };
+
+                        labels.Add(InfEn);
+                        labels.Add(P1lb);
+                        labels.Add(P1l);
+
+                        // Tapping any part of a row acts on that row's label. The whole `labels`
+                        // list is passed along with it.
+                        boxView.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
+                        InfEn.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(InfEn, labels, speakerSettings, 2); }) });
+                        boxViewLblInf.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(InfEn, labels, speakerSettings, 2); }) });
+                        gerInf.GestureRecognizers.Add(new TapGestureRecognizer
+                        {
+                            Command = new Command(() =>
+                            {
+                                OnLabelClicked(InfEn, labels, speakerSettings, 2);
+                            }),
+                        });
+
+                        if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
+                            chartLayout.Children.Add(new Label
+                            {
+                                Text = "-" + hasVerbEnding, Margin = new Thickness(0, 2, 10, 2), FontSize = 16,
+                                HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                                TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center,
+                            }, tag4, rowInt);
+
+                        rowInt += 1;
+
+                        var ausGrammar = aus;
+                        // `r_abstand` is the IsIrreg sum of the previous form, so 0 means regular
+                        // and earns the star.
+                        if (r_abstand == 0) ausGrammar += " *";
+                        
+                        chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
+                        
+                        boxView = new BoxView { Color = Color.Default };
+
+                        chartLayout.Children.Add(boxView, tag0, rowInt);
+                        Grid.SetColumnSpan(boxView, 4);
+                        var boxViewLblParticipio = new BoxView { Color = Color.Default };
+                        chartLayout.Children.Add(boxViewLblParticipio, tag0, rowInt);
+                        
+                        var gerAus = new Label
+                        {
+                            Text = ausGrammar, Margin = new Thickness(5, 2, 0, 2), FontSize = 15, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.TailTruncation,
+                            VerticalTextAlignment = TextAlignment.Center, FontAttributes = FontAttributes.Bold,
+                        };
+
+                        chartLayout.Children.Add(gerAus, tag0, rowInt);
+                        chartLayout.Children.Add(P1lb, tag1, rowInt);
+                        
+                        boxView.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1lb, labels, speakerSettings, algo0: true); }) });
+                        P1lb.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1lb, labels, speakerSettings, algo0: true); }) });
+                        boxViewLblParticipio.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1lb, labels, speakerSettings, algo0: true); }) });
+                        gerAus.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1lb, labels, speakerSettings, algo0: true); }) });
+
+                        if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
+                            chartLayout.Children.Add(new Label
+                            {
+                                Text = "-" + alas, Margin = new Thickness(0, 2, 10, 2), FontSize = 16,
+                                HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                                TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center,
+                            }, tag4, rowInt);
+
+                        rowInt += 1;
+
+                        ausGrammar = r.Name;
+                        if (r.IsIrreg == 0) ausGrammar += " *";
+                        
+                        chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
+                        boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+
+                        chartLayout.Children.Add(boxView, tag0, rowInt);
+                        Grid.SetColumnSpan(boxView, 4);
+                        var boxViewLblGerundio = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                        chartLayout.Children.Add(boxViewLblGerundio, tag0, rowInt);
+                        spline.Text = ausGrammar;
+                        chartLayout.Children.Add(spline, tag0, rowInt);
+                        
+                        chartLayout.Children.Add(P1l, tag1, rowInt);
+                        
+                        boxView.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
+                        P1l.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
+                        boxViewLblGerundio.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
+                        spline.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
+
+                        if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
+                            chartLayout.Children.Add(new Label
+                            {
+                                Text = "-" + regular.P1, Margin = new Thickness(0, 2, 10, 2), FontSize = 16,
+                                HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                                TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center,
+                            }, tag4, rowInt);
+
+                        var gl1 = new Label
+                        {
+                            Text = "L' AUSILIARIO", Margin = new Thickness(0, 2, 0, 5), FontSize = 12,
+                            HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap, FontAttributes = FontAttributes.Bold,
+                            VerticalTextAlignment = TextAlignment.End,
+                        };
+
+                        var al12_pr1lb = new Label
+                        {
+                            Text = alvma, Margin = new Thickness(5, 2, 0, 2),
+                            FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                            VerticalTextAlignment = TextAlignment.Center,
+                        };
+
+                        boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                        
+                        // The tile is rebuilt from row 0 in column 1 for the auxiliary, meaning
+                        // and translations.
+                        tileRow = 0;
+                        tileCol = 1;
+                        
+                        chartLayoutTile.ColumnDefinitions.Add(_c0);
+                        chartLayoutTile.ColumnDefinitions.Add(_c1);
+                        chartLayoutTile.RowDefinitions.Add(_r0);
+                        chartLayoutTile.Children.Add(gl1, tileCol, tileRow++);
+                        chartLayoutTile.RowDefinitions.Add(_r1);
+                        chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                        Grid.SetColumnSpan(boxView, 4);
+                        chartLayoutTile.Children.Add(al12_pr1lb, tileCol, tileRow++);
+                        
+                        rowInt += 1;
+
+                        var meaningText = alasma;
+                        
+                        // "to " is put in front of the meaning unless it already starts with a
+                        // modal such as "can" or "must". For example, "speak" becomes "to speak".
+                        string paze = !meaningText.StartsWith("can") && !meaningText.StartsWith("should") && !meaningText.StartsWith("will") &&
+                                      !meaningText.StartsWith("must") && !meaningText.StartsWith("may")
+                                          ? "to " + meaningText
+                                          : meaningText;
+
+                        var lblMeaning = new Label
+                        {
+                            Text = "",
+                            Margin = new Thickness(5, 2, 0, 2), FontSize = 16,
+                            HorizontalOptions = LayoutOptions.StartAndExpand,
+                            LineBreakMode = LineBreakMode.WordWrap,
+                            VerticalTextAlignment = TextAlignment.Center,
+                        };
+
+                        // With no meaning, a cloud marker links to the first entry of
+                        // `App.webDictUri`. That dictionary needs at least one entry, or
+                        // ElementAt(0) throws.
+                        if (string.IsNullOrEmpty(meaningText))
+                        {
+                            paze = "... ☁";
+                            var uri = "http://" + App.webDictUri.Keys.ElementAt(0) + "/" + App.webDictUri.Values.ElementAt(0);
+                            lblMeaning.GestureRecognizers.Add(new TapGestureRecognizer
+                                                              { Command = new Command(() => { Device.OpenUri(new Uri(uri)); }), });
+                        }
+
+                        lblMeaning.Text = paze;
+
+                        var lblSignificato = new Label
+                        {
+                            Text = "IL SIGNIFICATO",
+                            Margin = new Thickness(0, 2, 0, 5), FontSize = 12, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                            FontAttributes = FontAttributes.Bold, VerticalTextAlignment = TextAlignment.End,
+                        };
+
+                        boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                        
+                        chartLayoutTile.RowDefinitions.Add(_r2);
+                        chartLayoutTile.Children.Add(lblSignificato, tileCol, tileRow++);
+                        _r3.Height = new GridLength(1, GridUnitType.Auto);
+                        chartLayoutTile.RowDefinitions.Add(_r3);
+                        chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                        Grid.SetColumnSpan(boxView, 4);
+                        chartLayoutTile.Children.Add(lblMeaning, tileCol, tileRow++);
+                        Grid.SetColumnSpan(lblMeaning, 4);
+
+                        var dictCol = 0;
+                        var dictRow = rowInt;
+                        var pronoms = new List<string>();
+
+                        // Same order as the translation list, ES, FR, DE, PT, so `pronoms[i]`
+                        // labels `labert[i]`.
+                        if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
+                            pronoms.Add("ES");
+
+                        if (Preferences.Get("comrentetecivEs1_IsUnlockDictFr", false))
+                            pronoms.Add("FR");
+
+                        if (Preferences.Get("comrentetecivEs1_IsUnlockDictDe", false))
+                            pronoms.Add("DE");
+                        
+                        if (Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
+                            pronoms.Add("PT");
+    
+                        // The translation rows and the preposition rows draw on the three
+                        // definitions `_r4`–`_r6`, in sequence through `iBaseformIdx`.
+                        var rowLayout = new List<RowDefinition>();
+    
+                        rowLayout.Add(_r4);
+                        rowLayout.Add(_r5);
+                        rowLayout.Add(_r6);
+
+                        int iBaseformIdx = 0, iBaseformIdxTag = 0;
+    
+                        foreach (var curPvis in labert)
+                        {
+                            var pvis = curPvis;
+                            
+                            var nLabel = new Label
+                            {
+                                Text = pvis, Margin = new Thickness(5, 2, 0, 2), FontSize = 16,
+                                HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                                VerticalTextAlignment = TextAlignment.Center,
+                            };
+
+                            // A missing translation shows a cloud marker that links to the web
+                            // dictionary.
+                            if (string.IsNullOrEmpty(curPvis))
+                            {
+                                pvis = "... " + "☁";
+                                var uri = "http://" + App.webDictUri.Keys.ElementAt(0) + "/" + App.webDictUri.Values.ElementAt(0);
+                                nLabel.GestureRecognizers.Add(new TapGestureRecognizer
+                                                              { Command = new Command(() => { Device.OpenUri(new Uri(uri)); }), });
+                            }
+
+                            // The language code goes in front of each translation, for example "ES
+                            // - hablar".
+                            nLabel.Text = pronoms[iBaseformIdxTag++] + " - " + pvis;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            if (!string.IsNullOrEmpty(nLabel.Text))
+                            {
+                                chartLayout.Children.Add(nLabel, dictCol, dictRow);
+                                Grid.SetColumnSpan(nLabel, 4);
+
+                                rowLayout[iBaseformIdx].Height = new GridLength(1, GridUnitType.Auto);
+                                chartLayoutTile.RowDefinitions.Add(rowLayout[iBaseformIdx++]);
+                                
+                                chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                                Grid.SetColumnSpan(boxView, 4);
+                                chartLayoutTile.Children.Add(nLabel, tileCol, tileRow++);
+                            }
+                        }
+
+                        // `alcma` has the form "prepositions|rest". Without a '|', the whole text
+                        // is the rest and the preposition is "-".
+                        if (!string.IsNullOrWhiteSpace(alcma))
+                        {
+                            string a, b;
+                            
+                            var q = alcma.IndexOf('|');
+                            
+                            if (-1 == q)
+                            {
+                                a = "-";
+                                b = alcma;
+                            }
+                            else
+                            {
+                                a = alcma.Substring(0, q);
+                                b = alcma.Substring(q + 1);
+                            }
+
+                            // A "-" preposition means there is none, and the block is not shown.
+                            if (!a.Equals("-"))
+                            {
+                                if (!App.IsPro)
+                                {
+                                    if (!a.Equals("-") || a.Equals(" ")) a = "... (PRO Version only)";
+
+                                    if (!string.IsNullOrEmpty(b))
+                                    {
+                                        // The free version keeps only the text before the first
+                                        // '~' and marks the remainder as PRO only.
+                                        q = b.IndexOf('~');
+
+                                        if (-1 < q)
+                                        {
+                                            b = b.Substring(0, q);
+                                            b += "... (PRO Version only)";
+                                        }
+                                    }
+                                }
+                                else
+                                {
+                                    // In the PRO version an empty preposition shows "N/A" and a
+                                    // blank one shows "-".
+                                    if (string.IsNullOrEmpty(a)) a = "N/A";
+                                    else if (string.IsNullOrEmpty(a.Trim())) a = "-";
+                                }
+
+                                // Spaces are put around slashes: "a/di" becomes "a / di".
+                                a = string.Join(" / ", a.Split(new char[] { '/' }));
+
+                                var gl1_ = new Label
+                                {
+                                    Text = "LA PREPOSIZIONE",
+                                    Margin = new Thickness(0, 2, 0, 5), FontSize = 12, HorizontalOptions = LayoutOptions.StartAndExpand,
+                                    LineBreakMode = LineBreakMode.WordWrap, FontAttributes = FontAttributes.Bold,
+                                    VerticalTextAlignment = TextAlignment.End,
+                                };
+
+                                var al12_pr1lb_ = new Label
+                                {
+                                    Text = a, Margin = new Thickness(5, 2, 0, 2),
+                                    FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                                    VerticalTextAlignment = TextAlignment.Center,
+                                };
+                                
+                                boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                                
+                                chartLayoutTile.RowDefinitions.Add(rowLayout[iBaseformIdx]);
+                                chartLayoutTile.Children.Add(gl1_, tileCol, tileRow++);
+
+                                chartLayoutTile.RowDefinitions.Add(rowLayout[++iBaseformIdx]);
+                                chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                                Grid.SetColumnSpan(boxView, 4);
+                                chartLayoutTile.Children.Add(al12_pr1lb_, tileCol, tileRow++);
+                            }
+                        }
+                        else dictRow += 1;
+
+                        slo.Children.Add(chartLayoutTile);
+                        
+                        // Rows the GENERAL layout added but never filled, past `rowInt`, are
+                        // dropped so no empty band stays at the bottom.
+                        int r_abstand2 = chartLayout.RowDefinitions.Count - 1;
+                        
+                        if (rowInt < r_abstand2)
+                            for (var anna = rowInt; anna < r_abstand2; anna++)
+                                chartLayout.RowDefinitions.RemoveAt(anna);
+
+                        // Makes the page built in this iteration take the title "GENERAL".
+                        isGeneral = true;
+                    }
+                    else
+                    {
+                        chartLayout.Children.Add(tenseLabel, tag0, tag2++);
+                        Grid.SetColumnSpan(tenseLabel, 4);
+                        chartLayout.Children.Add(P1l, tag0, tag2);
+                    }
+
+                    Grid.SetColumnSpan(P1l, 4);
+
+                    // Saved for the next iteration, where the paired participle or gerund builds
+                    // the GENERAL layout from them. These assignments must stay after the GENERAL
+                    // block.
+                    aus = r.Name;
+                    aus1 = r.P1;
+                    alas = regular.P1;
+                    r_abstand = r.IsIrreg;
+
+                    var grammar = new List<string>();
+                    grammar.Add(bgrammar); grammar.Add(bgrammar1); grammar.Add(bgrammar2); grammar.Add(bgrammar3);
+
+                    BuildGridGrammar(sloWeb, grammar, r.Name, viewModel.counter.Inf);
+                }
+                else
+                {
+                    var _pr2 = new Image {
+                        Source = "baseline_create_black_18.png",
+                        Margin = new Thickness(0, 0, 20, 0),
+                        HorizontalOptions = LayoutOptions.End,
+                    };
+
+                    chartLayout.Children.Add(_pr2, tag3, tag2);
+
+                    _pr2.GestureRecognizers
+                        .Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked2(r.P1); }) });
+
+                    var lblfav = new Label
+                    {
+                        Text = "♡", Margin = new Thickness(0, 0, 0, 0), FontSize = 18, HorizontalOptions = LayoutOptions.End, LineBreakMode = LineBreakMode.WordWrap,
+                        FontAttributes = FontAttributes.Bold, VerticalTextAlignment = TextAlignment.Center,
+                    };
+
+                    // `LoadItemsCommand` is replaced on every tab, so after the loop it refers to
+                    // the last tab's heart.
+                    LoadItemsCommand = new Command(() =>
+                    {
+                        lblfav.Text = "♡";
+                    });
+
+                    LoadItemsCommand.Execute(null);
+                    
+                    chartLayout.Children.Add(lblfav, tag4, tag2);
+                    
+                    lblfav.GestureRecognizers
+                          .Add(new TapGestureRecognizer { Command = new Command(LoadIsFavoriteAsync) });
+                    
+                    chartLayout.Children.Add(tenseLabel, tag0, tag2++);
+                    Grid.SetColumnSpan(tenseLabel, 4);
+                    
+                    chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
+                    chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
+                    chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
+                    chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
+                    chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
+                    
+                    // The reflexive pronoun goes before each form: "mi lavo".
+                    var P1 = reflIo + r.P1; // io/tu/lui/noi/voi/loro
+                    var P2 = reflTu + r.P2;
+                    var P3 = reflLui + r.P3;
+                    var P4 = reflNoi + r.P4;
+                    var P5 = reflVoi + r.P5;
+                    var P6 = reflLoro + r.P6;
+
+                    // The free version hides the subjunctive and imperative forms.
+                    if (!App.IsPro)
+                    {
+                        if (r.Name.Equals("CONG. PRESENTE")  || r.Name.Equals("CONG. IMPERFETTO") ||
+                            r.Name.Equals("IMPERATIVO"))
+                        {
+                            P1 = P2 = P3 = P4 = P5 = P6 = "... (PRO Version only)";
+                        }
+                    }
+
+                    // The imperative has no io form, so it and the noi slot show "-".
+                    if (r.Name.StartsWith("IMPERATIVO"))
+                    {
+                        P1 = P4 = "-";
+                    }
+
+                    P1l.FontAttributes = FontAttributes.Bold;
+                    
+                    boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                    
+                    chartLayout.Children.Add(boxView, tag0, tag2);
+                    Grid.SetColumnSpan(boxView, 4);
+                    var boxViewIo = new BoxView { Color = Color.Default };
+                    chartLayout.Children.Add(boxViewIo, tag0, tag2);
+                    chartLayout.Children.Add(P1l, tag0, tag2);
+
+                    var labels = new List<Label>();
+
+                    var pr1N = new Label
+                    {
+                        Text = P1, Margin = new Thickness(0, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
+                        LineBreakMode = LineBreakMode.TailTruncation, VerticalTextAlignment = TextAlignment.Center,
+                    };
+
+                    var pr2N = new Label
+                    {
+                        Text = P2, Margin = new Thickness(0, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
+                        LineBreakMode = LineBreakMode.TailTruncation, VerticalTextAlignment = TextAlignment.Center
+                    };
+
+                    var pr3N = new Label
+                    {
+                        Text = P3, Margin = new Thickness(0, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
+                        LineBreakMode = LineBreakMode.TailTruncation, VerticalTextAlignment = TextAlignment.Center
+                    };
+
+                    var pr4N = new Label
+                    {
+                        Text = P4, Margin = new Thickness(0, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
+                        LineBreakMode = LineBreakMode.TailTruncation, VerticalTextAlignment = TextAlignment.Center,
+                    };
+
+                    var pr5N = new Label
+                    {
+                        Text = P5, Margin = new Thickness(0, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
+                        LineBreakMode = LineBreakMode.TailTruncation, VerticalTextAlignment = TextAlignment.Center,
+                    };
+
+                    var pr6N = new Label
+                    {
+                        Text = P6, Margin = new Thickness(0, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
+                        LineBreakMode = LineBreakMode.TailTruncation, VerticalTextAlignment = TextAlignment.Center,
+                    };
+                    
+                    labels.Add(pr1N); labels.Add(pr2N); labels.Add(pr3N); labels.Add(pr4N); labels.Add(pr5N); labels.Add(pr6N);
+
+                    boxView.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr1N, labels, speakerSettings); }),
+                    });
+
+                    pr1N.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr1N, labels, speakerSettings); }),
+                    });
+
+                    boxViewIo.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr1N, labels, speakerSettings); }),
+                    });
+
+                    P1l.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr1N, labels, speakerSettings); }),
+                    });
+                    
+                    chartLayout.Children.Add(pr1N, tag1, tag2);
+
+                    if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
+                        chartLayout.Children.Add(new Label
+                        {
+                            Text = "-" + regular.P1, Margin = new Thickness(0, 2, 0, 2), FontSize = 16,
+                            HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                            TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center
+                        }, tag3, tag2);
+
+                    tag2 += 1;
+                    var boxView2 = new BoxView { Color = Color.Default };
+                    
+                    chartLayout.Children.Add(boxView2, tag0, tag2);
+                    Grid.SetColumnSpan(boxView2, 4);
+                    var boxViewTu = new BoxView { Color = Color.Default };
+                    chartLayout.Children.Add(boxViewTu, tag0, tag2);
+                    var tux = new Label
+                    {
+                        Text = "tu", Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
+                        LineBreakMode = LineBreakMode.TailTruncation, FontAttributes = FontAttributes.Bold, VerticalTextAlignment = TextAlignment.Center
+                    };
+                    
+                    chartLayout.Children.Add(tux, tag0, tag2);
+                    
+                    boxView2.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr2N, labels, speakerSettings); }),
+                    });
+
+                    pr2N.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr2N, labels, speakerSettings); }),
+                    });
+
+                    boxViewTu.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr2N, labels, speakerSettings); }),
+                    });
+
+                    tux.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr2N, labels, speakerSettings); }),
+                    });
+                    
+                    chartLayout.Children.Add(pr2N, tag1, tag2);
+                    
+                    if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
+                        chartLayout.Children.Add(new Label
+                        {
+                            Text = "-" + regular.P2, Margin = new Thickness(0, 2, 0, 2), FontSize = 16,
+                            HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                            TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center,
+                        }, tag3, tag2);
+
+                    tag2 += 1;
+
+                    boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                    
+                    chartLayout.Children.Add(boxView, tag0, tag2);
+                    Grid.SetColumnSpan(boxView, 4);
+                    var boxViewLui = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                    chartLayout.Children.Add(boxViewLui, tag0, tag2);
+                    var lui = new Label
+                    {
+                        Text = "lui/\u200Blei/\u200BLei", Margin = new Thickness(5, 2, 0, 2), FontSize = 16,
+                        HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.TailTruncation,
+                        FontAttributes = FontAttributes.Bold,
+                        VerticalTextAlignment = TextAlignment.Center,
+                    };
+                    
+                    chartLayout.Children.Add(lui, tag0, tag2);
+                    
+                    boxView.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr3N, labels, speakerSettings); }),
+                    });
+
+                    pr3N.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr3N, labels, speakerSettings); }),
+                    });
+
+                    boxViewLui.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr3N, labels, speakerSettings); }),
+                    });
+
+                    lui.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr3N, labels, speakerSettings); }),
+                    });
+                    
+                    chartLayout.Children.Add(pr3N, tag1, tag2);
+                    
+                    if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
+                        chartLayout.Children.Add(new Label
+                        {
+                            Text = "-" + regular.P3, Margin = new Thickness(0, 2, 0, 2), FontSize = 16,
+                            HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                            TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center,
+                        }, tag3, tag2);
+
+                    tag2 += 1;
+                    var boxView4 = new BoxView { Color = Color.Default };
+
+                    chartLayout.Children.Add(boxView4, tag0, tag2);
+                    Grid.SetColumnSpan(boxView4, 4);
+                    var boxViewNoi = new BoxView { Color = Color.Default };
+                    chartLayout.Children.Add(boxViewNoi, tag0, tag2);
+                    var noi = new Label
+                    {
+                        Text = "noi", Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
+                        LineBreakMode = LineBreakMode.TailTruncation, FontAttributes = FontAttributes.Bold, VerticalTextAlignment = TextAlignment.Center
+                    };
+                    
+                    chartLayout.Children.Add(noi, tag0, tag2);
+                    
+                    boxView4.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr4N, labels, speakerSettings); }),
+                    });
+
+                    pr4N.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr4N, labels, speakerSettings); }),
+                    });
+
+                    boxViewNoi.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr4N, labels, speakerSettings); }),
+                    });
+
+                    noi.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr4N, labels, speakerSettings); }),
+                    });
+                    
+                    chartLayout.Children.Add(pr4N, tag1, tag2);
+                    
+                    if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
+                        chartLayout.Children.Add(new Label
+                        {
+                            Text = "-" + regular.P4, Margin = new Thickness(0, 2, 0, 2), FontSize = 16,
+                            HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                            TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center
+                        }, tag3, tag2);
+
+                    tag2 += 1;
+                    
+                    boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+
+                    chartLayout.Children.Add(boxView, tag0, tag2);
+                    Grid.SetColumnSpan(boxView, 4);
+                    var boxViewVoi = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                    chartLayout.Children.Add(boxViewVoi, tag0, tag2);
+                    var voi = new Label
+                    {
+                        Text = "voi", Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
+                        LineBreakMode = LineBreakMode.TailTruncation, FontAttributes = FontAttributes.Bold, VerticalTextAlignment = TextAlignment.Center
+                    };
+                    
+                    chartLayout.Children.Add(voi, tag0, tag2);
+                    
+                    boxView.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr5N, labels, speakerSettings); }),
+                    });
+
+                    pr5N.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr5N, labels, speakerSettings); }),
+                    });
+
+                    boxViewVoi.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr5N, labels, speakerSettings); }),
+                    });
+
+                    voi.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr5N, labels, speakerSettings); }),
+                    });
+                    
+                    chartLayout.Children.Add(pr5N, tag1, tag2);
+                    
+                    if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
+                        chartLayout.Children.Add(new Label
+                        {
+                            Text = "-" + regular.P5, Margin = new Thickness(0, 2, 0, 2), FontSize = 16,
+                            HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                            TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center
+                        }, tag3, tag2);
+
+                    tag2 += 1;
+                    var boxView6 = new BoxView { Color = Color.Default };
+                    chartLayout.Children.Add(boxView6, tag0, tag2);
+                    Grid.SetColumnSpan(boxView6, 4);
+                    var boxViewLoro = new BoxView { Color = Color.Default };
+                    chartLayout.Children.Add(boxViewLoro, tag0, tag2);
+                    var loro = new Label
+                    {
+                        Text = "loro", Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
+                        LineBreakMode = LineBreakMode.TailTruncation, FontAttributes = FontAttributes.Bold, VerticalTextAlignment = TextAlignment.Center
+                    };
+                    
+                    chartLayout.Children.Add(loro, tag0, tag2);
+                    
+                    boxView6.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr6N, labels, speakerSettings); }),
+                    });
+                    
+                    pr6N.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr6N, labels, speakerSettings); }),
+                    });
+                    
+                    boxViewLoro.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr6N, labels, speakerSettings); }),
+                    });
+
+                    loro.GestureRecognizers.Add(new TapGestureRecognizer
+                    {
+                        Command = new Command(() => { OnLabelClicked(pr6N, labels, speakerSettings); }),
+                    });
+                    
+                    chartLayout.Children.Add(pr6N, tag1, tag2);
+                    
+                    if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
+                        chartLayout.Children.Add(new Label
+                        {
+                            Text = "-" + regular.P6, Margin = new Thickness(0, 2, 0, 2), FontSize = 16,
+                            HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
+                            TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center
+                        }, tag3, tag2);
+
+                    tag2 += 1;
+
+                    var grammar = new List<string>();
+                    grammar.Add(bgrammar); grammar.Add(bgrammar1); grammar.Add(bgrammar2); grammar.Add(bgrammar3);
+
+                    BuildGridGrammar(sloWeb, grammar, r.Name, viewModel.counter.Inf);
+
+                    tileRow = 1;
+                    tileCol = 1;
+
+                    // The participle without dashes: "parl-ato" becomes "parlato".
+                    var aiws1 = string.Join("", _participio.Split(new char[] { '-' }));
+
+                    var asw1 = aiws1;
+                    var sw1 = asw1;
+
+                    // When essere may be the auxiliary, singular forms add "/a" and plural forms
+                    // swap the last letter for "i/e". "andato" becomes "andato/a" and "andati/e".
+                    // An empty participle is left as is.
+                    if ("avere" != alvma)
+                    {
+                        asw1 += "/a";
+                        if (!string.IsNullOrEmpty(sw1)) sw1 = sw1.Substring(0, sw1.Length - 1) + "i/e";
+                    }
+
+                    // Each simple tense gets the tile for its compound tense. Tenses not listed
+                    // here, such as the imperative, get no tile.
+                    switch (r.Name)
+                    {
+                        case "IND. PRESENTE":
+                            chartLayoutTile.ColumnDefinitions.Add(_c0);
+                            chartLayoutTile.ColumnDefinitions.Add(_c1);
+                            chartLayoutTile.RowDefinitions.Add(_r0);
+
+                            lblspiegel.Text = "IND. PASSATO PROSSIMO";
+                            chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
+
+                            chartLayoutTile.RowDefinitions.Add(_r1);
+                            lblspiegel1.Text = (alvma == "avere" ? "ho " : "sono ") + asw1;
+
+                            // For a verb that takes both auxiliaries, the avere form is added
+                            // after the essere form, with the participle unchanged.
+                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  ho " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel1.Text = reflIo + lblspiegel1.Text; // io
+
+                            chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r2);
+                            lblspiegel2.Text = (alvma == "avere" ? "hai " : "sei ") + asw1;
+                            
+                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  hai " + aiws1;
+
+                            lblspiegel2.Text = reflTu + lblspiegel2.Text;
+                            chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r3);
+                            lblspiegel3.Text = (alvma == "avere" ? "ha " : "è ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  ha " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel3.Text = reflLui + lblspiegel3.Text;
+                            chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r4);
+                            lblspiegel4.Text = (alvma == "avere" ? "abbiamo " : "siamo ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  abbiamo " + aiws1;
+                            
+                            lblspiegel4.Text = reflNoi + lblspiegel4.Text;
+
+                            chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r5);
+                            lblspiegel5.Text = (alvma == "avere" ? "avete " : "siete ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  avete " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel5.Text = reflVoi + lblspiegel5.Text;
+                            chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r6);
+                            lblspiegel6.Text = (alvma == "avere" ? "hanno " : "sono ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  hanno " + aiws1;
+                            
+                            lblspiegel6.Text = reflLoro + lblspiegel6.Text;
+                            chartLayoutTile.Children.Add(lblspiegel6, tileCol, tileRow++);
+
+                            slo.Children.Add(chartLayoutTile);
+
+                            break;
+
+                        case "IND. IMPERFETTO":
+                            chartLayoutTile.ColumnDefinitions.Add(_c0);
+                            chartLayoutTile.ColumnDefinitions.Add(_c1);
+                            chartLayoutTile.RowDefinitions.Add(_r0);
+
+                            lblspiegel.Text = "IND. TRAPASSATO PROSSIMO";
+                            chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
+                            chartLayoutTile.RowDefinitions.Add(_r1);
+                            lblspiegel1.Text = (alvma == "avere" ? "avevo " : "ero ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  avevo " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel1.Text = reflIo + lblspiegel1.Text;
+                            chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r2);
+                            lblspiegel2.Text = (alvma == "avere" ? "avevi " : "eri ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  avevi " + aiws1;
+                            
+                            lblspiegel2.Text = reflTu + lblspiegel2.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r3);
+                            lblspiegel3.Text = (alvma == "avere" ? "aveva " : "era ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  aveva " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel3.Text = reflLui + lblspiegel3.Text;
+                            chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r4);
+                            lblspiegel4.Text = (alvma == "avere" ? "avevamo " : "eravamo ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  avevamo " + aiws1;
+
+                            lblspiegel4.Text = reflNoi + lblspiegel4.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r5);
+                            lblspiegel5.Text = (alvma == "avere" ? "avevate " : "eravate ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  avevate " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel5.Text = reflVoi + lblspiegel5.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r6);
+                            lblspiegel6.Text = (alvma == "avere" ? "avevano " : "erano ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  avevano " + aiws1;
+                            
+                            lblspiegel6.Text = reflLoro + lblspiegel6.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel6, tileCol, tileRow++);
+
+                            slo.Children.Add(chartLayoutTile);
+                            
+                            break;
+
+                        case "IND. PASSATO REMOTO":
+                            chartLayoutTile.ColumnDefinitions.Add(_c0);
+                            chartLayoutTile.ColumnDefinitions.Add(_c1);
+                            chartLayoutTile.RowDefinitions.Add(_r0);
+
+                            lblspiegel.Text = "IND. TRAPASSATO REMOTO";
+                            chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
+                            chartLayoutTile.RowDefinitions.Add(_r1);
+                            lblspiegel1.Text = (alvma == "avere" ? "ebbi " : "fui ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  ebbi " + aiws1;
+
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel1.Text = reflIo + lblspiegel1.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r2);
+                            lblspiegel2.Text = (alvma == "avere" ? "avesti " : "fosti ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  avesti " + aiws1;
+                            
+                            lblspiegel2.Text = reflTu + lblspiegel2.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r3);
+                            lblspiegel3.Text = (alvma == "avere" ? "ebbe " : "fu ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  ebbe " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel3.Text = reflLui + lblspiegel3.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r4);
+                            lblspiegel4.Text = (alvma == "avere" ? "avemmo/ebbimo " : "fummo ") + sw1; 
+
+                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  avemmo/ebbimo " + aiws1;
+                            
+                            lblspiegel4.Text = reflNoi + lblspiegel4.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r5);
+                            lblspiegel5.Text = (alvma == "avere" ? "aveste " : "foste ") + sw1;
+                            
+                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  aveste " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel5.Text = reflVoi + lblspiegel5.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r6);
+                            lblspiegel6.Text = (alvma == "avere" ? "ebbero " : "furono ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  ebbero " + aiws1;
+                            
+                            lblspiegel6.Text = reflLoro + lblspiegel6.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel6, tileCol, tileRow++);
+
+                            slo.Children.Add(chartLayoutTile);
+                            
+                            break;
+
+                        case "IND. FUTURO":
+                            chartLayoutTile.ColumnDefinitions.Add(_c0);
+                            chartLayoutTile.ColumnDefinitions.Add(_c1);
+                            chartLayoutTile.RowDefinitions.Add(_r0);
+
+                            lblspiegel.Text = "IND. FUTURO ANTERIORE";
+                            chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
+                            chartLayoutTile.RowDefinitions.Add(_r1);
+                            lblspiegel1.Text = (alvma == "avere" ? "avrò " : "sarò ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  avrò " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel1.Text = reflIo + lblspiegel1.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r2);
+                            lblspiegel2.Text = (alvma == "avere" ? "avrai " : "sarai ") + asw1;
+                            
+                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  avrai " + aiws1;
+                            
+                            lblspiegel2.Text = reflTu + lblspiegel2.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r3);
+                            lblspiegel3.Text = (alvma == "avere" ? "avrà " : "sarà ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  avrà " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel3.Text = reflLui + lblspiegel3.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r4);
+                            lblspiegel4.Text = (alvma == "avere" ? "avremo " : "saremo ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  avremo " + aiws1;
+
+                            lblspiegel4.Text = reflNoi + lblspiegel4.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r5);
+                            lblspiegel5.Text = (alvma == "avere" ? "avrete " : "sarete ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  avrete " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel5.Text = reflVoi + lblspiegel5.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r6);
+                            lblspiegel6.Text = (alvma == "avere" ? "avranno " : "saranno ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  avranno " + aiws1;
+                            
+                            lblspiegel6.Text = reflLoro + lblspiegel6.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel6, tileCol, tileRow++);
+
+                            slo.Children.Add(chartLayoutTile);
+                            
+                            break;
+
+                        case "IND. CONDIZIONALE":
+                            chartLayoutTile.ColumnDefinitions.Add(_c0);
+                            chartLayoutTile.ColumnDefinitions.Add(_c1);
+                            chartLayoutTile.RowDefinitions.Add(_r0);
+
+                            lblspiegel.Text = "IND. CONDIZIONALE PASSATO";
+                            
+                            chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
+                            chartLayoutTile.RowDefinitions.Add(_r1);
+                            lblspiegel1.Text = (alvma == "avere" ? "avrei " : "sarei ") + asw1;
+                            
+                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  avrei " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel1.Text = reflIo + lblspiegel1.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r2);
+                            lblspiegel2.Text = (alvma == "avere" ? "avresti " : "saresti ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  avresti " + aiws1;
+                            
+                            lblspiegel2.Text = reflTu + lblspiegel2.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r3);
+                            lblspiegel3.Text = (alvma == "avere" ? "avrebbe " : "sarebbe ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  avrebbe " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel3.Text = reflLui + lblspiegel3.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r4);
+                            lblspiegel4.Text = (alvma == "avere" ? "avremmo " : "saremmo ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  avremmo " + aiws1;
+
+                            lblspiegel4.Text = reflNoi + lblspiegel4.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r5);
+                            lblspiegel5.Text = (alvma == "avere" ? "avreste " : "sareste ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  avreste " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel5.Text = reflVoi + lblspiegel5.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r6);
+                            lblspiegel6.Text = (alvma == "avere" ? "avrebbero " : "sarebbero ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  avrebbero " + aiws1;
+
+                            lblspiegel6.Text = reflLoro + lblspiegel6.Text;
+
+                            chartLayoutTile.Children.Add(lblspiegel6, tileCol, tileRow++);
+                            
+                            slo.Children.Add(chartLayoutTile);
+                            
+                            break;
+
+                        case "CONG. PRESENTE":
+                            chartLayoutTile.ColumnDefinitions.Add(_c0);
+                            chartLayoutTile.ColumnDefinitions.Add(_c1);
+                            chartLayoutTile.RowDefinitions.Add(_r0);
+
+                            lblspiegel.Text = "CONG. PASSATO";
+                            chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
+                            chartLayoutTile.RowDefinitions.Add(_r1);
+                            lblspiegel1.Text = (alvma == "avere" ? "abbia " : "sia ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  abbia " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel1.Text = reflIo + lblspiegel1.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r2);
+                            lblspiegel2.Text = (alvma == "avere" ? "abbia " : "sia ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  abbia " + aiws1;
+                            
+                            lblspiegel2.Text = reflTu + lblspiegel2.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r3);
+                            lblspiegel3.Text = (alvma == "avere" ? "abbia " : "sia ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  abbia " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel3.Text = reflLui + lblspiegel3.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r4);
+                            lblspiegel4.Text = (alvma == "avere" ? "abbiamo " : "siamo ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  abbiamo " + aiws1;
+
+                            lblspiegel4.Text = reflNoi + lblspiegel4.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r5);
+                            lblspiegel5.Text = (alvma == "avere" ? "abbiate " : "siate ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  abbiate " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel5.Text = reflVoi + lblspiegel5.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r6);
+                            lblspiegel6.Text = (alvma == "avere" ? "abbiano " : "siano ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  abbiano " + aiws1;
+
+                            lblspiegel6.Text = reflLoro + lblspiegel6.Text;
+
+                            chartLayoutTile.Children.Add(lblspiegel6, tileCol, tileRow++);
+
+                            slo.Children.Add(chartLayoutTile);
+                            
+                            break;
+                        
+                        case "CONG. IMPERFETTO":
+                            chartLayoutTile.ColumnDefinitions.Add(_c0);
+                            chartLayoutTile.ColumnDefinitions.Add(_c1);
+                            chartLayoutTile.RowDefinitions.Add(_r0);
+                            
+                            lblspiegel.Text = "CONG. TRAPASSATO";
+                            chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
+                            chartLayoutTile.RowDefinitions.Add(_r1);
+                            lblspiegel1.Text = (alvma == "avere" ? "avessi " : "fossi ") + asw1;
+                            
+                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  avessi " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+                            
+                            lblspiegel1.Text = reflIo + lblspiegel1.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r2);
+                            lblspiegel2.Text = (alvma == "avere" ? "avessi " : "fossi ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  avessi " + aiws1;
+                            
+                            lblspiegel2.Text = reflTu + lblspiegel2.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r3);
+                            lblspiegel3.Text = (alvma == "avere" ? "avesse " : "fosse ") + asw1;
+
+                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  avesse " + aiws1;
+                            
+                            boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
+                            
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            Grid.SetColumnSpan(boxView, 3);
+
+                            lblspiegel3.Text = reflLui + lblspiegel3.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r4);
+                            lblspiegel4.Text = (alvma == "avere" ? "avessimo " : "fossimo ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  avessimo " + aiws1;
+
+                            lblspiegel4.Text = reflNoi + lblspiegel4.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r5);
+                            lblspiegel5.Text = (alvma == "avere" ? "aveste " : "foste ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  aveste " + aiws1;
+                            
+                            boxView = new BoxView 
+                            { 
+                                Color = Color.FromRgb(240, 240, 240) 
+                            };
+
+                            chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
+                            
+                            Grid.SetColumnSpan(boxView, 3);
+                            
+                            lblspiegel5.Text = reflVoi + lblspiegel5.Text;
+                            
+                            chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
+                            
+                            chartLayoutTile.RowDefinitions.Add(_r6);
+                            lblspiegel6.Text = (alvma == "avere" ? "avessero " : "fossero ") + sw1;
+
+                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  avessero " + aiws1;
+
+                            lblspiegel6.Text = reflLoro + lblspiegel6.Text;
+
+                            chartLayoutTile.Children.Add(lblspiegel6, tileCol, tileRow++);
+
+                            slo.Children.Add(chartLayoutTile);
+                            
+                            break;
+                    }
+                }
+
+                lslo.Add(slo);
+                
+                _tenseOrder.Add(r.Name, sloWeb);
+
+                // In the free version, from the fourth tab on, the subjunctive and imperative tabs
+                // are replaced by a single PRO notice and an empty grammar area.
+                if (!App.IsPro && bb > 3)
+                    if (r.Name == "CONG. PRESENTE" || r.Name == "CONG. IMPERFETTO" ||
+                        r.Name == "IMPERATIVO")
+                    { // <-- show PRO message
+                        slo = new StackLayout();
+                        slo.Children.Add(new Label
+                        {
+                            Text = r.Name + " ... (PRO Version only)", 
+                            Margin = new Thickness(15, 15, 15, 15),
+                            FontSize = 12, 
+                            HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap, FontAttributes = FontAttributes.Bold,
+                        });
+                        sloWeb = new StackLayout();
+                    }
+
+                // The chart and the grammar scroll together, and a trailing empty label sits below
+                // the scroll view.
+                StackLayout clo = new StackLayout
+                {
+                    VerticalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(0, 0, 0, 0), Margin = new Thickness(0, 0, 0, 0),
+                }, flo = new StackLayout
+                {
+                  VerticalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(0, 0, 5, 0), Margin = new Thickness(0, 0, 0, 0), };
+                flo.Children.Add(slo);
+                flo.Children.Add(sloWeb);
+                clo.Children.Add(new ScrollView { Content = flo });
+                clo.Children.Add(new Label { Text = "", FontSize = 16 });
+
+                ContentPage p = new ContentPage
+                {
+                    Content = clo, 
+                };
+
+                p.Title = r.Name;
+                
+                if (isGeneral)
+                {
+                    p.Title = "GENERAL";
+                    isGeneral = false;
+                }
+
+                // A participle or gerund page is added only when it carries the GENERAL layout.
+                // The other page of the pair produces no tab.
+                if (p.Title.Equals("GENERAL") || !r.Name.Equals("GERUNDIO") && !r.Name.Equals("PARTICIPIO"))
+                    this.Children.Add(p);
+
+                // Remembers this tense so the next iteration can tell whether participle and
+                // gerund are adjacent.
+                ama = r.Name;
+            }
+        }
+    }
+}
