@@ -46,20 +46,22 @@ namespace veldeTec
         {
             InitializeComponent();
 
-            // The command runs without being awaited, so the check below reads aotk as it stands
-            // when Execute returns; the token load may still be in progress.
-            LoadAppCommand = new Command(async () => await ExecuteLoadAppCommand());
+            // The start page is chosen once the token load has finished.
+            LoadAppCommand = new Command(async () =>
+            {
+                await ExecuteLoadAppCommand();
+                if (aotk=="" || aotk==null)
+                {
+                    MainPage = new Incompatible();
+                }
+                else
+                {
+                    service = new CountersService(new CountersRepository());
+                    serviceItems = new ItemsService(new ItemsRepository());
+                    MainPage = new MainPage();
+                }
+            });
             LoadAppCommand.Execute(null);
-            if (aotk=="" || aotk==null)
-            {
-                MainPage = new Incompatible();
-            }
-            else
-            {
-                service = new CountersService(new CountersRepository());
-                serviceItems = new ItemsService(new ItemsRepository());
-                MainPage = new MainPage();
-            }
         }
 
         protected override void OnStart()
@@ -109,13 +111,14 @@ namespace veldeTec
                 {
                     string guid = Guid.NewGuid().ToString();
                     aotk = guid;
-                    // aotk already holds the new value here, so even if storing fails, the token
-                    // stays in memory for this session.
                     await SecureStorage.SetAsync(appUid, guid);
                 }
+                // The pages read the token from Preferences under the same key.
+                Preferences.Set(appUid, aotk);
             }
             catch (Exception ex)
             {
+                aotk = "";
                 String message = "Your device does not support secure storage => incompatible with this App";
                 DependencyService.Get<IMessage>().LongAlert(message);
             }

@@ -1,6 +1,5 @@
 using veldeTec.Models;
 using veldeTec.Services;
-using PCLStorage;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

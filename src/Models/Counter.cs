@@ -1,6 +1,5 @@
 using System;
 using SQLite;
-using PCLStorage;
 using Xamarin.Forms;
 
 namespace veldeTec.Models
@@ -13,11 +12,14 @@ namespace veldeTec.Models
     [Table("Counter")]
     public class Counter
     {
+        [PrimaryKey, AutoIncrement]
         public int ID { get; set; }
         public string Name { get; set; }
         public string Type { get; set; }
         public string Inf { get; set; }
+        [Ignore]
         public string Marker { get; set; }
+        [Ignore]
         public string IconNotes { get; set; }
         public int Version { get; set; }
         public int IsIrreg { get; set; }

@@ -74,7 +74,7 @@ namespace veldeTec.Services
 
         public async Task<bool> DeleteItemAsync(int id)
         {
-            var oldItem = items.Where((Item arg) => arg.Id == id).FirstOrDefault();
+            var oldItem = items.Where((Item arg) => arg.Id == id.ToString()).FirstOrDefault();
             items.Remove(oldItem);
 
             return await Task.FromResult(true);

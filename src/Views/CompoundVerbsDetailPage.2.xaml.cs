@@ -5,6 +5,7 @@ using veldeTec.ViewModels;
 using veldeTec.Models;
 using veldeTec.Services;
 using Xamarin.Essentials;
+using DeviceInfo = Xamarin.Essentials.DeviceInfo;
 using System.Net;
 using System.Net.Http;
 using Newtonsoft.Json;

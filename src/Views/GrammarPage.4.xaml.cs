@@ -1,6 +1,5 @@
 using veldeTec.Services;
 using veldeTec.ViewModels;
-using veldeTec.Themes;
 
 using System;
 using System.Collections.Generic;
@@ -10,6 +9,7 @@ using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
+using DeviceInfo = Xamarin.Essentials.DeviceInfo;
 
 using Newtonsoft.Json;
 

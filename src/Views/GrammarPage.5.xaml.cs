@@ -4,9 +4,7 @@ using System.Xml.Serialization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.TextToSpeech;
-using veldeTec.Model;
 using veldeTec.Services;
-using static veldeTec.Services.WebDownloadHelper;
 
 namespace veldeTec.Views
 {

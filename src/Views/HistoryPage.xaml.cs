@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using PCLStorage;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 
-using DBi;
 using veldeTec.Models;
 using veldeTec.Misc;
 using veldeTec.ViewModels;

@@ -11,6 +11,7 @@ using veldeTec.Misc;
 using veldeTec.Services;
 using System.Net.Mail;
 using Xamarin.Essentials;
+using DeviceInfo = Xamarin.Essentials.DeviceInfo;
 using Newtonsoft.Json;
 
 namespace veldeTec.Views

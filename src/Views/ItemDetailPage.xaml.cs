@@ -1,8 +1,6 @@
-using veldeTec.Helpers;
 using veldeTec.Models;
 using veldeTec.ViewModels;
 using Newtonsoft.Json;
-using PCLStorage;
 using System;
 using System.Collections.Generic;
 using System.Linq;

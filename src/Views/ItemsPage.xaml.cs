@@ -9,6 +9,7 @@ using veldeTec.ViewModels;
 using veldeTec.Services;
 using Xamarin.Forms;
 using Xamarin.Essentials;
+using DeviceInfo = Xamarin.Essentials.DeviceInfo;
 using System.Threading.Tasks;
 
 namespace veldeTec.Views

@@ -9,6 +9,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
+using DeviceInfo = Xamarin.Essentials.DeviceInfo;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,7 +2,6 @@ using veldeTec.Misc;
 using veldeTec.Models;
 using veldeTec.Services;
 using veldeTec.ViewModels;
-using veldeTec.Views.Responsives;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

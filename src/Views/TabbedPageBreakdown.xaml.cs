@@ -8,7 +8,6 @@ using System.Net.Http;
 using veldeTec.Services;
 using veldeTec.Models;
 using static veldeTec.Misc.util;
-using static veldeTec.Misc.WebDataService;
 
 using Plugin.TextToSpeech;
 using Plugin.TextToSpeech.Abstractions;
@@ -17,9 +16,9 @@ using System.Net.NetworkInformation;
 using Newtonsoft.Json;
 using System.Net;
 using Xamarin.Essentials;
+using DeviceInfo = Xamarin.Essentials.DeviceInfo;
 using veldeTec.Misc;
 using static System.Net.WebRequestMethods;
-using static veldeTec.Services.ContentPageSearch;
 using static Xamarin.Essentials.Permissions;
 
 using Grid = Xamarin.Forms.Grid;

@@ -1,0 +1,71 @@
+// Stand-in for the phone's main (UI) thread: one queue of work, run on the thread that installed it.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+
+namespace veldeTec.Platform
+{
+    public sealed class MainLoop : SynchronizationContext
+    {
+        readonly BlockingCollection<(SendOrPostCallback callback, object state)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
+        int operations;
+
+        public static MainLoop Current { get; private set; }
+        public Thread Thread { get; private set; }
+
+        /// <summary>What the app let escape (an async void handler's exception), in order.</summary>
+        public List<Exception> Errors { get; } = new List<Exception>();
+
+        /// <summary>Makes the calling thread the main thread.</summary>
+        public static MainLoop Install()
+        {
+            Current = new MainLoop { Thread = Thread.CurrentThread };
+            SetSynchronizationContext(Current);
+            return Current;
+        }
+
+        public bool IsMainThread => Thread.CurrentThread == Thread;
+
+        public override void Post(SendOrPostCallback d, object state) => queue.Add((d, state));
+
+        public override void Send(SendOrPostCallback d, object state)
+        {
+            if (IsMainThread) { d(state); return; }
+            using (var done = new ManualResetEventSlim())
+            {
+                Post(_ => { try { d(state); } finally { done.Set(); } }, null);
+                done.Wait();
+            }
+        }
+
+        public override SynchronizationContext CreateCopy() => this;
+        public override void OperationStarted() => Interlocked.Increment(ref operations);
+        public override void OperationCompleted() => Interlocked.Decrement(ref operations);
+
+        /// <summary>
+        /// Runs the queued work until the app is idle: the queue is empty and no async handler is
+        /// still running, or an async handler waits on something (a dialog) and nothing has come for
+        /// busyQuietMs.
+        /// </summary>
+        public void WaitIdle(int busyQuietMs = 1000, int maxMs = 20000)
+        {
+            var clock = Stopwatch.StartNew();
+            var last = clock.ElapsedMilliseconds;
+            while (clock.ElapsedMilliseconds < maxMs)
+            {
+                if (queue.TryTake(out var work, 10))
+                {
+                    try { work.callback(work.state); }
+                    catch (Exception ex) { Errors.Add(ex); Console.Error.WriteLine("unhandled: " + ex); }
+                    last = clock.ElapsedMilliseconds;
+                    continue;
+                }
+                var quiet = clock.ElapsedMilliseconds - last;
+                if (Volatile.Read(ref operations) <= 0 ? quiet >= 40 : quiet >= busyQuietMs)
+                    return;
+            }
+        }
+    }
+}

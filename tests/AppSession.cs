@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using veldeTec;
+using veldeTec.Platform;
+using Xamarin.Essentials;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace veldeTec.Tests
+{
+    /// <summary>
+    /// Starts the app as the host does, on a clean data folder (or the folder of an earlier
+    /// session, to restart), and drives it with the host's commands.
+    /// </summary>
+    public class AppSession
+    {
+        public string DataFolder { get; }
+        public MainLoop Loop { get; }
+
+        public AppSession(string dataFolder = null, bool noSecureStorage = false)
+        {
+            DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "veldeTec-test-" + Guid.NewGuid().ToString("N"));
+            FileSystem.AppDataDirectory = DataFolder;
+            SecureStorage.IsUnsupported = noSecureStorage;
+            App.IsPro = Preferences.Get("comrentetecivEs1_IsUnlockAdvFeat", false);
+            App.aotk = "";
+            Loop = Headless.Init();
+            new App();
+            Loop.WaitIdle();
+            Screen.Render();
+        }
+
+        /// <summary>Carries out a host command and gives the screen after it.</summary>
+        public string Do(string command)
+        {
+            Assert.True(Driver.Execute(command), "nothing to " + command);
+            return Screen.Render();
+        }
+
+        public string Show() => Screen.Render();
+    }
+}
