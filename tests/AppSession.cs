@@ -39,5 +39,12 @@ namespace veldeTec.Tests
         }
 
         public string Show() => Screen.Render();
+
+        /// <summary>Runs the main loop until the app's task has its result.</summary>
+        public T Wait<T>(System.Threading.Tasks.Task<T> task)
+        {
+            while (!task.IsCompleted) Loop.WaitIdle();
+            return task.Result;
+        }
     }
 }

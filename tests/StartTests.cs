@@ -85,5 +85,27 @@ namespace veldeTec.Tests
             Assert.Contains("Advanced Filter plus (+) switch", screen);
             Assert.Contains("opened: " + App.uriA, app.Do("tap Tap here for features"));
         }
+    
+        [Fact]
+        public void TheShippedVerbsLoadOnceAndSavedRowsReplaceOrGetAnId()
+        {
+            var app = new AppSession();
+            var installed = Preferences.Get("comrentetecivEs1InitDbDate", System.DateTime.MinValue);
+            var rows = app.Wait(App.service.GetQryResult("SELECT * FROM Counter"));
+            Assert.Contains(rows, c => c.Inf == "essere" && c.Name == "IND. PRESENTE" && c.P1 == "sono");
+
+            var row = rows.First(c => c.Inf == "parlare" && c.Name == "IND. FUTURO");
+            row.P1 = "parlerò!";
+            app.Wait(App.service.AddNewCounter(row));
+            var item = app.Wait(App.serviceItems.AddNewItem(new Models.Item { Inf = "parlare", Name = "IND. FUTURO", Type = "0" }));
+            Assert.False(string.IsNullOrEmpty(item.Id));
+
+            var again = new AppSession(app.DataFolder);
+            var now = again.Wait(App.service.GetQryResult("SELECT * FROM Counter"));
+            Assert.Equal(rows.Count, now.Count);
+            Assert.Equal("parlerò!", now.First(c => c.ID == row.ID).P1);
+            Assert.Equal(installed, Preferences.Get("comrentetecivEs1InitDbDate", System.DateTime.MinValue));
+            Assert.Single(again.Wait(App.serviceItems.GetAllItems("0")));
+        }
     }
 }
