@@ -46,5 +46,13 @@ namespace veldeTec.Tests
             while (!task.IsCompleted) Loop.WaitIdle();
             return task.Result;
         }
+
+        /// <summary>Becomes Pro the legal way: the store holds the Pro purchase, then Add-ons restores it.</summary>
+        public string BecomePro()
+        {
+            Plugin.InAppBilling.InAppBillingImplementation.MarkOwned("it_irregular_verbs_unlock_adv_features");
+            Do("menu Add-ons");
+            return Do("tap RESTORE");
+        }
     }
 }

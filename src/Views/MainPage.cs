@@ -58,6 +58,7 @@ namespace veldeTec.Views
         {
             { MenuItemType.Profile, () => new ProfilePage() },
             { MenuItemType.Settings, () => new SettingsPage() },
+            { MenuItemType.AddOns, () => new AddOnsPage() },
             { MenuItemType.VerbsPrep, () => new TabbedPage(new TabbedPageViewModel("VERBO + PREPOSIZIONE", "verbPrep")) },
             { MenuItemType.About, () => new AboutPage() },
         };
