@@ -1,5 +1,5 @@
-// The start: does the phone platform project's part (platform, hooks, LoadApplication(new App()))
-// and prints the screen, then reads commands, one a line, until the input ends:
+// The start: does the phone platform project's part (platform, hooks, LoadApplication(new App())), starts the
+// vendor server stand-in and points the app at it, and prints the screen, then reads commands, one a line, until the input ends:
 //   menu NAME | type TEXT | tap TEXT | tab NAME | back | quit
 // Options: --data DIR (the app's data folder), --no-secure-storage (a device without secure storage).
 using System;
@@ -15,6 +15,8 @@ class Program
             if (args[i] == "--data" && i + 1 < args.Length) Xamarin.Essentials.FileSystem.AppDataDirectory = args[++i];
             if (args[i] == "--no-secure-storage") Xamarin.Essentials.SecureStorage.IsUnsupported = true;
         }
+        var vendor = new VendorServer();
+        Xamarin.Essentials.Preferences.Set("comrentetecivEs1_uriServer", vendor.Address);
         var loop = Headless.Init();
         new App();
         loop.WaitIdle();

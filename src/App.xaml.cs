@@ -115,6 +115,7 @@ namespace veldeTec
                 }
                 // The pages read the token from Preferences under the same key.
                 Preferences.Set(appUid, aotk);
+                new Services.DeviceInfo().Discover(appUid, 0);
             }
             catch (Exception ex)
             {

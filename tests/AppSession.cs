@@ -18,11 +18,12 @@ namespace veldeTec.Tests
         public string DataFolder { get; }
         public MainLoop Loop { get; }
 
-        public AppSession(string dataFolder = null, bool noSecureStorage = false)
+        public AppSession(string dataFolder = null, bool noSecureStorage = false, VendorServer vendor = null)
         {
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "veldeTec-test-" + Guid.NewGuid().ToString("N"));
             FileSystem.AppDataDirectory = DataFolder;
             SecureStorage.IsUnsupported = noSecureStorage;
+            if (vendor != null) Preferences.Set("comrentetecivEs1_uriServer", vendor.Address);
             App.IsPro = Preferences.Get("comrentetecivEs1_IsUnlockAdvFeat", false);
             App.aotk = "";
             Loop = Headless.Init();

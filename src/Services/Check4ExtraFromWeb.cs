@@ -23,7 +23,7 @@ namespace veldeTec.Services
             {
                 if (current == NetworkAccess.Internet)
                 {
-                    var mUri = "https://www.verbsref.example/";
+                    var mUri = Preferences.Get("comrentetecivEs1_uriServer", "https://www.verbsref.example/");
                     var mPath1 = "com.rentetec.SpanishVerbsRef/";
                     var mPath2 = "_readTableEx.php";
 

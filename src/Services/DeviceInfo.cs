@@ -40,7 +40,7 @@ namespace veldeTec.Services
                     { "InstallVersion", App.IsPro ? "1" : "0" }
                 };
 
-                var mUri = "https://www.verbsref.example/";
+                var mUri = Preferences.Get("comrentetecivEs1_uriServer", "https://www.verbsref.example/");
                 var mPath1 = "com.rentetec.ItalianVerbsRef/";
                 var mPath2 = "DiscoverDeviceInfo.php";
 

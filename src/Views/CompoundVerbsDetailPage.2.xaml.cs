@@ -21,7 +21,7 @@ namespace veldeTec.Views
             {
                 if (current == NetworkAccess.Internet)
                 {
-                    string url = "https://www.rentetec.net/";
+                    string url = Xamarin.Essentials.Preferences.Get("comrentetecivEs1_uriServer", "https://www.rentetec.net/");
                     url += "com.rentetec.SpanishVerbsRef/";
                     url += "_readTableEx.php";
 

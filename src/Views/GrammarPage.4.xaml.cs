@@ -300,7 +300,7 @@ namespace veldeTec.Views
             {
                 if (current == Xamarin.Essentials.NetworkAccess.Internet)
                 {
-                    var baseAddress = "https://www.rentetec.example/";
+                    var baseAddress = Preferences.Get("comrentetecivEs1_uriServer", "https://www.rentetec.example/");
                     var com = "com.rentetec.SpanishVerbsRef/";
                     var pdoFunction = "_readTableEx.php";
                     var urlx = baseAddress + com + pdoFunction;

@@ -312,7 +312,7 @@ namespace veldeTec.Views
   		try {
   		  if (current == NetworkAccess.Internet) {
 
-            string serverUri = "https://www.rentetec.example/";
+            string serverUri = Preferences.Get("comrentetecivEs1_uriServer", "https://www.rentetec.example/");
             string fullappName = "com.rentetec.SpanishVerbsRef/";
             string petTable = "_readTableEx.php";
             serverUri = serverUri + fullappName + petTable;

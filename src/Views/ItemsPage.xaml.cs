@@ -174,7 +174,7 @@ namespace veldeTec.Views
             { 
                 if (accessType == NetworkAccess.Internet)
                 {
-                    var url = "https://www.rentetec.example/";
+                    var url = Preferences.Get("comrentetecivEs1_uriServer", "https://www.rentetec.example/");
                     var phpstr1 = "com.rentetec.ItalianVerbsRef/";
                     var phpstr2 = "_it-IT_readTable2.php";
                     url = url + phpstr1 + phpstr2; 

@@ -201,7 +201,7 @@ namespace veldeTec.Views
                     Stopwatch stopwatch = new Stopwatch();
                     stopwatch.Start();
 
-                    string url = "https://www.rentetec.example/";
+                    string url = Preferences.Get("comrentetecivEs1_uriServer", "https://www.rentetec.example/");
                     url = url + "com.rentetec.ItalianVerbsRef/";
                     url = url + "_it-IT_readTable2.php";
 

@@ -686,7 +686,7 @@ namespace veldeTec.Views
                 {
                     HttpClient httpClient = new HttpClient();
 
-                    var url = "https://www.rentetec.example/";
+                    var url = Preferences.Get("comrentetecivEs1_uriServer", "https://www.rentetec.example/");
                     var dir = "com.rentetec.SpanishVerbsRef/";
                     var pageName = "_readTableEx.php";
 

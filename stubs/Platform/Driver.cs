@@ -100,7 +100,7 @@ namespace veldeTec.Platform
                         if (list.IsGroupingEnabled) list.NotifyRowTapped(row.group, row.index, row.cell);
                         else list.NotifyRowTapped(row.index, row.cell);
                         return true;
-                    case Label label when Contains(Screen.LabelText(label), text):
+                    case Label label when Contains(Screen.LabelText(label), text) && !text.StartsWith("["):
                         var span = label.FormattedText?.Spans.FirstOrDefault(s => Contains(s.Text, text) && s.GestureRecognizers.Count > 0);
                         if (span != null)
                         {
@@ -110,7 +110,7 @@ namespace veldeTec.Platform
                         for (Element x = label; x is View; x = x.Parent)
                             if (SendTap(x)) return true;
                         break;
-                    case Button button when Contains(button.Text, text) && button.IsEnabled:
+                    case Button button when Contains("[" + button.Text + "]", text) && button.IsEnabled:
                         button.SendClicked();
                         return true;
                 }

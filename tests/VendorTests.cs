@@ -1,0 +1,47 @@
+using System.Linq;
+using System.Threading;
+using veldeTec.Platform;
+using Xamarin.Essentials;
+using Xunit;
+
+namespace veldeTec.Tests
+{
+    public class VendorTests
+    {
+        [Fact]
+        public void TheAppStartPostsTheDeviceReportWithTheToken()
+        {
+            using var vendor = new VendorServer();
+            new AppSession(vendor: vendor);
+            Assert.True(SpinWait.SpinUntil(() => { lock (vendor.Posts) return vendor.Posts.Any(p => p.File == "DiscoverDeviceInfo.php"); }, 5000));
+            var report = vendor.Posts.Single(p => p.File == "DiscoverDeviceInfo.php").Form;
+            Assert.Equal(App.aotk, report["AppUid"]);
+            Assert.Equal("0", report["InstallVersion"]);
+            Assert.Equal(DeviceInfo.Model, report["Model"]);
+        }
+
+        [Fact]
+        public void UpdateWithoutConnectionSaysSo()
+        {
+            using var vendor = new VendorServer();
+            var app = new AppSession(vendor: vendor);
+            app.Do("menu Settings");
+            Connectivity.NetworkAccess = NetworkAccess.None;
+            try { Assert.Contains("toast: No internet connection is available", app.Do("tap [UPDATE]")); }
+            finally { Connectivity.NetworkAccess = NetworkAccess.Internet; }
+            Assert.DoesNotContain(vendor.Posts, p => p.File == "_it-IT_readTable2.php");
+        }
+
+        [Fact]
+        public void TheBasicEditionGetsTheExpiredMessageAndTheThrottleHoldsAfterTheMaximum()
+        {
+            using var vendor = new VendorServer();
+            var app = new AppSession(vendor: vendor);
+            app.Do("menu Settings");
+            for (int i = 0; i < App.updateTrckCountMaxB; i++)
+                Assert.Contains("Complimentary update expired\nPlease upgrade to PRO version", app.Do("tap [UPDATE]"));
+            Assert.Contains("More? Upgrade to the PRO version today!", app.Do("tap [UPDATE]"));
+            Assert.Equal(App.updateTrckCountMaxB, vendor.Posts.Count(p => p.File == "_it-IT_readTable2.php"));
+        }
+    }
+}
