@@ -1,5 +1,6 @@
 // The start: does the phone platform project's part (platform, hooks, LoadApplication(new App())), starts the
-// vendor server stand-in and points the app at it, and prints the screen, then reads commands, one a line, until the input ends:
+// vendor server stand-in and points the app at it, and prints the screen, then reads commands, one a line,
+// until the input ends:
 //   menu NAME | type TEXT | tap TEXT | tab NAME | back | quit
 // Options: --data DIR (the app's data folder), --no-secure-storage (a device without secure storage).
 using System;

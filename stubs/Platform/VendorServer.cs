@@ -146,14 +146,14 @@ namespace veldeTec.Platform
             var tense = tenses.TryGetValue(code, out var t) ? t : code;
             var grammar = code.StartsWith("K") ? "KG" : code;
             var rows = new[] { "formazione", "uso", "esempi", "eccezioni" }.Select((b, i) => new ExCounter {
-                Name = grammar, Inf = inf, Header = "LA GRAMMATICA", Block = (i + 1).ToString(), Text = tense + ": " + b }).ToList();
+                Lang = words[0], Name = grammar, Inf = inf, Header = "LA GRAMMATICA", Block = (i + 1).ToString(), Text = tense + ": " + b }).ToList();
             if (code == "KG")
                 return rows;
             var subject = inf == "-" ? tense : inf;
-            rows.Add(new ExCounter { Name = code, Inf = inf, Header = "Approfondimenti", Title = subject + " online",
-                Subtitle = "http://dizionario.verbsref.example/it/" + Uri.EscapeDataString(subject), Text = "Altri esempi di " + subject + " (" + tense + ")." });
-            rows.Add(new ExCounter { Name = code, Inf = inf, Header = "Approfondimenti", Title = "Esempio",
-                Subtitle = tense + ", " + subject, Text = "Una frase con " + subject + "." });
+            rows.Add(new ExCounter { Lang = words[0], Name = code, Inf = inf, Header = "Approfondimenti", Title = subject + " online",
+                Subtitle = "http://dizionario.verbsref.example/it/" + Uri.EscapeDataString(subject), Text = "Altri esempi di " + subject + "." });
+            rows.Add(new ExCounter { Lang = words[0], Name = code, Inf = inf, Header = "Approfondimenti", Title = "Esempio",
+                Subtitle = tense + (inf == "-" ? "" : ", " + inf), Text = "Una frase con " + subject + "." });
             return rows;
         }
     }
