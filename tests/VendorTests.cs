@@ -43,5 +43,18 @@ namespace veldeTec.Tests
             Assert.Contains("More? Upgrade to the PRO version today!", app.Do("tap [UPDATE]"));
             Assert.Equal(App.updateTrckCountMaxB, vendor.Posts.Count(p => p.File == "_it-IT_readTable2.php"));
         }
+
+        [Fact]
+        public void AProInstallDownloadsTheNewRows()
+        {
+            using var vendor = new VendorServer();
+            var app = new AppSession(vendor: vendor);
+            app.BecomePro();
+            app.Do("menu Settings");
+            Assert.Contains("Update successful", app.Do("tap [UPDATE]"));
+            var rows = app.Wait(App.service.GetQryResult("SELECT * FROM Counter"));
+            Assert.Equal(vendor.Counters.Count, rows.Count);
+            Assert.Contains(rows, c => c.Inf == "cantare" && c.Name == "IND. PRESENTE" && c.P3 == "canta");
+        }
     }
 }
