@@ -2,7 +2,8 @@
 // vendor server stand-in and points the app at it, and prints the screen, then reads commands, one a line,
 // until the input ends:
 //   menu NAME | type TEXT | tap TEXT | tab NAME | back | quit
-// Options: --data DIR (the app's data folder), --no-secure-storage (a device without secure storage).
+// Options: --data DIR (the app's data folder), --no-secure-storage (a device without secure storage),
+// --offline (no Internet connection).
 using System;
 using veldeTec;
 using veldeTec.Platform;
@@ -15,6 +16,7 @@ class Program
         {
             if (args[i] == "--data" && i + 1 < args.Length) Xamarin.Essentials.FileSystem.AppDataDirectory = args[++i];
             if (args[i] == "--no-secure-storage") Xamarin.Essentials.SecureStorage.IsUnsupported = true;
+            if (args[i] == "--offline") Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
         }
         var vendor = new VendorServer();
         Xamarin.Essentials.Preferences.Set("comrentetecivEs1_uriServer", vendor.Address);
