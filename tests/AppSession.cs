@@ -18,12 +18,16 @@ namespace veldeTec.Tests
         public string DataFolder { get; }
         public MainLoop Loop { get; }
 
+        /// <summary>The vendor server stand-in of sessions that do not start their own.</summary>
+        static readonly VendorServer SharedVendor = new VendorServer();
+
         public AppSession(string dataFolder = null, bool noSecureStorage = false, VendorServer vendor = null)
         {
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "veldeTec-test-" + Guid.NewGuid().ToString("N"));
             FileSystem.AppDataDirectory = DataFolder;
             SecureStorage.IsUnsupported = noSecureStorage;
-            if (vendor != null) Preferences.Set("comrentetecivEs1_uriServer", vendor.Address);
+            Connectivity.NetworkAccess = NetworkAccess.Internet;
+            Preferences.Set("comrentetecivEs1_uriServer", (vendor ?? SharedVendor).Address);
             App.IsPro = Preferences.Get("comrentetecivEs1_IsUnlockAdvFeat", false);
             App.aotk = "";
             Loop = Headless.Init();
