@@ -3,7 +3,7 @@ using Xamarin.Forms.Xaml;
 
 namespace veldeTec.Views
 {
-	public partial class GrammarPage : TabbedPage
+	public partial class GrammarPage : Xamarin.Forms.TabbedPage
 	{
         #region Methods
         // performed when the user wants to change the zoom for a conjugation column

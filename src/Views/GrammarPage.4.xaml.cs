@@ -10,6 +10,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using DeviceInfo = Xamarin.Essentials.DeviceInfo;
+using ScrollView = Xamarin.Forms.ScrollView;
 
 using Newtonsoft.Json;
 
@@ -21,7 +22,7 @@ using System.Threading.Tasks;
 
 namespace veldeTec.Views
 {
-    public partial class GrammarPage : TabbedPage
+    public partial class GrammarPage : Xamarin.Forms.TabbedPage
     {
         #region Grammar
         /// <summary>

@@ -3,12 +3,11 @@ using System.Linq;
 using System.Xml.Serialization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Plugin.TextToSpeech;
 using veldeTec.Services;
 
 namespace veldeTec.Views
 {
-    public partial class GrammarPage : TabbedPage
+    public partial class GrammarPage : Xamarin.Forms.TabbedPage
     {
         /// <summary>
         /// Tab-change handler: stores the index of the now-current child page, shows a notice in

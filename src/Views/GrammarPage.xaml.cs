@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -10,9 +11,17 @@ using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace veldeTec.Views
 {
-    public partial class GrammarPage : TabbedPage
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class GrammarPage : Xamarin.Forms.TabbedPage
     {
         protected int currentPageIndex { get; set; }
+
+        ViewModels.GrammarViewModel viewModel;
+        double _width;
+        double _height;
+        string _orientation = "Portrait";
+        bool[] _isWebDownload = new bool[10];
+        public List<ExCounter> exCounter = new List<ExCounter>();
 
         public GrammarPage()
         {
@@ -140,6 +149,16 @@ namespace veldeTec.Views
                 };
                 sloT9.IsVisible = sloT9g.IsVisible = false;
                 osloT9.Children.Add(lab);
+            }
+        }
+
+        protected void ShowColumnsInLandscape()
+        {
+            StackOrientation sOrient = (_orientation == "Portrait") ? StackOrientation.Vertical : StackOrientation.Horizontal;
+
+            foreach (StackLayout sl in new[] { sloT0, sloT1, sloT2, sloT3, sloT4, sloT5, sloT6, sloT7, sloT9 })
+            {
+                sl.Orientation = sOrient;
             }
         }
 
