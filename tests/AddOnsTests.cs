@@ -35,7 +35,7 @@ namespace veldeTec.Tests
             Assert.Contains("Group 2: -ere verbs\nswitch: on\n", app.Do("tap VERB GROUP"));
 
             var again = new AppSession(app.DataFolder);
-            Assert.Contains("expand/collapse dictionary\nswitch: off\n", again.Do("menu Profile"));
+            Assert.Contains("expand/collapse dictionary\nswitch: on\n", again.Do("menu Profile"));
         }
     }
 }

@@ -43,6 +43,25 @@ namespace veldeTec.Tests
         }
 
         [Fact]
+        public void AfterARestoredProPurchaseTheProTabsAndTextsShow()
+        {
+            var app = new AppSession();
+            app.BecomePro();
+            app = new AppSession(app.DataFolder);
+            app.Do("menu Grammar");
+            app.Do("tab PRESENTE");
+            Assert.Contains("a rising tone", app.Do("tap LA GRAMMATICA"));
+            foreach (var (tab, text, ending) in new[] { ("CONG. PRESENTE", "(T6) Il congiuntivo", "-iate"),
+                ("CONG. IMPERFETTO", "(T7) Il congiuntivo imperfetto", "-assero"), ("IMPERATIVO", "ORDER TO SELF", "-ino") })
+            {
+                Assert.DoesNotContain("(PRO Version only)", app.Do("tab " + tab));
+                var screen = app.Do("tap LA GRAMMATICA");
+                Assert.Contains(text, screen);
+                Assert.Contains("\n" + ending + "\n", screen);
+            }
+        }
+
+        [Fact]
         public void TappingASectionHeaderExpandsAndCollapsesIt()
         {
             var app = new AppSession();
