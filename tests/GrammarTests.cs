@@ -50,9 +50,10 @@ namespace veldeTec.Tests
             app = new AppSession(app.DataFolder);
             app.Do("menu Grammar");
             app.Do("tab PRESENTE");
-            Assert.Contains("a rising tone", app.Do("tap LA GRAMMATICA"));
-            foreach (var (tab, text, ending) in new[] { ("CONG. PRESENTE", "(T6) Il congiuntivo", "-iate"),
-                ("CONG. IMPERFETTO", "(T7) Il congiuntivo imperfetto", "-assero"), ("IMPERATIVO", "ORDER TO SELF", "-ino") })
+            // Online, the vendor server's grammar blocks take the place of the shipped texts.
+            Assert.Contains("indicativo presente: formazione", app.Do("tap LA GRAMMATICA"));
+            foreach (var (tab, text, ending) in new[] { ("CONG. PRESENTE", "congiuntivo presente: uso", "-iate"),
+                ("CONG. IMPERFETTO", "congiuntivo imperfetto: uso", "-assero"), ("IMPERATIVO", "ORDER TO SELF", "-ino") })
             {
                 Assert.DoesNotContain("(PRO Version only)", app.Do("tab " + tab));
                 var screen = app.Do("tap LA GRAMMATICA");

@@ -21,6 +21,7 @@ namespace veldeTec.Platform
         /// <summary>Makes the calling thread the main thread.</summary>
         public static MainLoop Install()
         {
+            HttpWatch.Start();
             Current = new MainLoop { Thread = Thread.CurrentThread };
             SetSynchronizationContext(Current);
             return Current;
@@ -63,9 +64,38 @@ namespace veldeTec.Platform
                     continue;
                 }
                 var quiet = clock.ElapsedMilliseconds - last;
-                if (Volatile.Read(ref operations) <= 0 ? quiet >= 40 : quiet >= busyQuietMs)
+                if (HttpWatch.InFlight > 0 && quiet < maxMs)
+                    continue;
+                if (Volatile.Read(ref operations) <= 0 ? quiet >= 60 : quiet >= busyQuietMs)
                     return;
             }
         }
+    }
+
+    /// <summary>Counts the app's HTTP requests in flight, so that waiting for idle waits for their answers.</summary>
+    sealed class HttpWatch : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+    {
+        static int inFlight, started;
+        public static int InFlight => Volatile.Read(ref inFlight);
+
+        public static void Start()
+        {
+            if (Interlocked.Exchange(ref started, 1) == 0)
+                DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
+        }
+
+        public void OnNext(DiagnosticListener listener)
+        {
+            if (listener.Name == "HttpHandlerDiagnosticListener") listener.Subscribe(this);
+        }
+
+        public void OnNext(KeyValuePair<string, object> e)
+        {
+            if (e.Key == "System.Net.Http.HttpRequestOut.Start") Interlocked.Increment(ref inFlight);
+            else if (e.Key == "System.Net.Http.HttpRequestOut.Stop") Interlocked.Decrement(ref inFlight);
+        }
+
+        public void OnCompleted() { }
+        public void OnError(Exception error) { }
     }
 }

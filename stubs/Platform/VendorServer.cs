@@ -122,7 +122,7 @@ namespace veldeTec.Platform
                 return (200, JsonConvert.SerializeObject(new[] { new ExCounter { Name = Config, Text = Tracking } }
                     .Concat(Dictionaries.Select(d => new ExCounter { Name = d.Key, Text = d.Value }))));
             if (file == "_readTableEx.php" && mode == "5")
-                return (200, JsonConvert.SerializeObject(Extras(form["gplaystr"].Split(' '))));
+                return (200, JsonConvert.SerializeObject(Extras(form["gplaystr"].Split(' '), form["InstallVersion"] == "1")));
             if (file == "_readTableEx.php" && mode == "6")
                 return (200, "");
             if (file == "_it-IT_readTable2.php" && (mode == "3" || mode == "1"))
@@ -136,17 +136,18 @@ namespace veldeTec.Platform
         }
 
         /// <summary>
-        /// gplaystr is "lang code infinitive ...": the grammar blocks 1-4 of the tense code (Name "KG" for
-        /// the compound codes K*), then a section with a linked title and a titled example.
+        /// gplaystr is "lang code infinitive ...": for a Pro install the grammar blocks 1-4 of the tense code
+        /// (Name "KG" for the compound codes K*), then a section with a linked title and a titled example.
         /// </summary>
-        List<ExCounter> Extras(string[] words)
+        List<ExCounter> Extras(string[] words, bool pro)
         {
             var code = words[1];
             var inf = words.Length > 2 ? words[2] : "-";
             var tense = tenses.TryGetValue(code, out var t) ? t : code;
             var grammar = code.StartsWith("K") ? "KG" : code;
             var rows = new[] { "formazione", "uso", "esempi", "eccezioni" }.Select((b, i) => new ExCounter {
-                Lang = words[0], Name = grammar, Inf = inf, Header = "LA GRAMMATICA", Block = (i + 1).ToString(), Text = tense + ": " + b }).ToList();
+                Lang = words[0], Name = grammar, Inf = inf, Header = "LA GRAMMATICA", Block = (i + 1).ToString(), Text = tense + ": " + b })
+                .Where(r => pro).ToList();
             if (code == "KG")
                 return rows;
             var subject = inf == "-" ? tense : inf;
