@@ -9,7 +9,7 @@ using Xamarin.Forms;
 
 namespace veldeTec.Views
 {
-    public partial class TabbedPageBreakdown : TabbedPage
+    public partial class TabbedPageBreakdown : Xamarin.Forms.TabbedPage
     {
         /// <summary>
         /// Builds one tab per tense for the current verb. The selected tense comes first, then the
@@ -1120,7 +1120,7 @@ namespace veldeTec.Views
                     chartLayout.Children.Add(_pr2, tag3, tag2);
 
                     _pr2.GestureRecognizers
-                        .Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked2(r.P1); }) });
+                        .Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked2(r.Name); }) });
 
                     var lblfav = new Label
                     {
@@ -1132,7 +1132,7 @@ namespace veldeTec.Views
                     // the last tab's heart.
                     LoadItemsCommand = new Command(() =>
                     {
-                        lblfav.Text = "♡";
+                        ShowQryResults_Favourites(viewModel.counter.Inf, r.Name, "1", lblfav);
                     });
 
                     LoadItemsCommand.Execute(null);
@@ -1140,7 +1140,7 @@ namespace veldeTec.Views
                     chartLayout.Children.Add(lblfav, tag4, tag2);
                     
                     lblfav.GestureRecognizers
-                          .Add(new TapGestureRecognizer { Command = new Command(LoadIsFavoriteAsync) });
+                          .Add(new TapGestureRecognizer { Command = new Command(LoadIsFavoriteAsync), CommandParameter = lblfav });
                     
                     chartLayout.Children.Add(tenseLabel, tag0, tag2++);
                     Grid.SetColumnSpan(tenseLabel, 4);

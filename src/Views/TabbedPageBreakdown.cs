@@ -9,8 +9,7 @@ using Xamarin.Forms;
 
 namespace veldeTec.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class TabbedPageBreakdown : TabbedPage
+    public partial class TabbedPageBreakdown : Xamarin.Forms.TabbedPage
     {
         private void InitializeComponent()
         {

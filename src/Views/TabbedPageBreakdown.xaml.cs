@@ -26,8 +26,7 @@ using Grid = Xamarin.Forms.Grid;
 
 namespace veldeTec.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class TabbedPageBreakdown : TabbedPage
+    public partial class TabbedPageBreakdown : Xamarin.Forms.TabbedPage
     {
         /* --- navigate swipe ---  */
         protected int currentPageIndex { get; set; }
@@ -130,169 +129,7 @@ namespace veldeTec.Views
             };
             /* --- navigate swipe ---  */
 
-            paintTabs();
-        }
-        private async void paintTabs()
-        {
-            var lstItems = await ShowQryResults_ItemDetailView();
-            var item2 = new Counter();
-            // Only the first matching row is used. The query filters on Inf and Type '0', so one
-            // row per infinitive is expected here.
-            item2 = lstItems[0];
-
-            int nTense = 0;
-
-            while (nTense <= 7)
-            {
-                var label1 = (Label)this.FindByName("_ggnotes10" + nTense.ToString());
-
-                // The post-increment reads nTense before advancing it. The label name above and
-                // the case chosen both use the same value, 0 through 7, and the loop ends after
-                // case 7 raises it to 8.
-                switch (nTense++)
-                {
-                    case 0:
-                        label1.Text = "presente\nindicativo";
-                        // With API access the grammar notes come from the server. Otherwise the
-                        // locally stored Eeffi text is shown with the 📣 marker stripped.
-                        if (this.viewModel.canApiAccess)
-                        {
-                            RunCheck4ExtraFromWeb2("IND. PRESENTE", item2.Inf, true);
-                        } else
-                        {
-                            if (!string.IsNullOrWhiteSpace(item2.Eeffi1))
-                            {
-                                if (item2.Eeffi1.Contains("📣"))
-                                {
-                                    item2.Eeffi1 = item2.Eeffi1.Replace("📣", "");
-                                }
-                                _ggnotes_001.Text = item2.Eeffi1;
-                            }
-                        }                        
-                        break;
-                    case 1:
-                        label1.Text = "pretérito\nimperfecto";
-                        if (this.viewModel.canApiAccess)
-                        {
-                            RunCheck4ExtraFromWeb2("IND. IMPERFETTO", item2.Inf, true);
-                        } else
-                        {
-                            // A stored "-" means "no note for this tense", and the label is left
-                            // as it is.
-                            if (item2.Eeffi2 != "-")
-                            {
-                                if (item2.Eeffi2.Contains("📣"))
-                                {
-                                    item2.Eeffi2 = item2.Eeffi2.Replace("📣", "");
-                                }
-                                _ggnotes_011.Text = item2.Eeffi2;
-                            }
-                        }
-                        break;
-                    case 2:
-                        label1.Text = "pretérito\nindefinido";
-                        if (this.viewModel.canApiAccess)
-                        {
-                            RunCheck4ExtraFromWeb2("IND. PASSATO REMOTO", item2.Inf, true);
-                        } else 
-                        {
-                            if (item2.Eeffi3 != "-")
-                            {
-                                if (item2.Eeffi3.Contains("📣"))
-                                {
-                                    item2.Eeffi3 = item2.Eeffi3.Replace("📣", "");
-                                }
-                                _ggnotes_021.Text = item2.Eeffi3;
-                            }
-                        }
-                        break;
-                    case 3:
-                        label1.Text = "futuro";
-                        if (this.viewModel.canApiAccess)
-                        {
-                            RunCheck4ExtraFromWeb2("IND. FUTURO", item2.Inf, true);
-                        } else 
-                        {
-                            if (item2.Eeffi4 != "-")
-                            {
-                                if (item2.Eeffi4.Contains("📣"))
-                                {
-                                    item2.Eeffi4 = item2.Eeffi4.Replace("📣", "");
-                                }
-                                _ggnotes_031.Text = item2.Eeffi4;
-                            }
-                        }
-                        break;
-                    case 4:
-                        label1.Text = "condicional";
-                        if (this.viewModel.canApiAccess)
-                        {
-                            RunCheck4ExtraFromWeb2("IND. CONDIZIONALE", item2.Inf, true);
-                        } else 
-                        {
-                            if (item2.Eeffi5 != "-")
-                            {
-                                if (item2.Eeffi5.Contains("📣"))
-                                {
-                                    item2.Eeffi5 = item2.Eeffi5.Replace("📣", "");
-                                }
-                                _ggnotes_041.Text = item2.Eeffi5;
-                            }
-                        }
-                        break;
-                    case 5:
-                        label1.Text = "presente";
-                        if (this.viewModel.canApiAccess)
-                        {
-                            RunCheck4ExtraFromWeb2("CONG. PRESENTE", item2.Inf, true);
-                        } else 
-                        {
-                            if (item2.Eeffi6 != "-")
-                            {
-                                if (item2.Eeffi6.Contains("📣"))
-                                {
-                                    item2.Eeffi6 = item2.Eeffi6.Replace("📣", "");
-                                }
-                                _ggnotes_051.Text = item2.Eeffi6;
-                            }
-                        }
-                        break;
-                    case 6:
-                        label1.Text = "pretérito\nimperfecto";
-                        if (this.viewModel.canApiAccess)
-                        {
-                            RunCheck4ExtraFromWeb2("CONG. IMPERFETTO", item2.Inf, true);
-                        } else 
-                        {
-                            if (item2.Eeffi7 != "-")
-                            {
-                                if (item2.Eeffi7.Contains("📣"))
-                                {
-                                    item2.Eeffi7 = item2.Eeffi7.Replace("📣", "");
-                                }
-                                _ggnotes_061.Text = item2.Eeffi7;
-                            }
-                        }
-                        break;
-                    case 7:
-                        label1.Text = "imperativo";
-                        if (this.viewModel.canApiAccess)
-                        {
-                            RunCheck4ExtraFromWeb2("IMPERATIVO", item2.Inf, true);
-                        } else 
-                        {
-                            if (item2.Eeffi8 != "-")
-                            {
-                                if (item2.Eeffi8.Contains("📣"))
-                                {
-                                    item2.Eeffi8 = item2.Eeffi8.Replace("📣", "");
-                                }
-                                _ggnotes_071.Text = item2.Eeffi8;
-                            }
-                        }
-                        break;
-                }
-            }
+            ShowRegVerbStack1();
         }
         /// <summary>
         /// Doubles each single quote so the value can sit inside a '...' SQL literal; for example
@@ -425,8 +262,33 @@ namespace veldeTec.Views
                 await Xamarin.Essentials.Clipboard.SetTextAsync(word);
                 DependencyService.Get<IMessage>().ShortAlert(msg);
 
-                await CrossTextToSpeech.Current.Speak(word);
+                await CrossTextToSpeech.Current.Speak(word, locale);
             }
+        }
+
+        // Taps flash, copy and speak; SayItOut still asks Settings' hints switch.
+        bool speakerSettings = true;
+
+        /// <summary>
+        /// A tapped form: its row flashes, the forms of its table change size and, with hints on,
+        /// the form is copied and spoken. n (infinitive row) and algo0 (participle row) change nothing.
+        /// </summary>
+        void OnLabelClicked(Label label, List<Label> labels, bool TTSCopy, int n = 0, bool algo0 = false)
+        {
+            var grid = (Grid)label.Parent;
+            var boxView = grid.Children.OfType<BoxView>().First(b => Grid.GetRow(b) == Grid.GetRow(label));
+            OnClickExtra(grid.ColumnDefinitions[0], grid.ColumnDefinitions[1], label.Text, boxView, labels, TTSCopy);
+        }
+
+        void OnLabelClicked2(string tense)
+        {
+            Save_ClickedNote(viewModel.counter.Inf, tense, new veldeTec.Misc.util());
+        }
+
+        // The heart is tapped on the tab in view, whose title is its tense.
+        void LoadIsFavoriteAsync(object TagFav)
+        {
+            Save_Clicked((Label)TagFav, viewModel.counter.Inf, CurrentPage.Title);
         }
 
         async void Save_Clicked(Label TagFav, string inf, string tense)

@@ -110,6 +110,8 @@ namespace veldeTec.Platform
                         for (Element x = label; x is View; x = x.Parent)
                             if (SendTap(x)) return true;
                         break;
+                    case Image image when Contains((image.Source as FileImageSource)?.File, text) && SendTap(image):
+                        return true;
                     case Button button when Contains("[" + button.Text + "]", text) && button.IsEnabled:
                         button.SendClicked();
                         return true;

@@ -76,6 +76,7 @@ namespace veldeTec.Platform
                 case SearchBar search: sb.AppendLine("search: " + search.Text); return;
                 case Editor editor: sb.AppendLine("editor: " + editor.Text); return;
                 case Entry entry: sb.AppendLine("entry: " + entry.Text); return;
+                case Image image when image.GestureRecognizers.Count > 0: sb.AppendLine("image: " + (image.Source as FileImageSource)?.File); return;
                 case ListView list:
                     foreach (var row in Rows(list)) sb.AppendLine("row: " + row.text);
                     return;
