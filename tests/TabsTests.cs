@@ -77,5 +77,14 @@ namespace veldeTec.Tests
             app.Do("tap Cancel");
             Assert.Contains("toast: Untagged as favourite", app.Do("tap ❤"));
         }
+
+        [Fact]
+        public void ASelectedGerundOpensOnGeneralAndIsBuiltOnce()
+        {
+            var app = new AppSession();
+            app.Do("menu About");
+            Assert.Contains("tabs: [GENERAL] | IND. PRESENTE | IND. IMPERFETTO", Open(app, "parlare", "GERUNDIO"));
+            Assert.Empty(app.Loop.Errors);
+        }
     }
 }

@@ -201,12 +201,13 @@ namespace veldeTec.Views
             }
             
 
-            // The selected tense is always the first entry of `pvc`, so it becomes the first tab.
+            // The selected tense is always the first entry of `pvc`, so it becomes the first tab; a
+            // selected participle or gerund is not added twice below.
             pvc.Add(ce);
 
             // The participle group follows right after the selected tense. This keeps participle
             // and gerund adjacent in `pvc`, which the GENERAL block depends on.
-            if (pa3.Count > 0)
+            if (pa3.Count > 0 && !item.Name.Equals("PARTICIPIO"))
             {
                 ce = new Counter
                      { Inf = pa3[0].Inf, Name = pa3[0].Name, IsIrreg = pa3[0].IsIrreg };
@@ -257,7 +258,7 @@ namespace veldeTec.Views
             }
 
             // The gerund group comes right after the participle group.
-            if (pa4.Count > 0)
+            if (pa4.Count > 0 && !item.Name.Equals("GERUNDIO"))
             {
                 ce = new Counter
                      { Inf = pa4[0].Inf, Name = pa4[0].Name, IsIrreg = pa4[0].IsIrreg };
