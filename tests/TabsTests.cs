@@ -24,6 +24,7 @@ namespace veldeTec.Tests
         {
             var app = new AppSession();
             app.Do("menu Settings");
+            app.Do("menu About");
             var screen = Open(app, "parlare", "IND. FUTURO");
             Assert.Contains("tabs: [IND. FUTURO] | GENERAL | IND. PRESENTE | IND. IMPERFETTO | IND. PASSATO REMOTO | IND. CONDIZIONALE | CONG. PRESENTE | CONG. IMPERFETTO | IMPERATIVO\n", screen);
             Assert.Contains("IND. FUTURO *\nio\nparl-erò\n-erò\ntu\nparl-erai\n-erai\n", screen);
@@ -36,8 +37,10 @@ namespace veldeTec.Tests
             Assert.Contains("IND. PRESENTE\nio\nvado\n-o\n", screen);
             Assert.Contains("IND. PASSATO PROSSIMO\nsono andato/a\nsei andato/a\nè andato/a\nsiamo andati/e\n", screen);
 
+            app.Do("menu Settings");
+            app.Do("tap Toggle dash");
             screen = Open(app, "lavarsi", "IND. PRESENTE");
-            Assert.Contains("io\nmi lav-o\n-o\ntu\nti lav-i\n", screen);
+            Assert.Contains("io\nmi lavo\n-o\ntu\nti lavi\n", screen);
             Assert.Contains("mi sono lavato/a  |  ho lavato\n", screen);
             Assert.Contains("IMPERATIVO ... (PRO Version only)", app.Do("tab IMPERATIVO"));
         }
