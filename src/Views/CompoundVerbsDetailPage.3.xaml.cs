@@ -5,9 +5,17 @@ using Xamarin.Forms.Xaml;
 
 namespace veldeTec.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CompoundVerbsDetailPage : ContentPage
     {
+        ToolbarItem TagFav;
+        Label lbl, linf, lg, lp, lbGInf, lbGGerundio, lbGParticipio, idlblSubTitle, lp1, lp1a, lp2, lp2a, lp3, lp3a, lp4, lp4a, lp5, lp5a, lp6, lp6a;
+        Label laux, ldict, lgrammar, lbgrammar, lbgrammar1, lbgrammar2, lbgrammar3;
+        AdMobView admob;
+        StackLayout idpslo, idpsloHV;
+        Grid idpsloG2, gaux, gdict, ggrammar;
+        ColumnDefinition gvC0;
+        RowDefinition gvR0, gvR1, gvR2, gvR3;
+
         /// <summary>
         /// Builds the page in code. Each named element is registered in the page's NameScope so
         /// FindByName works, and gets that name as its StyleId when it has none. The Priority
@@ -35,7 +43,7 @@ namespace veldeTec.Views
             Resources = new ResourceDictionary();
             Resources.Add("Priority1", priority1);
             Resources.Add("Priority2", priority2);
-            SetBinding(Page.TitleProperty, "Title");
+            this.SetBinding(Page.TitleProperty, "Title");
 
             var favouriteItem = new ToolbarItem { Order = ToolbarItemOrder.Primary, Priority = priority1 };
             favouriteItem.Clicked += Save_Clicked;

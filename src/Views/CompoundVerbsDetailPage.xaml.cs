@@ -18,6 +18,7 @@ namespace veldeTec.Views
 	double _width      = 0;
 	double _height     = 0;
 	string _orientation = "Portrait";
+	bool _isInitOrientation = false;
 
 	CompoundVerbsDetailViewModel viewModel;
       	private string mInf = "";
@@ -227,7 +228,7 @@ namespace veldeTec.Views
 			DateTime itemLastAccess2Del = DateTime.Now;
 			// Only the first row is read; because of the ascending LastAccess order, that is the
 			// oldest favourite.
-			foreach (var item in items) { itemInf2Del = item.Inf; itemName2Del = item.Name; itemLastAccess2Del = item.LastAccess; break; } // use the first due to ordering
+			foreach (var itm in items) { itemInf2Del = itm.Inf; itemName2Del = itm.Name; itemLastAccess2Del = itm.LastAccess; break; } // use the first due to ordering
 			// Deletes every row of the oldest infinitive and tense pair, including duplicates, not
 			// just the one row read above.
 			mQry = "SELECT * FROM Item WHERE  Inf = '" + EscapeSql(itemInf2Del) + "' AND  Name = '" + EscapeSql(itemName2Del) + "' AND  Type = '" + marker + "'";

@@ -348,6 +348,8 @@ namespace veldeTec.Views
                                     _Type = "CONG. TRAPASSATO";
                                     if (!App.IsPro) continue;
                                     break;
+                                default:
+                                    continue;
                             }
                             m.Name = _Type;
                             string add = "";

@@ -49,7 +49,7 @@ namespace veldeTec.Platform
         static bool Type(string text)
         {
             var page = Content();
-            foreach (var e in Screen.Elements(page))
+            foreach (var e in Screen.Elements(NavigationPage.GetTitleView(Screen.Top)).Concat(Screen.Elements(page)))
             {
                 switch (e)
                 {

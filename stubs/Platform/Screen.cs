@@ -47,6 +47,7 @@ namespace veldeTec.Platform
                 sb.AppendLine("tabs: " + string.Join(" | ", tabs.Children.Select(c => c == tabs.CurrentPage ? "[" + c.Title + "]" : c.Title)));
                 page = tabs.CurrentPage;
             }
+            Visit(NavigationPage.GetTitleView(page), sb);
             if (page is ContentPage content)
                 Visit(content.Content, sb);
             foreach (var item in page?.ToolbarItems ?? new List<ToolbarItem>())
