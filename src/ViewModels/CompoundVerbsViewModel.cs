@@ -1,6 +1,4 @@
-using System;
 using System.Collections.ObjectModel;
-using System.Threading.Tasks;
 using Xamarin.Forms;
 
 using veldeTec.Models;
@@ -8,8 +6,8 @@ using veldeTec.Models;
 namespace veldeTec.ViewModels
 {
     /// <summary>
-    /// The compound verbs list. Its default list is the participles, which the page's search turns
-    /// into compound tenses.
+    /// The compound verbs list, filled by the page's search. The list refreshes (the page's
+    /// BeginRefresh on each search) by emptying, so the search's rows are the only ones shown.
     /// </summary>
     public class CompoundVerbsViewModel : BaseViewModel
     {
@@ -20,30 +18,7 @@ namespace veldeTec.ViewModels
         {
             Title = "COMPOUND VERBS";
             Items = new ObservableCollection<Counter>();
-            LoadItemsCommand = new Command(async () => await ExecuteLoadItemsCommand());
-        }
-
-        async Task ExecuteLoadItemsCommand()
-        {
-            if (IsBusy)
-                return;
-
-            try
-            {
-                IsBusy = true;
-                Items.Clear();
-                foreach (var item in await DataStore.GetItemsAsync(true, "0", 0))
-                {
-                    if (item.Name != "PARTICIPIO" || string.IsNullOrEmpty(item.P1))
-                        continue;
-                    item.Type = item.P1;
-                    Items.Add(item);
-                }
-            }
-            finally
-            {
-                IsBusy = false;
-            }
+            LoadItemsCommand = new Command(() => Items.Clear());
         }
     }
 }

@@ -1,0 +1,99 @@
+using System.Linq;
+using Xamarin.Essentials;
+using Xunit;
+
+namespace veldeTec.Tests
+{
+    public class CompoundTests
+    {
+        static string[] Rows(string screen) => screen.Split('\n').Where(l => l.StartsWith("row: ")).ToArray();
+
+        static AppSession OpenDetail(string search, string row)
+        {
+            var app = new AppSession();
+            app.Do("menu Compound verbs");
+            app.Do("type " + search);
+            app.Do("tap " + row);
+            return app;
+        }
+
+        [Fact]
+        public void AuxiliaryAndParticipleGiveOneRowPerCompoundTense()
+        {
+            var app = new AppSession();
+            app.Do("menu Compound verbs");
+            var rows = Rows(app.Do("type parlato"));
+            // The basic edition has no CONG. PASSATO or CONG. TRAPASSATO.
+            var tenses = new[] { "PASSATO PROSSIMO", "TRAPASSATO PROSSIMO", "TRAPASSATO REMOTO", "FUTURO ANTERIORE", "CONDIZIONALE PASSATO" };
+            Assert.Equal(tenses.Length, rows.Length);
+            Assert.All(tenses, t => Assert.Contains(rows, r => r.StartsWith("row: parlare IND. " + t + " ")));
+            Assert.Contains("row: parlare IND. PASSATO PROSSIMO ho parlato, hai parlato, ha parlato, abbiamo parlato, avete parlato, hanno parlato", rows);
+            Assert.Equal(new[] { "row: parlare IND. FUTURO ANTERIORE avrò parlato, avrai parlato, avrà parlato, avremo parlato, avrete parlato, avranno parlato" },
+                Rows(app.Do("type avrò parlato")));
+            Assert.Equal(new[] { "row: andare IND. PASSATO PROSSIMO sono andato/a, sei andato/a, è andato/a, siamo andati/e, siete andati/e, sono andati/e" },
+                Rows(app.Do("type sono andat")));
+        }
+
+        [Fact]
+        public void ASearchWithNoHitSaysSo()
+        {
+            var app = new AppSession();
+            app.Do("menu Compound verbs");
+            var screen = app.Do("type ho xyz");
+            Assert.Contains("No hit. Type infinitive or participio to search...", screen);
+            Assert.Empty(Rows(screen));
+        }
+
+        [Fact]
+        public void ARowOpensItsTable()
+        {
+            var screen = OpenDetail("sono andat", "andare").Show();
+            Assert.Contains("== andare ==", screen);
+            Assert.Contains("  -  IND. PASSATO PROSSIMO\nio\nsono andato/a\ntu\nsei andato/a\nlui/lei\nè andato/a\nnoi\nsiamo andati/e\nvoi\nsiete andati/e\nloro\nsono andati/e\n", screen);
+            Assert.Contains("  -  L' AUSILIARIO\nessere\n", screen);
+        }
+
+        [Fact]
+        public void FavouriteTogglesOnAndOff()
+        {
+            var app = OpenDetail("ho parlato", "parlare");
+            Assert.Contains("toolbar: ♡", app.Show());
+            Assert.Contains("toast: Tagged as favourite", app.Do("tap ♡"));
+            app.Do("back");
+            var screen = app.Do("tap parlare");
+            Assert.Contains("toolbar: ❤", screen);
+            screen = app.Do("tap ❤");
+            Assert.Contains("toast: Untagged as favourite", screen);
+            Assert.Contains("toolbar: ♡", screen);
+        }
+
+        [Fact]
+        public void CopyShareAndEmailCarryTheTense()
+        {
+            var app = OpenDetail("ho parlato", "parlare");
+            Assert.Contains("toast: Copied to clipboard", app.Do("tap Copy to clipboard"));
+            var text = Clipboard.GetTextAsync().Result;
+            Assert.Contains("\nINFINITIVO\nparlare\n\nIND. PASSATO PROSSIMO\nho parlato\nhai parlato\n", text);
+            Assert.Contains("\nPARTICIPIO\nparlato\n", text);
+            Share.Requests.Clear();
+            Email.Messages.Clear();
+            Assert.Contains("toast: Ready to share", app.Do("tap Share"));
+            Assert.Contains("toast: Ready to email", app.Do("tap Email"));
+            Assert.Equal(text, Share.Requests.Single().Text);
+            Assert.Equal(text, Email.Messages.Single().Body);
+        }
+
+        [Fact]
+        public void SectionsFoldAndTheGrammarOpens()
+        {
+            var app = OpenDetail("ho parlato", "parlare");
+            var screen = app.Do("tap IND. PASSATO PROSSIMO");
+            Assert.Contains("  +  IND. PASSATO PROSSIMO", screen);
+            Assert.DoesNotContain("hai parlato", screen);
+            Assert.Contains("  +  L' AUSILIARIO\n", app.Do("tap AUSILIARIO"));
+            Assert.Contains("  +  IL SIGNIFICATO\n", app.Do("tap SIGNIFICATO"));
+            Assert.Contains("  -  LA GRAMMATICA\nA compound tense is formed using <avere> or <essere>", app.Do("tap GRAMMATICA"));
+            Assert.Contains("hai parlato", app.Do("tap IND. PASSATO PROSSIMO"));
+        }
+    }
+}
