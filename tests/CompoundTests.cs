@@ -1,4 +1,6 @@
 using System.Linq;
+using Plugin.InAppBilling;
+using veldeTec.Platform;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -8,9 +10,9 @@ namespace veldeTec.Tests
     {
         static string[] Rows(string screen) => screen.Split('\n').Where(l => l.StartsWith("row: ")).ToArray();
 
-        static AppSession OpenDetail(string search, string row)
+        static AppSession OpenDetail(VendorServer vendor, string search = "ho parlato", string row = "parlare")
         {
-            var app = new AppSession();
+            var app = new AppSession(vendor: vendor);
             app.Do("menu Compound verbs");
             app.Do("type " + search);
             app.Do("tap " + row);
@@ -23,7 +25,7 @@ namespace veldeTec.Tests
             var app = new AppSession();
             app.Do("menu Compound verbs");
             var rows = Rows(app.Do("type parlato"));
-            // The basic edition has no CONG. PASSATO or CONG. TRAPASSATO.
+            // The basic edition has no CONG. PASSATO or CONG. TRAPASSATO, and the auxiliaries' IMPERATIVO makes no row.
             var tenses = new[] { "PASSATO PROSSIMO", "TRAPASSATO PROSSIMO", "TRAPASSATO REMOTO", "FUTURO ANTERIORE", "CONDIZIONALE PASSATO" };
             Assert.Equal(tenses.Length, rows.Length);
             Assert.All(tenses, t => Assert.Contains(rows, r => r.StartsWith("row: parlare IND. " + t + " ")));
@@ -32,6 +34,18 @@ namespace veldeTec.Tests
                 Rows(app.Do("type avrò parlato")));
             Assert.Equal(new[] { "row: andare IND. PASSATO PROSSIMO sono andato/a, sei andato/a, è andato/a, siamo andati/e, siete andati/e, sono andati/e" },
                 Rows(app.Do("type sono andat")));
+        }
+
+        [Fact]
+        public void ProAddsTheSubjunctiveCompoundTenses()
+        {
+            var app = new AppSession();
+            app.BecomePro();
+            app.Do("menu Compound verbs");
+            var rows = Rows(app.Do("type fatto"));
+            Assert.Equal(7, rows.Length);
+            Assert.Contains("row: fare CONG. PASSATO abbia fatto, abbia fatto, abbia fatto, abbiamo fatto, abbiate fatto, abbiano fatto", rows);
+            Assert.Contains("row: fare CONG. TRAPASSATO avessi fatto, avessi fatto, avesse fatto, avessimo fatto, aveste fatto, avessero fatto", rows);
         }
 
         [Fact]
@@ -47,22 +61,23 @@ namespace veldeTec.Tests
         [Fact]
         public void ARowOpensItsTable()
         {
-            var screen = OpenDetail("sono andat", "andare").Show();
+            using var vendor = new VendorServer();
+            var screen = OpenDetail(vendor, "sono andat", "andare").Show();
             Assert.Contains("== andare ==", screen);
-            Assert.Contains("  -  IND. PASSATO PROSSIMO\nio\nsono andato/a\ntu\nsei andato/a\nlui/lei\nè andato/a\nnoi\nsiamo andati/e\nvoi\nsiete andati/e\nloro\nsono andati/e\n", screen);
-            Assert.Contains("  -  L' AUSILIARIO\nessere\n", screen);
+            Assert.Contains("andare\nandando\nandato\n  -  IND. PASSATO PROSSIMO\nio\nsono andato/a\ntu\nsei andato/a\nlui/lei\nè andato/a\nnoi\nsiamo andati/e\nvoi\nsiete andati/e\nloro\nsono andati/e\n", screen);
+            Assert.Contains("  -  L' AUSILIARIO\nessere\n  -  IL SIGNIFICATO\nandare a casa\n", screen);
         }
 
         [Fact]
         public void FavouriteTogglesOnAndOff()
         {
-            var app = OpenDetail("ho parlato", "parlare");
+            using var vendor = new VendorServer();
+            var app = OpenDetail(vendor);
             Assert.Contains("toolbar: ♡", app.Show());
             Assert.Contains("toast: Tagged as favourite", app.Do("tap ♡"));
             app.Do("back");
-            var screen = app.Do("tap parlare");
-            Assert.Contains("toolbar: ❤", screen);
-            screen = app.Do("tap ❤");
+            Assert.Contains("toolbar: ❤", app.Do("tap parlare"));
+            var screen = app.Do("tap ❤");
             Assert.Contains("toast: Untagged as favourite", screen);
             Assert.Contains("toolbar: ♡", screen);
         }
@@ -70,11 +85,12 @@ namespace veldeTec.Tests
         [Fact]
         public void CopyShareAndEmailCarryTheTense()
         {
-            var app = OpenDetail("ho parlato", "parlare");
+            using var vendor = new VendorServer();
+            var app = OpenDetail(vendor);
             Assert.Contains("toast: Copied to clipboard", app.Do("tap Copy to clipboard"));
             var text = Clipboard.GetTextAsync().Result;
             Assert.Contains("\nINFINITIVO\nparlare\n\nIND. PASSATO PROSSIMO\nho parlato\nhai parlato\n", text);
-            Assert.Contains("\nPARTICIPIO\nparlato\n", text);
+            Assert.Contains("\nGERUNDIO\nparlando\n\nPARTICIPIO\nparlato\n", text);
             Share.Requests.Clear();
             Email.Messages.Clear();
             Assert.Contains("toast: Ready to share", app.Do("tap Share"));
@@ -84,15 +100,33 @@ namespace veldeTec.Tests
         }
 
         [Fact]
-        public void SectionsFoldAndTheGrammarOpens()
+        public void TheDictionaryRowsAreThoseOfTheUnlockedLanguages()
         {
-            var app = OpenDetail("ho parlato", "parlare");
+            using var vendor = new VendorServer();
+            var app = OpenDetail(vendor);
+            Assert.Contains("  -  IL SIGNIFICATO\nparlare di musica con un amico\n  +  LA GRAMMATICA", app.Show());
+            InAppBillingImplementation.MarkOwned("it_irregular_verbs_dict_de");
+            InAppBillingImplementation.MarkOwned("it_irregular_verbs_dict_es");
+            app.Do("menu Add-ons");
+            app.Do("tap RESTORE");
+            app.Do("menu Compound verbs");
+            app.Do("back");
+            // The page labels the Spanish unlock "IT".
+            Assert.Contains("  -  IL SIGNIFICATO\nparlare di musica con un amico\nDE - sprechen\nIT - hablar\n  +  LA GRAMMATICA", app.Do("tap parlare"));
+        }
+
+        [Fact]
+        public void SectionsFoldAndTheServerGrammarOpens()
+        {
+            using var vendor = new VendorServer();
+            var app = OpenDetail(vendor);
             var screen = app.Do("tap IND. PASSATO PROSSIMO");
-            Assert.Contains("  +  IND. PASSATO PROSSIMO", screen);
+            Assert.Contains("  +  IND. PASSATO PROSSIMO\n", screen);
             Assert.DoesNotContain("hai parlato", screen);
-            Assert.Contains("  +  L' AUSILIARIO\n", app.Do("tap AUSILIARIO"));
-            Assert.Contains("  +  IL SIGNIFICATO\n", app.Do("tap SIGNIFICATO"));
-            Assert.Contains("  -  LA GRAMMATICA\nA compound tense is formed using <avere> or <essere>", app.Do("tap GRAMMATICA"));
+            Assert.Contains("  +  L' AUSILIARIO\n  -  IL SIGNIFICATO", app.Do("tap AUSILIARIO"));
+            Assert.Contains("  +  IL SIGNIFICATO\n  +  LA GRAMMATICA\n  +  APPROFONDIMENTI\n", app.Do("tap SIGNIFICATO"));
+            Assert.Contains("  -  LA GRAMMATICA\npassato prossimo: formazione\npassato prossimo: uso\n", app.Do("tap GRAMMATICA"));
+            Assert.Contains("  -  APPROFONDIMENTI\nAltri esempi di parlare.\n", app.Do("tap APPROFONDIMENTI"));
             Assert.Contains("hai parlato", app.Do("tap IND. PASSATO PROSSIMO"));
         }
     }

@@ -11,7 +11,7 @@ namespace veldeTec.ViewModels
     /// <summary>
     /// One compound tense of a verb: Item.P1..P6 hold "auxiliary participle" per person.
     /// aux is the participle's code: "0" avere, "1"/"2" essere, else essere for -rsi verbs.
-    /// dict is "en|es|fr|de|pt" of the gerund row; meaning is the participle's P6.
+    /// dict is "en|es|fr|de|pt" of the gerund row; meaning is the participle's P6, "prepositions|meaning".
     /// </summary>
     public class CompoundVerbsDetailViewModel : BaseViewModel
     {
@@ -48,7 +48,7 @@ namespace veldeTec.ViewModels
 
             bool essere = aux == "1" || aux == "2" || (aux != "0" && item.Inf.EndsWith("rsi"));
             GAux = essere ? "essere" : "avere";
-            GDict = meaning;
+            GDict = meaning.Substring(meaning.IndexOf('|') + 1);
             bgrammar = "A compound tense is formed using <avere> or <essere> as an auxiliary or helping verb + the past participle (participio)." +
                 (essere ? " Note that the participle will either keep its original -o ending or change to -a, -i or -e when the auxiliary is <essere>." : "");
 
