@@ -1,6 +1,5 @@
 using System.Linq;
 using Plugin.InAppBilling;
-using veldeTec.Platform;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -10,9 +9,9 @@ namespace veldeTec.Tests
     {
         static string[] Rows(string screen) => screen.Split('\n').Where(l => l.StartsWith("row: ")).ToArray();
 
-        static AppSession OpenDetail(VendorServer vendor, string search = "ho parlato", string row = "parlare")
+        static AppSession OpenDetail(string search = "ho parlato", string row = "parlare")
         {
-            var app = new AppSession(vendor: vendor);
+            var app = new AppSession();
             app.Do("menu Compound verbs");
             app.Do("type " + search);
             app.Do("tap " + row);
@@ -61,8 +60,7 @@ namespace veldeTec.Tests
         [Fact]
         public void ARowOpensItsTable()
         {
-            using var vendor = new VendorServer();
-            var screen = OpenDetail(vendor, "sono andat", "andare").Show();
+            var screen = OpenDetail("sono andat", "andare").Show();
             Assert.Contains("== andare ==", screen);
             Assert.Contains("andare\nandando\nandato\n  -  IND. PASSATO PROSSIMO\nio\nsono andato/a\ntu\nsei andato/a\nlui/lei\nè andato/a\nnoi\nsiamo andati/e\nvoi\nsiete andati/e\nloro\nsono andati/e\n", screen);
             Assert.Contains("  -  L' AUSILIARIO\nessere\n  -  IL SIGNIFICATO\nandare a casa\n", screen);
@@ -71,8 +69,7 @@ namespace veldeTec.Tests
         [Fact]
         public void FavouriteTogglesOnAndOff()
         {
-            using var vendor = new VendorServer();
-            var app = OpenDetail(vendor);
+            var app = OpenDetail();
             Assert.Contains("toolbar: ♡", app.Show());
             Assert.Contains("toast: Tagged as favourite", app.Do("tap ♡"));
             app.Do("back");
@@ -85,8 +82,7 @@ namespace veldeTec.Tests
         [Fact]
         public void CopyShareAndEmailCarryTheTense()
         {
-            using var vendor = new VendorServer();
-            var app = OpenDetail(vendor);
+            var app = OpenDetail();
             Assert.Contains("toast: Copied to clipboard", app.Do("tap Copy to clipboard"));
             var text = Clipboard.GetTextAsync().Result;
             Assert.Contains("\nINFINITIVO\nparlare\n\nIND. PASSATO PROSSIMO\nho parlato\nhai parlato\n", text);
@@ -102,8 +98,7 @@ namespace veldeTec.Tests
         [Fact]
         public void TheDictionaryRowsAreThoseOfTheUnlockedLanguages()
         {
-            using var vendor = new VendorServer();
-            var app = OpenDetail(vendor);
+            var app = OpenDetail();
             Assert.Contains("  -  IL SIGNIFICATO\nparlare di musica con un amico\n  +  LA GRAMMATICA", app.Show());
             InAppBillingImplementation.MarkOwned("it_irregular_verbs_dict_de");
             InAppBillingImplementation.MarkOwned("it_irregular_verbs_dict_es");
@@ -116,16 +111,15 @@ namespace veldeTec.Tests
         }
 
         [Fact]
-        public void SectionsFoldAndTheServerGrammarOpens()
+        public void SectionsFoldAndOpen()
         {
-            using var vendor = new VendorServer();
-            var app = OpenDetail(vendor);
+            var app = OpenDetail();
             var screen = app.Do("tap IND. PASSATO PROSSIMO");
             Assert.Contains("  +  IND. PASSATO PROSSIMO\n", screen);
             Assert.DoesNotContain("hai parlato", screen);
             Assert.Contains("  +  L' AUSILIARIO\n  -  IL SIGNIFICATO", app.Do("tap AUSILIARIO"));
             Assert.Contains("  +  IL SIGNIFICATO\n  +  LA GRAMMATICA\n  +  APPROFONDIMENTI\n", app.Do("tap SIGNIFICATO"));
-            Assert.Contains("  -  LA GRAMMATICA\npassato prossimo: formazione\npassato prossimo: uso\n", app.Do("tap GRAMMATICA"));
+            Assert.Contains("  -  LA GRAMMATICA\nA compound tense is formed using <avere> or <essere>", app.Do("tap GRAMMATICA"));
             Assert.Contains("  -  APPROFONDIMENTI\nAltri esempi di parlare.\n", app.Do("tap APPROFONDIMENTI"));
             Assert.Contains("hai parlato", app.Do("tap IND. PASSATO PROSSIMO"));
         }
