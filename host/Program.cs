@@ -22,7 +22,7 @@ class Program
         Xamarin.Essentials.Preferences.Set("comrentetecivEs1_uriServer", vendor.Address);
         var loop = Headless.Init();
         new App();
-        loop.WaitIdle();
+        Driver.Settle();
         Console.Write(Screen.Render());
 
         string line;

@@ -32,7 +32,7 @@ namespace veldeTec.Tests
             App.aotk = "";
             Loop = Headless.Init();
             new App();
-            Loop.WaitIdle();
+            Driver.Settle();
             Screen.Render();
         }
 

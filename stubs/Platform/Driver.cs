@@ -28,8 +28,26 @@ namespace veldeTec.Platform
                 case "back": done = Back(); break;
                 default: done = false; break;
             }
-            MainLoop.Current.WaitIdle();
+            Settle();
             return done;
+        }
+
+        static Page shown;
+
+        /// <summary>
+        /// Waits until the app is idle; then, as the phone's renderers do, tells the page that went
+        /// out of sight that it disappears and the page now in sight that it appears.
+        /// </summary>
+        public static void Settle()
+        {
+            MainLoop.Current.WaitIdle();
+            for (var top = Screen.Top; top != shown; top = Screen.Top)
+            {
+                shown?.SendDisappearing();
+                shown = top;
+                top?.SendAppearing();
+                MainLoop.Current.WaitIdle();
+            }
         }
 
         static bool Contains(string text, string part) => text != null && text.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0;
