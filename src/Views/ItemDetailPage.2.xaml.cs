@@ -16,7 +16,6 @@ using Newtonsoft.Json;
 
 namespace veldeTec.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ItemDetailPage : ContentPage
     {
         protected void OnClickPrep()

@@ -22,6 +22,7 @@ namespace veldeTec.Views
         double _width = 0;
         double _height = 0;
         string _orientation = "Portrait";
+        bool _isInitOrientation;
 
         ItemDetailViewModel viewModel;
         string mInf = "";
