@@ -66,7 +66,7 @@ namespace veldeTec.Platform
                 var quiet = clock.ElapsedMilliseconds - last;
                 if (HttpWatch.InFlight > 0 && quiet < maxMs)
                     continue;
-                if (Volatile.Read(ref operations) <= 0 ? quiet >= 60 : quiet >= busyQuietMs)
+                if (Volatile.Read(ref operations) <= 0 ? quiet >= 120 : quiet >= busyQuietMs)
                     return;
             }
         }
