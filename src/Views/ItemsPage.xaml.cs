@@ -8,6 +8,7 @@ using veldeTec.Models;
 using veldeTec.ViewModels;
 using veldeTec.Services;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using DeviceInfo = Xamarin.Essentials.DeviceInfo;
 using System.Threading.Tasks;

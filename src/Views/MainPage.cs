@@ -56,6 +56,7 @@ namespace veldeTec.Views
         /// </summary>
         static readonly Dictionary<MenuItemType, System.Func<Page>> CreatePage = new Dictionary<MenuItemType, System.Func<Page>>
         {
+            { MenuItemType.Browse, () => new ItemsPage() },
             { MenuItemType.CompoundVerbs, () => new CompoundVerbsPage() },
             { MenuItemType.Grammar, () => new GrammarPage() },
             { MenuItemType.Profile, () => new ProfilePage() },

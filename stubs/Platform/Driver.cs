@@ -108,6 +108,8 @@ namespace veldeTec.Platform
         {
             var page = Screen.Top;
             if (page is TabbedPage tabs) page = tabs.CurrentPage;
+            var exact = page?.ToolbarItems.FirstOrDefault(t => string.Equals(t.Text, text, StringComparison.OrdinalIgnoreCase));
+            if (exact != null) { ((IMenuItemController)exact).Activate(); return true; }
             foreach (var e in Screen.Elements((page as ContentPage)?.Content))
             {
                 switch (e)
