@@ -130,7 +130,7 @@ namespace veldeTec.Views
             TagXmatch.Text = TagXmatch.Text == "ME" ? "MF" : TagXmatch.Text == "MF" ? "MS" : "ME";
             // Prepending a space changes Text, so TextChanged fires and reruns the search in the
             // new mode. TrimStart in that handler removes the space again.
-            this.SearchContent.Text = " " + this.MySBStringProperty;
+            this.SearchContent.Text = " " + this.SearchContent.Text;
             Preferences.Set("comrentetecivEs1_MatchSearchState", TagXmatch.Text);
 
             lbl.Text = TagXmatch.Text;

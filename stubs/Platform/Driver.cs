@@ -139,12 +139,12 @@ namespace veldeTec.Platform
             }
             var item = page?.ToolbarItems.FirstOrDefault(t => Contains(t.Text, text));
             if (item != null) { ((IMenuItemController)item).Activate(); return true; }
-            // A switch by the text of the label beside it (the label just before it).
-            Label before = null;
+            // A switch by the text of the label beside it (the label just before it), one of exactly that text first.
+            Label before = null, exactly = Screen.Elements((page as ContentPage)?.Content).OfType<Label>().FirstOrDefault(l => string.Equals(Screen.LabelText(l), text, StringComparison.OrdinalIgnoreCase));
             foreach (var e in Screen.Elements((page as ContentPage)?.Content))
             {
                 if (e is Label l) before = l;
-                if (e is Switch sw && sw.IsEnabled && before != null && Contains(Screen.LabelText(before), text))
+                if (e is Switch sw && sw.IsEnabled && before != null && Contains(Screen.LabelText(before), text) && (exactly == null || before == exactly))
                 {
                     sw.IsToggled = !sw.IsToggled;
                     return true;

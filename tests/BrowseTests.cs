@@ -1,0 +1,154 @@
+using System.Linq;
+using veldeTec.Platform;
+using Xamarin.Essentials;
+using Xunit;
+
+namespace veldeTec.Tests
+{
+    public class BrowseTests
+    {
+        /// <summary>A new phone whose Settings page was opened once (it writes the search switches), back on Browse.</summary>
+        static AppSession Browse(AppSession app = null)
+        {
+            app = app ?? new AppSession();
+            app.Do("menu Settings");
+            app.Do("menu Browse");
+            return app;
+        }
+
+        static AppSession Pro()
+        {
+            var app = new AppSession();
+            app.BecomePro();
+            return Browse(new AppSession(app.DataFolder));
+        }
+
+        [Fact]
+        public void SearchesInEachMatchModeAndTheToolbarCyclesIt()
+        {
+            var app = Browse();
+            Assert.Contains("row: parlare IND. PRESENTE *parlo, parli, parla, parliamo, parlate, parlano", app.Do("type parl"));
+            var screen = app.Do("tap MS");
+            Assert.Contains("toolbar: ME", screen);
+            Assert.Contains("No match using quick filter ME (Match Exact)", screen);
+            Assert.Contains("row: parlare IND. FUTURO", app.Do("type parlare"));
+            screen = app.Do("tap ME");
+            Assert.Contains("MF=Match Fuzzy", screen);
+            Assert.Contains("row: parlare IND. FUTURO", app.Do("type rlar"));
+            Assert.Contains("toolbar: MS", app.Do("tap MF"));
+        }
+
+        [Fact]
+        public void StarListsEveryVerbTheEditionShows()
+        {
+            var screen = Browse().Do("type *");
+            Assert.Contains("row: andare IND. PRESENTE vado", screen);
+            Assert.Contains("row: vendere PARTICIPIO *venduto", screen);
+            Assert.DoesNotContain("(abitare)", screen);
+            Assert.DoesNotContain("PREPOSIZIONE", screen);
+            Assert.DoesNotContain("CONG. PRESENTE", screen);
+            Assert.DoesNotContain("row: bere", screen);
+        }
+
+        [Fact]
+        public void ConjugatedAndRegularFormsFollowTheSettingsSwitches()
+        {
+            var app = Browse();
+            Assert.Contains("row: essere IND. PRESENTE sono", app.Do("type sono"));
+            Assert.Contains("row: essere GERUNDIO *essendo", app.Do("type ess"));
+            app.Do("menu Settings");
+            app.Do("tap Search conjugated forms");
+            app.Do("tap Include verbs with regular");
+            app.Do("menu Browse");
+            Assert.Contains("row: sono ONLINE", app.Do("type sono"));
+            var screen = app.Do("type ess");
+            Assert.Contains("row: essere IND. PRESENTE sono", screen);
+            Assert.DoesNotContain("essendo", screen);
+        }
+
+        [Fact]
+        public void ATranslationFindsItsVerbAsADictRow()
+        {
+            Assert.Contains("row: parlare DICT (en) to speak", Browse().Do("type speak"));
+        }
+
+        [Fact]
+        public void ProfileGroupAndTenseFiltersThinTheRows()
+        {
+            var app = Browse();
+            app.Do("menu Profile");
+            app.Do("tap VERB GROUP");
+            app.Do("tap Group 1: -are verbs");
+            app.Do("tap TENSES");
+            app.Do("tap T1. IND. PRESENTE");
+            var screen = app.Do("menu Browse");
+            screen = app.Do("type *");
+            Assert.DoesNotContain("row: parlare", screen);
+            Assert.DoesNotContain("IND. PRESENTE", screen);
+            Assert.Contains("row: vendere IND. FUTURO", screen);
+        }
+
+        [Fact]
+        public void AdvancedFiltersAreRefusedForBasicAndGiveRowsForPro()
+        {
+            var screen = Browse().Do("type -are");
+            Assert.Contains("toast: Advanced filters - Pro version only", screen);
+            Assert.DoesNotContain("row:", screen);
+
+            var app = Pro();
+            Assert.Contains("row: parlare IND. PRESENTE", app.Do("type -are"));
+            Assert.Contains("row: vendere CONG. PRESENTE *venda, venda, venda, vendiamo", app.Do("type --iamo"));
+            screen = app.Do("type #ere");
+            Assert.Contains("row: bere IND. PRESENTE bevo", screen);
+            Assert.DoesNotContain("IND. FUTURO", screen);
+            Assert.Contains("row: tradurre IND. PRESENTE", app.Do("type ?d"));
+            Assert.Contains("row: parlare PREPOSIZIONE di / con / a", app.Do("type +con"));
+            Assert.Contains("TIP: keep typing... (advanced filter detected)", app.Do("type >t1"));
+        }
+
+        [Fact]
+        public void NoHitOffersOnlineRowsThatOpenTheDictionaryWithTheWord()
+        {
+            var app = Browse();
+            Assert.Contains("No match using quick filter MS (Match Start)", app.Do("type xyz"));
+            var dict = App.webDictUri.First();
+            Assert.Contains("opened: http://" + dict.Key + "/" + dict.Value + "xyz", app.Do("tap ONLINE (" + dict.Key));
+        }
+
+        [Fact]
+        public void ProDictionaryModeAddsARandomRowOnNoHit()
+        {
+            var app = Pro();
+            app.Do("menu Settings");
+            app.Do("tap Advanced Features Pro Pack");
+            app.Do("menu Browse");
+            Assert.Contains(" # ", app.Do("type xyz"));
+        }
+
+        [Fact]
+        public void TheHintLabelOpensUriA()
+        {
+            Assert.Contains("opened: " + App.uriA, new AppSession().Do("tap Match Start"));
+        }
+
+        [Fact]
+        public void TheLastSearchIsRestoredAtStart()
+        {
+            var app = Browse();
+            app.Do("type ess");
+            var screen = new AppSession(app.DataFolder).Show();
+            Assert.Contains("search: ess", screen);
+            Assert.Contains("row: essere IND. PRESENTE", screen);
+        }
+
+        [Fact]
+        public void CyclingTheModeKeepsAnApostropheAsTyped()
+        {
+            var app = Pro();
+            Assert.Contains("row: andare IMPERATIVO", app.Do("type va'"));
+            var screen = app.Do("tap MS");
+            Assert.Contains("search: va'\n", screen);
+            Assert.Contains("row: andare IMPERATIVO", screen);
+        }
+    }
+}
