@@ -16,11 +16,11 @@ namespace veldeTec.Tests
             return app;
         }
 
-        static AppSession Pro()
+        static AppSession Pro(VendorServer vendor = null)
         {
-            var app = new AppSession();
+            var app = new AppSession(vendor: vendor);
             app.BecomePro();
-            return Browse(new AppSession(app.DataFolder));
+            return Browse(new AppSession(app.DataFolder, vendor: vendor));
         }
 
         [Fact]
@@ -103,16 +103,31 @@ namespace veldeTec.Tests
             Assert.DoesNotContain("IND. FUTURO", screen);
             Assert.Contains("row: tradurre IND. PRESENTE", app.Do("type ?d"));
             Assert.Contains("row: parlare PREPOSIZIONE di / con / a", app.Do("type +con"));
-            Assert.Contains("TIP: keep typing... (advanced filter detected)", app.Do("type >t1"));
+        }
+
+        [Fact]
+        public void ATenseWithTwoRowsIsFoundByItsNumberOnceDownloaded()
+        {
+            using var vendor = new VendorServer();
+            var id = vendor.Counters.Max(c => c.ID);
+            vendor.Counters.Add(new Models.Counter { ID = id + 1, Name = "IND. PASSATO REMOTO", Type = "0", Inf = "vendere", P1 = "vendetti", P2 = "vendesti", P3 = "vendette", P4 = "vendemmo", P5 = "vendeste", P6 = "vendettero" });
+            var app = Pro(vendor);
+            Assert.Contains("TIP: keep typing... (advanced filter detected)", app.Do("type >t3"));
+            app.Do("menu Settings");
+            app.Do("tap [UPDATE]");
+            app.Do("menu Browse");
+            app.Do("type >t");
+            Assert.Contains("row: vendere IND. PASSATO REMOTO", app.Do("type >t3"));
         }
 
         [Fact]
         public void NoHitOffersOnlineRowsThatOpenTheDictionaryWithTheWord()
         {
             var app = Browse();
-            Assert.Contains("No match using quick filter MS (Match Start)", app.Do("type xyz"));
-            var dict = App.webDictUri.First();
-            Assert.Contains("opened: http://" + dict.Key + "/" + dict.Value + "xyz", app.Do("tap ONLINE (" + dict.Key));
+            var screen = app.Do("type xyz");
+            Assert.Contains("No match using quick filter MS (Match Start)", screen);
+            Assert.Contains("row: xyz ONLINE (traduci.verbsref.example) ☁ ...", screen);
+            Assert.Contains("opened: http://dizionario.verbsref.example/it-en/?q=xyz", app.Do("tap ONLINE (dizionario"));
         }
 
         [Fact]
@@ -136,7 +151,9 @@ namespace veldeTec.Tests
         {
             var app = Browse();
             app.Do("type ess");
-            var screen = new AppSession(app.DataFolder).Show();
+            var again = new AppSession(app.DataFolder);
+            again.Loop.WaitIdle(busyQuietMs: 5000);
+            var screen = again.Show();
             Assert.Contains("search: ess", screen);
             Assert.Contains("row: essere IND. PRESENTE", screen);
         }
