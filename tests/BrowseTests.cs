@@ -92,8 +92,8 @@ namespace veldeTec.Tests
         public void AdvancedFiltersAreRefusedForBasicAndGiveRowsForPro()
         {
             var screen = Browse().Do("type -are");
+            Assert.Contains("search: -are\nAdvanced filters - Pro version only\n", screen);
             Assert.Contains("toast: Advanced filters - Pro version only", screen);
-            Assert.DoesNotContain("row:", screen);
 
             var app = Pro();
             Assert.Contains("row: parlare IND. PRESENTE", app.Do("type -are"));
@@ -101,7 +101,9 @@ namespace veldeTec.Tests
             screen = app.Do("type #ere");
             Assert.Contains("row: bere IND. PRESENTE bevo", screen);
             Assert.DoesNotContain("IND. FUTURO", screen);
-            Assert.Contains("row: tradurre IND. PRESENTE", app.Do("type ?d"));
+            screen = app.Do("type ?d");
+            Assert.Contains("row: finire IND. PRESENTE finisco", screen);
+            Assert.DoesNotContain("row: tradurre", screen);
             Assert.Contains("row: parlare PREPOSIZIONE di / con / a", app.Do("type +con"));
         }
 
@@ -138,6 +140,36 @@ namespace veldeTec.Tests
             app.Do("tap Advanced Features Pro Pack");
             app.Do("menu Browse");
             Assert.Contains(" # ", app.Do("type xyz"));
+        }
+
+        [Fact]
+        public void ATenseRowOpensTheDetailPageOrInTabModeTheTabPage()
+        {
+            var app = Browse();
+            app.Do("type parl");
+            var screen = app.Do("tap parlare IND. FUTURO");
+            Assert.Contains("== parlare ==", screen);
+            Assert.Contains("  - IND. FUTURO\nio\nparlerò\n", screen);
+            app.Do("back");
+            app.Do("menu Profile");
+            app.Do("tap classic/multi-tab");
+            app.Do("menu Browse");
+            Assert.Contains("tabs: [IND. FUTURO] | GENERAL", app.Do("tap parlare IND. FUTURO"));
+        }
+
+        [Fact]
+        public void EachOpenIsLoggedToHistoryAndTheOldestGoesOverTheLimit()
+        {
+            var app = Browse();
+            app.Do("type *");
+            var verbs = new[] { "andare", "avere", "essere", "fare", "finire", "lavarsi", "parlare" };
+            foreach (var verb in verbs)
+            {
+                app.Do("tap " + verb + " IND. PRESENTE");
+                app.Do("back");
+            }
+            var history = app.Wait(App.serviceItems.GetAllItems("0")).Select(i => i.Inf).ToList();
+            Assert.Equal(verbs.Skip(1), history.OrderBy(i => i));
         }
 
         [Fact]

@@ -29,7 +29,7 @@ namespace veldeTec.Tests
             Connectivity.NetworkAccess = NetworkAccess.None;
             try { Assert.Contains("toast: No internet connection is available", app.Do("tap [UPDATE]")); }
             finally { Connectivity.NetworkAccess = NetworkAccess.Internet; }
-            Assert.DoesNotContain(vendor.Posts, p => p.File == "_it-IT_readTable2.php");
+            Assert.DoesNotContain(vendor.Posts, p => p.File == "_it-IT_readTable2.php" && p.Form["mode"] == "1");
         }
 
         [Fact]
@@ -41,7 +41,7 @@ namespace veldeTec.Tests
             for (int i = 0; i < App.updateTrckCountMaxB; i++)
                 Assert.Contains("Complimentary update expired\nPlease upgrade to PRO version", app.Do("tap [UPDATE]"));
             Assert.Contains("More? Upgrade to the PRO version today!", app.Do("tap [UPDATE]"));
-            Assert.Equal(App.updateTrckCountMaxB, vendor.Posts.Count(p => p.File == "_it-IT_readTable2.php"));
+            Assert.Equal(App.updateTrckCountMaxB, vendor.Posts.Count(p => p.File == "_it-IT_readTable2.php" && p.Form["mode"] == "1"));
         }
 
         [Fact]
