@@ -1,6 +1,5 @@
 using System.Linq;
 using veldeTec.Platform;
-using Xamarin.Essentials;
 using Xunit;
 
 namespace veldeTec.Tests
@@ -81,8 +80,8 @@ namespace veldeTec.Tests
             app.Do("tap Group 1: -are verbs");
             app.Do("tap TENSES");
             app.Do("tap T1. IND. PRESENTE");
-            var screen = app.Do("menu Browse");
-            screen = app.Do("type *");
+            app.Do("menu Browse");
+            var screen = app.Do("type *");
             Assert.DoesNotContain("row: parlare", screen);
             Assert.DoesNotContain("IND. PRESENTE", screen);
             Assert.Contains("row: vendere IND. FUTURO", screen);
