@@ -56,5 +56,33 @@ namespace veldeTec.Tests
             Assert.Equal(vendor.Counters.Count, rows.Count);
             Assert.Contains(rows, c => c.Inf == "cantare" && c.Name == "IND. PRESENTE" && c.P3 == "canta");
         }
+    
+        [Fact]
+        public void TheUpdateIconShowsWhileTheServerHoldsMoreRowsAndPointsToSettings()
+        {
+            var app = new AppSession();
+            Assert.Contains("toast: UPDATE available ≡ > SETTINGS", app.Do("tap baseline_update"));
+
+            using var vendor = new VendorServer();
+            vendor.Counters.RemoveAll(c => c.Inf == "cantare");
+            Assert.DoesNotContain("baseline_update", new AppSession(vendor: vendor).Show());
+        }
+
+        [Fact]
+        public void TheServersExtrasShowAsSectionsOfTheDetailAndTabPages()
+        {
+            var app = new AppSession();
+            app.Do("menu Settings");
+            app.Do("menu Browse");
+            app.Do("type parlare");
+            app.Do("tap parlare IND. PRESENTE");
+            Assert.Contains("Altri esempi di parlare.", app.Do("tap APPROFONDIMENTI"));
+            app.Do("back");
+            app.Do("menu Profile");
+            app.Do("tap classic/multi-tab");
+            app.Do("menu Browse");
+            app.Do("tap parlare IND. PRESENTE");
+            Assert.Contains("Una frase con parlare.", app.Do("tap APPROFONDIMENTI"));
+        }
     }
 }

@@ -137,7 +137,7 @@ namespace veldeTec.Platform
                         return true;
                 }
             }
-            var item = page?.ToolbarItems.FirstOrDefault(t => Contains(t.Text, text));
+            var item = page?.ToolbarItems.FirstOrDefault(t => Contains(Screen.ToolbarText(t), text));
             if (item != null) { ((IMenuItemController)item).Activate(); return true; }
             // A switch by the text of the label beside it (the label just before it), one of exactly that text first.
             Label before = null, exactly = Screen.Elements((page as ContentPage)?.Content).OfType<Label>().FirstOrDefault(l => string.Equals(Screen.LabelText(l), text, StringComparison.OrdinalIgnoreCase));

@@ -12,7 +12,7 @@ namespace veldeTec.Platform
         readonly BlockingCollection<(SendOrPostCallback callback, object state)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
         int operations;
 
-        public static MainLoop Current { get; private set; }
+        public static new MainLoop Current { get; private set; }
         public Thread Thread { get; private set; }
 
         /// <summary>What the app let escape (an async void handler's exception), in order.</summary>

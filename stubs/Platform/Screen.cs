@@ -51,7 +51,7 @@ namespace veldeTec.Platform
             if (page is ContentPage content)
                 Visit(content.Content, sb);
             foreach (var item in page?.ToolbarItems ?? new List<ToolbarItem>())
-                sb.AppendLine("toolbar: " + (item.Text ?? item.IconImageSource?.ToString()));
+                sb.AppendLine("toolbar: " + ToolbarText(item));
             var toasts = Headless.Toasts.Shown;
             foreach (var t in toasts.Skip(toastsSeen)) sb.AppendLine("toast: " + t);
             toastsSeen = toasts.Count;
@@ -59,6 +59,10 @@ namespace veldeTec.Platform
             urisSeen = Headless.OpenedUris.Count;
             return sb.ToString();
         }
+
+        /// <summary>A toolbar item's text, or its icon's file name where it has no text.</summary>
+        public static string ToolbarText(ToolbarItem item) =>
+            string.IsNullOrEmpty(item.Text) ? (item.IconImageSource as FileImageSource)?.File : item.Text;
 
         public static string LabelText(Label label) =>
             label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
