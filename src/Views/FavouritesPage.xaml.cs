@@ -263,14 +263,15 @@ namespace veldeTec.Views
 
 		async void SearchContent_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			// Setting SearchContent.Text below raises this event again. Returning when the text is
-			// unchanged stops that second pass.
+			// Setting SearchContent.Text below raises this event again; that pass with the trimmed
+			// text does the search, and this one returns.
 			if (e.NewTextValue == e.OldTextValue) return;
 
 			// Leading spaces are dropped. OnClick relies on this when it prepends a space to force
 			// a reload.
 			MySBStringProperty = SearchContent.Text.TrimStart(' ');
 			SearchContent.Text = MySBStringProperty;
+			if (e.NewTextValue != MySBStringProperty) return;
 
 			string msgAdd = "";
 			switch (SortBy)
@@ -354,6 +355,7 @@ namespace veldeTec.Views
 					lbl.Text = noHitTip;
 
 					// When nothing matches, the view model reloads with the current search text.
+					ItemsListView.EndRefresh();
 					viewModel.searchText = MySBStringProperty; viewModel.LoadItemsCommand.Execute(null);
 				} //if
 

@@ -437,6 +437,7 @@ namespace veldeTec.Views
                 else
                 {
                     this.lbl.Text = msgpref + noHitTip;
+                    ItemsListView.EndRefresh();
                     viewModel.searchText = MySBStringProperty;
                     viewModel.LoadItemsCommand.Execute(null);
                 }

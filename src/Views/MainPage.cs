@@ -58,6 +58,9 @@ namespace veldeTec.Views
         {
             { MenuItemType.Browse, () => new ItemsPage() },
             { MenuItemType.CompoundVerbs, () => new CompoundVerbsPage() },
+            { MenuItemType.Notes, () => new NotesPage() },
+            { MenuItemType.Favourites, () => new FavouritesPage() },
+            { MenuItemType.History, () => new HistoryPage() },
             { MenuItemType.Grammar, () => new GrammarPage() },
             { MenuItemType.Profile, () => new ProfilePage() },
             { MenuItemType.Settings, () => new SettingsPage() },

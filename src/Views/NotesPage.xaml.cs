@@ -196,8 +196,8 @@ namespace veldeTec.Views
             viewModel.LoadItemsCommand.Execute(null);
         }
         /// <summary>
-        /// Setting SearchContent.Text inside this handler raises the event again. The equality
-        /// check stops that second pass once the text is stable.
+        /// Setting SearchContent.Text inside this handler raises the event again; that pass with the
+        /// trimmed text does the search, and this one returns.
         /// </summary>
         private async void SearchContent_TextChanged(object sender, TextChangedEventArgs e)
         {
@@ -206,6 +206,7 @@ namespace veldeTec.Views
             // The leading-space trim also undoes the space that OnClick adds to force a re-query.
             MySBStringProperty = SearchContent.Text.TrimStart(' ');
             SearchContent.Text = MySBStringProperty;
+            if (e.NewTextValue != MySBStringProperty) return;
 
             string combostr = "";
             switch (SortBy)
@@ -303,6 +304,7 @@ namespace veldeTec.Views
                 else
                 {
                     lbl.Text = noHitTip;
+                    ItemsListView.EndRefresh();
                     viewModel.searchText = MySBStringProperty;
                     viewModel.LoadItemsCommand.Execute(null);
                 }
