@@ -30,6 +30,9 @@ namespace veldeTec.Tests
             Preferences.Set("comrentetecivEs1_uriServer", (vendor ?? SharedVendor).Address);
             App.IsPro = Preferences.Get("comrentetecivEs1_IsUnlockAdvFeat", false);
             App.aotk = "";
+            // A new process would start with these statics as the App type sets them.
+            App.IsAppUpdate = App.IsClickUpdateOK = false;
+            App.webDictUri.Clear();
             Loop = Headless.Init();
             new App();
             Driver.Settle();

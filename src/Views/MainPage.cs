@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using veldeTec.Models;
 using veldeTec.ViewModels;
@@ -31,7 +30,7 @@ namespace veldeTec.Views
 
         public MainPage()
         {
-            var menu = new ListView { ItemsSource = MenuItems.Where(m => CreatePage.ContainsKey(m.Id)).ToList() };
+            var menu = new ListView { ItemsSource = MenuItems };
             menu.ItemTemplate = new DataTemplate(() =>
             {
                 var cell = new TextCell();
@@ -46,13 +45,12 @@ namespace veldeTec.Views
             };
             Flyout = new ContentPage { Title = "Menu", Content = menu };
 
-            var first = MenuItems.First(m => CreatePage.ContainsKey(m.Id)).Id;
-            MenuPages.Add((int)first, new NavigationPage(CreatePage[first]()));
-            Detail = MenuPages[(int)first];
+            MenuPages.Add((int)MenuItemType.Browse, new NavigationPage(CreatePage[MenuItemType.Browse]()));
+            Detail = MenuPages[(int)MenuItemType.Browse];
         }
 
         /// <summary>
-        /// The page of each menu entry; the menu lists the entries found here.
+        /// The page of each menu entry.
         /// </summary>
         static readonly Dictionary<MenuItemType, System.Func<Page>> CreatePage = new Dictionary<MenuItemType, System.Func<Page>>
         {
