@@ -46,8 +46,8 @@ namespace veldeTec.Platform
         public override void OperationCompleted() => Interlocked.Decrement(ref operations);
 
         /// <summary>
-        /// Runs the queued work until the app is idle: the queue is empty and no async handler is
-        /// still running, or an async handler waits on something (a dialog) and nothing has come for
+        /// Runs the queued work until the app is idle: the queue is empty, no HTTP request is in flight
+        /// and no async handler is still running, or an async handler waits on something (a dialog) and nothing has come for
         /// busyQuietMs.
         /// </summary>
         public void WaitIdle(int busyQuietMs = 1000, int maxMs = 20000)
@@ -64,7 +64,7 @@ namespace veldeTec.Platform
                     continue;
                 }
                 var quiet = clock.ElapsedMilliseconds - last;
-                if (HttpWatch.InFlight > 0 && quiet < maxMs)
+                if (HttpWatch.InFlight > 0)
                     continue;
                 if (Volatile.Read(ref operations) <= 0 ? quiet >= 120 : quiet >= busyQuietMs)
                     return;
