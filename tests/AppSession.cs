@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using veldeTec;
 using veldeTec.Platform;
 using Xamarin.Essentials;
@@ -28,11 +31,19 @@ namespace veldeTec.Tests
             SecureStorage.IsUnsupported = noSecureStorage;
             Connectivity.NetworkAccess = NetworkAccess.Internet;
             Preferences.Set("comrentetecivEs1_uriServer", (vendor ?? SharedVendor).Address);
-            App.IsPro = Preferences.Get("comrentetecivEs1_IsUnlockAdvFeat", false);
-            App.aotk = "";
-            // A new process would start with these statics as the App type sets them.
-            App.IsAppUpdate = App.IsClickUpdateOK = false;
-            App.webDictUri.Clear();
+            // A new process starts with the app's statics as its types set them, from this data folder. The
+            // runtime runs a static initializer once, so its body is called again here.
+            foreach (var type in typeof(App).Assembly.GetTypes())
+            {
+                var statics = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .Where(f => !f.IsInitOnly && !f.IsLiteral && !f.Name.Contains('<')).ToList();
+                if (statics.Count == 0) continue;
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (var field in statics)
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                if (type.TypeInitializer != null)
+                    unsafe { ((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())(); }
+            }
             Loop = Headless.Init();
             new App();
             Driver.Settle();

@@ -182,9 +182,7 @@ namespace veldeTec.Tests
         {
             var app = Browse();
             app.Do("type ess");
-            var again = new AppSession(app.DataFolder);
-            again.Loop.WaitIdle(busyQuietMs: 5000);
-            var screen = again.Show();
+            var screen = new AppSession(app.DataFolder).Show();
             Assert.Contains("search: ess", screen);
             Assert.Contains("row: essere IND. PRESENTE", screen);
         }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using veldeTec.Platform;
 using Xamarin.Essentials;
 using Xunit;
@@ -13,7 +12,6 @@ namespace veldeTec.Tests
         {
             using var vendor = new VendorServer();
             new AppSession(vendor: vendor);
-            Assert.True(SpinWait.SpinUntil(() => { lock (vendor.Posts) return vendor.Posts.Any(p => p.File == "DiscoverDeviceInfo.php"); }, 5000));
             var report = vendor.Posts.Single(p => p.File == "DiscoverDeviceInfo.php").Form;
             Assert.Equal(App.aotk, report["AppUid"]);
             Assert.Equal("0", report["InstallVersion"]);

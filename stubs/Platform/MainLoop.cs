@@ -3,6 +3,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Diagnostics.Tracing;
 using System.Threading;
 
 namespace veldeTec.Platform
@@ -10,7 +11,7 @@ namespace veldeTec.Platform
     public sealed class MainLoop : SynchronizationContext
     {
         readonly BlockingCollection<(SendOrPostCallback callback, object state)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
-        int operations;
+        int operations, requests;
 
         public static new MainLoop Current { get; private set; }
         public Thread Thread { get; private set; }
@@ -29,7 +30,17 @@ namespace veldeTec.Platform
 
         public bool IsMainThread => Thread.CurrentThread == Thread;
 
-        public override void Post(SendOrPostCallback d, object state) => queue.Add((d, state));
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            // A thread that has just had a request answered hands the answer back to the app with this post.
+            if (HttpWatch.TakeAnswer())
+                queue.Add((s => { try { d(s); } finally { AnswerTaken(); } }, state));
+            else
+                queue.Add((d, state));
+        }
+
+        internal void RequestSent() => Interlocked.Increment(ref requests);
+        internal void AnswerTaken() => Interlocked.Decrement(ref requests);
 
         public override void Send(SendOrPostCallback d, object state)
         {
@@ -46,9 +57,9 @@ namespace veldeTec.Platform
         public override void OperationCompleted() => Interlocked.Decrement(ref operations);
 
         /// <summary>
-        /// Runs the queued work until the app is idle: the queue is empty, no HTTP request is in flight
-        /// and no async handler is still running, or an async handler waits on something (a dialog) and nothing has come for
-        /// busyQuietMs.
+        /// Runs the queued work until the app is idle: the queue is empty, no HTTP request of the app is in flight
+        /// (from its send until its answer has run on this loop) and no async handler is still running, or an async
+        /// handler waits on something (a dialog) and nothing has come for busyQuietMs.
         /// </summary>
         public void WaitIdle(int busyQuietMs = 1000, int maxMs = 20000)
         {
@@ -63,39 +74,52 @@ namespace veldeTec.Platform
                     last = clock.ElapsedMilliseconds;
                     continue;
                 }
-                var quiet = clock.ElapsedMilliseconds - last;
-                if (HttpWatch.InFlight > 0)
+                if (Volatile.Read(ref requests) > 0)
+                {
+                    last = clock.ElapsedMilliseconds;
                     continue;
+                }
+                var quiet = clock.ElapsedMilliseconds - last;
                 if (Volatile.Read(ref operations) <= 0 ? quiet >= 120 : quiet >= busyQuietMs)
                     return;
             }
         }
     }
 
-    /// <summary>Counts the app's HTTP requests in flight, so that waiting for idle waits for their answers.</summary>
-    sealed class HttpWatch : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+    /// <summary>
+    /// Follows the app's HTTP requests through the System.Net.Http event source. RequestStart comes on the sending
+    /// thread, inside PostAsync; RequestStop comes once the answer is read, on the thread that then posts the app's
+    /// continuation to the main loop (or on the main thread itself, when the request ended there).
+    /// </summary>
+    sealed class HttpWatch : EventListener
     {
-        static int inFlight, started;
-        public static int InFlight => Volatile.Read(ref inFlight);
+        static HttpWatch listener;
+        [ThreadStatic] static bool answered;
 
         public static void Start()
         {
-            if (Interlocked.Exchange(ref started, 1) == 0)
-                DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
+            if (listener == null) listener = new HttpWatch();
         }
 
-        public void OnNext(DiagnosticListener listener)
+        /// <summary>True once after this thread had a request answered: its next post hands the answer back.</summary>
+        public static bool TakeAnswer()
         {
-            if (listener.Name == "HttpHandlerDiagnosticListener") listener.Subscribe(this);
+            var taken = answered;
+            answered = false;
+            return taken;
         }
 
-        public void OnNext(KeyValuePair<string, object> e)
+        protected override void OnEventSourceCreated(EventSource source)
         {
-            if (e.Key == "System.Net.Http.HttpRequestOut.Start") Interlocked.Increment(ref inFlight);
-            else if (e.Key == "System.Net.Http.HttpRequestOut.Stop") Interlocked.Decrement(ref inFlight);
+            if (source.Name == "System.Net.Http") EnableEvents(source, EventLevel.Informational);
         }
 
-        public void OnCompleted() { }
-        public void OnError(Exception error) { }
+        protected override void OnEventWritten(EventWrittenEventArgs e)
+        {
+            var loop = SynchronizationContext.Current as MainLoop;
+            if (e.EventName == "RequestStart") (loop ?? MainLoop.Current).RequestSent();
+            else if (e.EventName == "RequestStop" && loop != null && loop.IsMainThread) loop.AnswerTaken();
+            else if (e.EventName == "RequestStop") answered = true;
+        }
     }
 }
