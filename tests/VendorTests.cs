@@ -43,6 +43,21 @@ namespace veldeTec.Tests
         }
 
         [Fact]
+        public void AnAppOlderThanTheStoresIsToldSoAndOneBelowTheOldestSupportedIsRefused()
+        {
+            using var vendor = new VendorServer();
+            vendor.StoreVersion = "1.1";
+            var app = new AppSession(vendor: vendor);
+            app.Do("menu Settings");
+            Assert.Contains("* New version now in store *", app.Do("tap [UPDATE]"));
+            vendor.OldestSupported = "1.1";
+            app.BecomePro();
+            app = new AppSession(app.DataFolder, vendor: vendor);
+            app.Do("menu Settings");
+            Assert.Contains("Version no longer supported\nContact us for more info", app.Do("tap [UPDATE]"));
+        }
+
+        [Fact]
         public void AProInstallDownloadsTheNewRows()
         {
             using var vendor = new VendorServer();

@@ -30,6 +30,9 @@ namespace veldeTec.Platform
         // Configuration row: "spanP spanB uriA favP favB" and "trackMaxP trackMaxB uriB"; then the web dictionaries.
         public string Config = "3 90 www.verbsref.example/it/app 100 5";
         public string Tracking = "100 10 www.verbsref.example/it/contatti";
+        // The app version now in the store, and the oldest one still supported: by default the AppInfo stand-in's.
+        public string StoreVersion = Xamarin.Essentials.AppInfo.VersionString;
+        public string OldestSupported = Xamarin.Essentials.AppInfo.VersionString;
         public Dictionary<string, string> Dictionaries = new Dictionary<string, string> {
             { "dizionario.verbsref.example", "it-en/?q=" }, { "traduci.verbsref.example", "?sl=it&tl=en&text=" } };
 
@@ -130,6 +133,11 @@ namespace veldeTec.Platform
                 var lacking = Counters.Skip(Math.Max(int.Parse(form["rcount"]), 0)).ToList();
                 if (mode == "3")
                     return (lacking.Count > 0 ? 201 : 200, "");
+                var version = Version.Parse(form["AppInfoVersion"]);
+                if (version < Version.Parse(OldestSupported))
+                    return (406, "");
+                if (version < Version.Parse(StoreVersion))
+                    return (201, "");
                 return form["InstallVersion"] == "1" ? (200, JsonConvert.SerializeObject(lacking)) : (406, "");
             }
             return (404, "");
