@@ -54,6 +54,7 @@ namespace veldeTec.Tests
         {
             var app = Browse();
             Assert.Contains("row: essere IND. PRESENTE sono", app.Do("type sono"));
+            Assert.Contains("row: dovere IND. PRESENTE devo, devi, deve", app.Do("type deve"));
             Assert.Contains("row: essere GERUNDIO *essendo", app.Do("type ess"));
             app.Do("menu Settings");
             app.Do("tap Search conjugated forms");
