@@ -13,5 +13,6 @@ namespace veldeTec.Repositories
         Task<List<Item>> GetAll(string type);
         Task Delete(Item item);
         Task<List<Item>> GetQryResult(string qry);
+        Task<List<Item>> GetQryResult(string qry, params object[] args);
     }
 }

@@ -34,5 +34,10 @@ namespace veldeTec.Repositories
         {
             return db.QueryAsync<Item>(qry);
         }
+
+        public Task<List<Item>> GetQryResult(string qry, params object[] args)
+        {
+            return db.QueryAsync<Item>(qry, args);
+        }
     }
 }

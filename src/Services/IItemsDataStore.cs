@@ -15,5 +15,6 @@ namespace veldeTec.Services
         Task<IEnumerable<T>> GetItemsAsync(bool forceRefresh = false, string type = "1");
 
         Task<IEnumerable<T>> GetQryResult(string qry);
+        Task<IEnumerable<T>> GetQryResult(string qry, params object[] args);
     }
 }

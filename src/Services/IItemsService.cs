@@ -13,5 +13,6 @@ namespace veldeTec.Services
         Task<List<Item>> GetAllItems(string type);
         Task DeleteItem(Item item);
         Task<List<Item>> GetQryResult(string qry);
+        Task<List<Item>> GetQryResult(string qry, params object[] args);
     }
 }

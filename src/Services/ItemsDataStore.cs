@@ -89,5 +89,10 @@ namespace veldeTec.Services
         {
             return await App.serviceItems.GetQryResult(qry);
         }
+
+        public async Task<IEnumerable<Item>> GetQryResult(string qry, params object[] args)
+        {
+            return await App.serviceItems.GetQryResult(qry, args);
+        }
     }
 }

@@ -58,6 +58,11 @@ namespace veldeTec.Services
             return await repository.GetQryResult(qry).ConfigureAwait(true);
         }
 
+        public async Task<List<Item>> GetQryResult(string qry, params object[] args)
+        {
+            return await repository.GetQryResult(qry, args).ConfigureAwait(true);
+        }
+
 
     }
 }

@@ -39,6 +39,7 @@ namespace veldeTec.ViewModels
                 Items.Clear();
 
                 var qry = "";
+                object[] args = { };
                 var sby = " LastAccess DESC";
 
                 switch (SortBy)
@@ -54,14 +55,14 @@ namespace veldeTec.ViewModels
                 if ((searchText=="*")||(String.IsNullOrWhiteSpace(searchText)))
                     qry = "SELECT * FROM Item WHERE (Type = '1' OR Type = '3') ORDER BY "+sby;
                 else {
-                    var safeText = searchText.Replace("'", "''");
                     qry = "SELECT * FROM Item WHERE " +
-                            " ( (Inf LIKE '"+safeText+"%' AND Type = '1') " +
-                            " OR ( (Inf LIKE '%"+safeText+"%' OR IconNotes LIKE '%"+safeText+"%') AND Type = '3') )" +
+                            " ( (Inf LIKE ? AND Type = '1') " +
+                            " OR ( (Inf LIKE ? OR IconNotes LIKE ?) AND Type = '3') )" +
                             " ORDER BY "+sby;
+                    args = new object[] { searchText+"%", "%"+searchText+"%", "%"+searchText+"%" };
                 }
 
-                var items = await ItemsDataStore.GetQryResult(qry);
+                var items = await ItemsDataStore.GetQryResult(qry, args);
 
                 var bc = new util();
                 List<Item> n = await bc.GetNotes("","");
