@@ -75,19 +75,12 @@ namespace Xamarin.Essentials
         public static string Get(string key, string defaultValue) => Get(key, defaultValue, s => s);
         public static bool Get(string key, bool defaultValue) => Get(key, defaultValue, bool.Parse);
         public static int Get(string key, int defaultValue) => Get(key, defaultValue, s => int.Parse(s, CultureInfo.InvariantCulture));
-        public static long Get(string key, long defaultValue) => Get(key, defaultValue, s => long.Parse(s, CultureInfo.InvariantCulture));
-        public static double Get(string key, double defaultValue) => Get(key, defaultValue, s => double.Parse(s, CultureInfo.InvariantCulture));
         public static DateTime Get(string key, DateTime defaultValue) => Get(key, defaultValue, s => DateTime.FromBinary(long.Parse(s, CultureInfo.InvariantCulture)));
 
         public static void Set(string key, string value) => store.Set(key, value);
         public static void Set(string key, bool value) => store.Set(key, value.ToString());
         public static void Set(string key, int value) => store.Set(key, value.ToString(CultureInfo.InvariantCulture));
-        public static void Set(string key, long value) => store.Set(key, value.ToString(CultureInfo.InvariantCulture));
-        public static void Set(string key, double value) => store.Set(key, value.ToString(CultureInfo.InvariantCulture));
         public static void Set(string key, DateTime value) => store.Set(key, value.ToBinary().ToString(CultureInfo.InvariantCulture));
-
-        public static bool ContainsKey(string key) => store.TryGet(key, out _);
-        public static void Remove(string key) => store.Set(key, null);
     }
 
     public static class SecureStorage
@@ -171,7 +164,6 @@ namespace Xamarin.Essentials
     public static class Clipboard
     {
         static string text;
-        public static bool HasText => !string.IsNullOrEmpty(text);
         public static Task SetTextAsync(string value) { text = value; return Task.CompletedTask; }
         public static Task<string> GetTextAsync() => Task.FromResult(text);
     }

@@ -69,11 +69,6 @@ namespace Plugin.InAppBilling.Abstractions
     public class InAppBillingPurchaseException : System.Exception
     {
         public PurchaseError PurchaseError { get; }
-
-        public InAppBillingPurchaseException(PurchaseError error, string message) : base(message)
-        {
-            PurchaseError = error;
-        }
     }
 
     public interface IInAppBillingVerifyPurchase
