@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
@@ -46,12 +45,42 @@ namespace veldeTec.ViewModels
         public string bgrammar3 { get; set; }
 
         // Person n: Pn10 pronoun, Pn1..Pn4 the form's parts, Pn13 the model verb's ending.
-        public string P110 { get; set; } public string P11 { get; set; } public string P12 { get; set; } public string P13 { get; set; } public string P14 { get; set; } public string P113 { get; set; }
-        public string P210 { get; set; } public string P21 { get; set; } public string P22 { get; set; } public string P23 { get; set; } public string P24 { get; set; } public string P213 { get; set; }
-        public string P310 { get; set; } public string P31 { get; set; } public string P32 { get; set; } public string P33 { get; set; } public string P34 { get; set; } public string P313 { get; set; }
-        public string P410 { get; set; } public string P41 { get; set; } public string P42 { get; set; } public string P43 { get; set; } public string P44 { get; set; } public string P413 { get; set; }
-        public string P510 { get; set; } public string P51 { get; set; } public string P52 { get; set; } public string P53 { get; set; } public string P54 { get; set; } public string P513 { get; set; }
-        public string P610 { get; set; } public string P61 { get; set; } public string P62 { get; set; } public string P63 { get; set; } public string P64 { get; set; } public string P613 { get; set; }
+        public string P110 { get; set; }
+        public string P11 { get; set; }
+        public string P12 { get; set; }
+        public string P13 { get; set; }
+        public string P14 { get; set; }
+        public string P113 { get; set; }
+        public string P210 { get; set; }
+        public string P21 { get; set; }
+        public string P22 { get; set; }
+        public string P23 { get; set; }
+        public string P24 { get; set; }
+        public string P213 { get; set; }
+        public string P310 { get; set; }
+        public string P31 { get; set; }
+        public string P32 { get; set; }
+        public string P33 { get; set; }
+        public string P34 { get; set; }
+        public string P313 { get; set; }
+        public string P410 { get; set; }
+        public string P41 { get; set; }
+        public string P42 { get; set; }
+        public string P43 { get; set; }
+        public string P44 { get; set; }
+        public string P413 { get; set; }
+        public string P510 { get; set; }
+        public string P51 { get; set; }
+        public string P52 { get; set; }
+        public string P53 { get; set; }
+        public string P54 { get; set; }
+        public string P513 { get; set; }
+        public string P610 { get; set; }
+        public string P61 { get; set; }
+        public string P62 { get; set; }
+        public string P63 { get; set; }
+        public string P64 { get; set; }
+        public string P613 { get; set; }
 
         private ICommand tapCommand;
         public ICommand TapCommand { get { return tapCommand; } }
@@ -66,15 +95,58 @@ namespace veldeTec.ViewModels
             isGP = item.Name == "GERUNDIO" || item.Name == "PARTICIPIO";
             p1to6 = Slots(item);
 
-            var t1 = Slots(type1Rows.FirstOrDefault() ?? new Counter());
+            // A verb that Settings' UPDATE downloads (cantare) has no Type '1' rows.
+            var t1 = new string[6];
+            if (type1Rows.Count > 0)
+                t1 = Slots(type1Rows[0]);
             var end = Slots(modelRow);
-            var c = Enumerable.Range(0, 6).Select(n => Cells(n, p1to6[n], t1[n], end[n] ?? "")).ToArray();
-            P110 = c[0][0]; P11 = c[0][1]; P12 = c[0][2]; P13 = c[0][3]; P14 = c[0][4]; P113 = c[0][5];
-            P210 = c[1][0]; P21 = c[1][1]; P22 = c[1][2]; P23 = c[1][3]; P24 = c[1][4]; P213 = c[1][5];
-            P310 = c[2][0]; P31 = c[2][1]; P32 = c[2][2]; P33 = c[2][3]; P34 = c[2][4]; P313 = c[2][5];
-            P410 = c[3][0]; P41 = c[3][1]; P42 = c[3][2]; P43 = c[3][3]; P44 = c[3][4]; P413 = c[3][5];
-            P510 = c[4][0]; P51 = c[4][1]; P52 = c[4][2]; P53 = c[4][3]; P54 = c[4][4]; P513 = c[4][5];
-            P610 = c[5][0]; P61 = c[5][1]; P62 = c[5][2]; P63 = c[5][3]; P64 = c[5][4]; P613 = c[5][5];
+            var c1 = Cells(0, p1to6[0], t1[0], end[0]);
+            P110 = c1[0];
+            P11 = c1[1];
+            P12 = c1[2];
+            P13 = c1[3];
+            P14 = c1[4];
+            P113 = c1[5];
+
+            var c2 = Cells(1, p1to6[1], t1[1], end[1]);
+            P210 = c2[0];
+            P21 = c2[1];
+            P22 = c2[2];
+            P23 = c2[3];
+            P24 = c2[4];
+            P213 = c2[5];
+
+            var c3 = Cells(2, p1to6[2], t1[2], end[2]);
+            P310 = c3[0];
+            P31 = c3[1];
+            P32 = c3[2];
+            P33 = c3[3];
+            P34 = c3[4];
+            P313 = c3[5];
+
+            var c4 = Cells(3, p1to6[3], t1[3], end[3]);
+            P410 = c4[0];
+            P41 = c4[1];
+            P42 = c4[2];
+            P43 = c4[3];
+            P44 = c4[4];
+            P413 = c4[5];
+
+            var c5 = Cells(4, p1to6[4], t1[4], end[4]);
+            P510 = c5[0];
+            P51 = c5[1];
+            P52 = c5[2];
+            P53 = c5[3];
+            P54 = c5[4];
+            P513 = c5[5];
+
+            var c6 = Cells(5, p1to6[5], t1[5], end[5]);
+            P610 = c6[0];
+            P61 = c6[1];
+            P62 = c6[2];
+            P63 = c6[3];
+            P64 = c6[4];
+            P613 = c6[5];
 
             GGerundio = gerundio;
             GParticipio = participio;
@@ -92,8 +164,16 @@ namespace veldeTec.ViewModels
             // dict is "en|es|fr|de|pt"; only the unlocked languages are listed, in ES, FR, DE, PT order.
             var d = dict.Split('|');
             GDict = "to " + d[0];
-            var unlock = new[] { "comrentetecivEs1_IsUnlockDictEs", "comrentetecivEs1_IsUnlockDictFr", "comrentetecivEs1_IsUnlockDictDe", "comrentetecivEs1_IsUnlockDictPt" };
-            mDict = Enumerable.Range(0, 4).Where(k => Preferences.Get(unlock[k], false)).Select(k => d.ElementAtOrDefault(k + 1) ?? "").ToList();
+            var l = new List<string>();
+            if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
+                l.Add(d[1]);
+            if (Preferences.Get("comrentetecivEs1_IsUnlockDictFr", false))
+                l.Add(d[2]);
+            if (Preferences.Get("comrentetecivEs1_IsUnlockDictDe", false))
+                l.Add(d[3]);
+            if (Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
+                l.Add(d[4]);
+            mDict = l;
 
             // meaning is "prep/prep|example"; no preposition gives "-".
             var q = meaning.IndexOf('|');
@@ -122,7 +202,10 @@ namespace veldeTec.ViewModels
             tapCommand = new Command(OnTapped);
         }
 
-        static string[] Slots(Counter c) => new[] { c.P1, c.P2, c.P3, c.P4, c.P5, c.P6 };
+        static string[] Slots(Counter c)
+        {
+            return new[] { c.P1, c.P2, c.P3, c.P4, c.P5, c.P6 };
+        }
 
         // Pronoun, plain, blue, red, cyan, model ending. Gerund and participle have one row only.
         string[] Cells(int n, string form, string t1, string end)
@@ -135,21 +218,56 @@ namespace veldeTec.ViewModels
             return new[] { person, form, "", "", "", end };
         }
 
-        // Favourite marker i (0 gerund, 1 participle, 2..7 P1..P6): its tense, Notes code and form.
-        (string name, string code, string form) Fav(int i)
+        // Favourite marker i (0 gerund, 1 participle, 2..7 P1..P6): its tense.
+        string FavName(int i)
         {
-            if (i == 0) return ("GERUNDIO", "G0", GGerundio1);
-            if (i == 1) return ("PARTICIPIO", "P0", GParticipio1);
-            var code = Item.Name == "GERUNDIO" ? "G0" : Item.Name == "PARTICIPIO" ? "P0" : "P" + (i - 1);
-            return (Item.Name, code, isGP && i > 2 ? "" : p1to6[i - 2]);
+            switch (i)
+            {
+                case 0:
+                    return "GERUNDIO";
+                case 1:
+                    return "PARTICIPIO";
+                default:
+                    return Item.Name;
+            }
+        }
+
+        // Favourite marker i: its Notes code.
+        string FavCode(int i)
+        {
+            if (i == 0)
+                return "G0";
+            if (i == 1)
+                return "P0";
+            switch (Item.Name)
+            {
+                case "GERUNDIO":
+                    return "G0";
+                case "PARTICIPIO":
+                    return "P0";
+                default:
+                    return "P" + (i - 1);
+            }
+        }
+
+        // Favourite marker i: its form.
+        string FavForm(int i)
+        {
+            if (i == 0)
+                return GGerundio1;
+            if (i == 1)
+                return GParticipio1;
+            if (isGP && i > 2)
+                return "";
+            return p1to6[i - 2];
         }
 
         public async Task GetFavourite()
         {
             for (int i = 0; i < lfav.Count; i++)
             {
-                var f = Fav(i);
-                var items = string.IsNullOrEmpty(f.form) ? new List<Item>() : await ItemDetailPage.ShowQryResults_Favourites(Item.Inf, f.name, "3", null, f.code, f.form);
+                var form = FavForm(i);
+                var items = string.IsNullOrEmpty(form) ? new List<Item>() : await ItemDetailPage.ShowQryResults_Favourites(Item.Inf, FavName(i), "3", null, FavCode(i), form);
                 lfav[i].Text = items.Count > 0 ? "❤" : "";
             }
         }
@@ -158,14 +276,14 @@ namespace veldeTec.ViewModels
         async void OnTapped(object s)
         {
             var i = favParams.IndexOf(s.ToString());
-            var f = Fav(i);
-            if (string.IsNullOrEmpty(f.form))
+            var form = FavForm(i);
+            if (string.IsNullOrEmpty(form))
                 return;
-            var items = await ItemDetailPage.ShowQryResults_Favourites(Item.Inf, f.name, "3", null, f.code, f.form);
+            var items = await ItemDetailPage.ShowQryResults_Favourites(Item.Inf, FavName(i), "3", null, FavCode(i), form);
             string msg;
             if (items.Count == 0)
             {
-                ItemDetailPage.LogFavourite(Item.Inf, f.name, "3", f.code, f.form);
+                ItemDetailPage.LogFavourite(Item.Inf, FavName(i), "3", FavCode(i), form);
                 msg = "Tagged as favourite: ";
             }
             else
@@ -175,7 +293,7 @@ namespace veldeTec.ViewModels
                 msg = "Untagged as favourite: ";
             }
             lfav[i].Text = items.Count == 0 ? "❤" : "";
-            DependencyService.Get<IMessage>().ShortAlert(msg + f.form);
+            DependencyService.Get<IMessage>().ShortAlert(msg + form);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -28,30 +29,35 @@ namespace veldeTec.Views
             var layout = new StackLayout { Padding = 10 };
             foreach (var productId in productIds)
             {
-                var btBuy = new Button { Text = "BUY " + productId };
-                btBuy.Clicked += async (sender, e) =>
-                {
-                    if (await billing.PurchaseItem(productId, App.aotk))
-                        Unlock(productId);
-                    lbStatus.Text = billingStatus;
-                };
+                var btBuy = new Button { Text = "BUY " + productId, ClassId = productId };
+                btBuy.Clicked += Buy_Clicked;
                 layout.Children.Add(btBuy);
             }
             var btRestore = new Button { Text = "RESTORE PURCHASES" };
-            btRestore.Clicked += async (sender, e) =>
-            {
-                string status = "";
-                foreach (var productId in productIds)
-                {
-                    if (await billing.WasItemPurchased(productId))
-                        Unlock(productId);
-                    status += billingStatus + "\n";
-                }
-                lbStatus.Text = status.TrimEnd();
-            };
+            btRestore.Clicked += Restore_Clicked;
             layout.Children.Add(btRestore);
             layout.Children.Add(lbStatus);
             Content = new ScrollView { Content = layout };
+        }
+
+        async void Buy_Clicked(object sender, EventArgs e)
+        {
+            var productId = ((Button)sender).ClassId;
+            if (await billing.PurchaseItem(productId, App.aotk))
+                Unlock(productId);
+            lbStatus.Text = billingStatus;
+        }
+
+        async void Restore_Clicked(object sender, EventArgs e)
+        {
+            string status = "";
+            foreach (var productId in productIds)
+            {
+                if (await billing.WasItemPurchased(productId))
+                    Unlock(productId);
+                status += billingStatus + "\n";
+            }
+            lbStatus.Text = status.TrimEnd();
         }
 
         static void Unlock(string productId)

@@ -37,47 +37,68 @@ namespace veldeTec.Views
                 cell.SetBinding(TextCell.TextProperty, "Title");
                 return cell;
             });
-            menu.ItemSelected += async (sender, e) =>
-            {
-                if (e.SelectedItem == null)
-                    return;
-                await NavigateFromMenu((int)((HomeMenuItem)e.SelectedItem).Id);
-            };
+            menu.ItemSelected += OnItemSelected;
             Flyout = new ContentPage { Title = "Menu", Content = menu };
 
-            MenuPages.Add((int)MenuItemType.Browse, new NavigationPage(CreatePage[MenuItemType.Browse]()));
+            MenuPages.Add((int)MenuItemType.Browse, new NavigationPage(new ItemsPage()));
             Detail = MenuPages[(int)MenuItemType.Browse];
         }
 
-        /// <summary>
-        /// The page of each menu entry.
-        /// </summary>
-        static readonly Dictionary<MenuItemType, System.Func<Page>> CreatePage = new Dictionary<MenuItemType, System.Func<Page>>
+        async void OnItemSelected(object sender, SelectedItemChangedEventArgs args)
         {
-            { MenuItemType.Browse, () => new ItemsPage() },
-            { MenuItemType.CompoundVerbs, () => new CompoundVerbsPage() },
-            { MenuItemType.Notes, () => new NotesPage() },
-            { MenuItemType.Favourites, () => new FavouritesPage() },
-            { MenuItemType.History, () => new HistoryPage() },
-            { MenuItemType.Grammar, () => new GrammarPage() },
-            { MenuItemType.Profile, () => new ProfilePage() },
-            { MenuItemType.Settings, () => new SettingsPage() },
-            { MenuItemType.AddOns, () => new AddOnsPage() },
-            { MenuItemType.VerbsPrep, () => new TabbedPage(new TabbedPageViewModel("VERBO + PREPOSIZIONE", "verbPrep")) },
-            { MenuItemType.About, () => new AboutPage() },
-        };
+            if (args.SelectedItem == null)
+                return;
+            await NavigateFromMenu((int)((HomeMenuItem)args.SelectedItem).Id);
+        }
 
+        /// <summary>
+        /// Each menu entry gets its page the first time it is chosen. Browse is made by the
+        /// constructor.
+        /// </summary>
         public async Task NavigateFromMenu(int id)
         {
             if (!MenuPages.ContainsKey(id))
-                MenuPages.Add(id, new NavigationPage(CreatePage[(MenuItemType)id]()));
+            {
+                switch (id)
+                {
+                    case (int)MenuItemType.CompoundVerbs:
+                        MenuPages.Add(id, new NavigationPage(new CompoundVerbsPage()));
+                        break;
+                    case (int)MenuItemType.Notes:
+                        MenuPages.Add(id, new NavigationPage(new NotesPage()));
+                        break;
+                    case (int)MenuItemType.Favourites:
+                        MenuPages.Add(id, new NavigationPage(new FavouritesPage()));
+                        break;
+                    case (int)MenuItemType.History:
+                        MenuPages.Add(id, new NavigationPage(new HistoryPage()));
+                        break;
+                    case (int)MenuItemType.Grammar:
+                        MenuPages.Add(id, new NavigationPage(new GrammarPage()));
+                        break;
+                    case (int)MenuItemType.Profile:
+                        MenuPages.Add(id, new NavigationPage(new ProfilePage()));
+                        break;
+                    case (int)MenuItemType.Settings:
+                        MenuPages.Add(id, new NavigationPage(new SettingsPage()));
+                        break;
+                    case (int)MenuItemType.AddOns:
+                        MenuPages.Add(id, new NavigationPage(new AddOnsPage()));
+                        break;
+                    case (int)MenuItemType.VerbsPrep:
+                        MenuPages.Add(id, new NavigationPage(new TabbedPage(new TabbedPageViewModel("VERBO + PREPOSIZIONE", "verbPrep"))));
+                        break;
+                    case (int)MenuItemType.About:
+                        MenuPages.Add(id, new NavigationPage(new AboutPage()));
+                        break;
+                }
+            }
 
             var newPage = MenuPages[id];
             if (newPage != null && Detail != newPage)
                 Detail = newPage;
 
             IsPresented = false;
-            await Task.CompletedTask;
         }
     }
 }
