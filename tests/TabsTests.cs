@@ -1,8 +1,6 @@
 using System.Linq;
+using Plugin.InAppBilling;
 using Plugin.TextToSpeech;
-using veldeTec.Platform;
-using veldeTec.ViewModels;
-using veldeTec.Views;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -10,21 +8,28 @@ namespace veldeTec.Tests
 {
     public class TabsTests
     {
-        // Tab mode as Browse opens it (ItemsPage), on the current NavigationPage.
+        /// <summary>Settings visited once (it writes Browse's search switches), tab mode on in Profile, back on Browse.</summary>
+        static AppSession TabMode(AppSession app = null)
+        {
+            app = app ?? new AppSession();
+            app.Do("menu Settings");
+            app.Do("menu Profile");
+            app.Do("tap classic/multi-tab");
+            app.Do("menu Browse");
+            return app;
+        }
+
+        /// <summary>In Browse, types the verb and taps its tense row.</summary>
         static string Open(AppSession app, string inf, string tense)
         {
-            var c = app.Wait(App.service.GetQryResult("SELECT * FROM Counter WHERE Inf='" + inf + "' AND Name='" + tense + "' AND Type='0'"))[0];
-            Screen.Top.Navigation.PushAsync(new TabbedPageBreakdown(new TabbedPageViewModelBreakdown(c)));
-            app.Loop.WaitIdle();
-            return app.Show();
+            app.Do("type " + inf);
+            return app.Do("tap " + inf + " " + tense);
         }
 
         [Fact]
         public void TabsOfARegularAnIrregularAndAnRsiVerb()
         {
-            var app = new AppSession();
-            app.Do("menu Settings");
-            app.Do("menu About");
+            var app = TabMode();
             var screen = Open(app, "parlare", "IND. FUTURO");
             Assert.Contains("tabs: [IND. FUTURO] | GENERAL | IND. PRESENTE | IND. IMPERFETTO | IND. PASSATO REMOTO | IND. CONDIZIONALE | CONG. PRESENTE | CONG. IMPERFETTO | IMPERATIVO\n", screen);
             Assert.Contains("IND. FUTURO *\nio\nparl-erò\n-erò\ntu\nparl-erai\n-erai\n", screen);
@@ -32,13 +37,16 @@ namespace veldeTec.Tests
             Assert.Contains("INFINITIVO\nparl-are\n-are\nPARTICIPIO *\nparl-ato\n-ato\nGERUNDIO *\nparl-ando\n-ando\nL' AUSILIARIO\navere\nIL SIGNIFICATO\nto speak\nLA PREPOSIZIONE\n... (PRO Version only)", app.Do("tab GENERAL"));
             Assert.Contains("CONG. PRESENTE ... (PRO Version only)", app.Do("tab CONG. PRESENTE"));
 
+            app.Do("back");
             screen = Open(app, "andare", "IND. PRESENTE");
             Assert.Contains("tabs: [IND. PRESENTE] | GENERAL | IND. IMPERFETTO", screen);
             Assert.Contains("IND. PRESENTE\nio\nvado\n-o\n", screen);
             Assert.Contains("IND. PASSATO PROSSIMO\nsono andato/a\nsei andato/a\nè andato/a\nsiamo andati/e\n", screen);
 
+            app.Do("back");
             app.Do("menu Settings");
             app.Do("tap Toggle dash");
+            app.Do("menu Browse");
             screen = Open(app, "lavarsi", "IND. PRESENTE");
             Assert.Contains("io\nmi lavo\n-o\ntu\nti lavi\n", screen);
             Assert.Contains("mi sono lavato/a  |  ho lavato\n", screen);
@@ -46,13 +54,27 @@ namespace veldeTec.Tests
         }
 
         [Fact]
+        public void BoughtDictionariesEachBuildEveryTabAndShowUnderTheirLanguage()
+        {
+            var app = new AppSession();
+            InAppBillingImplementation.MarkOwned("it_irregular_verbs_dict_es");
+            InAppBillingImplementation.MarkOwned("it_irregular_verbs_dict_fr");
+            app.Do("menu Add-ons");
+            app.Do("tap RESTORE");
+            Assert.Contains("tabs: [IND. PRESENTE] | GENERAL | IND. IMPERFETTO | IND. PASSATO REMOTO | IND. FUTURO | IND. CONDIZIONALE | CONG. PRESENTE | CONG. IMPERFETTO | IMPERATIVO\n",
+                Open(TabMode(app), "parlare", "IND. PRESENTE"));
+            Assert.Contains("IL SIGNIFICATO\nto speak\nES - hablar\nFR - parler\nLA PREPOSIZIONE\n", app.Do("tab GENERAL"));
+        }
+
+        [Fact]
         public void ATappedFormWithHintsOnIsCopiedAndSpokenInItalian()
         {
             var app = new AppSession();
             app.BecomePro();
+            app = new AppSession(app.DataFolder);
             app.Do("menu Settings");
             app.Do("tap Toggle TTS");
-            Open(app, "parlare", "CONG. PRESENTE");
+            Open(TabMode(app), "parlare", "CONG. PRESENTE");
             Assert.Contains("toast: Copied (parliamo)", app.Do("tap parl-iamo"));
             Assert.Equal("parliamo", Clipboard.GetTextAsync().Result);
             Assert.Equal(("parliamo", "it_IT"), CrossTextToSpeech.Current.Spoken.Last());
@@ -61,8 +83,7 @@ namespace veldeTec.Tests
         [Fact]
         public void FavouriteAndNotePerTab()
         {
-            var app = new AppSession();
-            app.Do("menu About");
+            var app = TabMode();
             Open(app, "parlare", "IND. FUTURO");
             app.Do("tab IND. PRESENTE");
             var screen = app.Do("tap ♡");
@@ -84,8 +105,7 @@ namespace veldeTec.Tests
         [Fact]
         public void ASelectedGerundOpensOnGeneralAndIsBuiltOnce()
         {
-            var app = new AppSession();
-            app.Do("menu About");
+            var app = TabMode();
             Assert.Contains("tabs: [GENERAL] | IND. PRESENTE | IND. IMPERFETTO", Open(app, "parlare", "GERUNDIO"));
             Assert.Empty(app.Loop.Errors);
         }

@@ -182,13 +182,13 @@ namespace veldeTec.Views
 
             if (ce.Name.Equals("GERUNDIO"))
             {
-                // In a gerund row, P6 is the meaning and P2–P5 are dictionary translations. They
-                // must be added in the order ES, FR, DE, PT, matching the `pronoms` list built in
-                // the GENERAL block, because the two lists are paired by index.
+                // In a gerund row, P6 is the meaning and P2–P5 are dictionary translations (P5 ES,
+                // P4 FR, P3 DE, P2 PT). They must be added in the order ES, FR, DE, PT, matching the
+                // `pronoms` list built in the GENERAL block, because the two lists are paired by index.
                 alasma = ce.P6;
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
-                    labert.Add(ce.P2);
+                    labert.Add(ce.P5);
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictFr", false))
                     labert.Add(ce.P4);
@@ -197,7 +197,7 @@ namespace veldeTec.Views
                     labert.Add(ce.P3);
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
-                    labert.Add(ce.P5);
+                    labert.Add(ce.P2);
             }
             
 
@@ -301,7 +301,7 @@ namespace veldeTec.Views
                 alasma = ce.P6;
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
-                    labert.Add(ce.P2);
+                    labert.Add(ce.P5);
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictFr", false))
                     labert.Add(ce.P4);
@@ -310,7 +310,7 @@ namespace veldeTec.Views
                     labert.Add(ce.P3);
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
-                    labert.Add(ce.P5);
+                    labert.Add(ce.P2);
                 
                 pvc.Add(ce);
             }
@@ -946,13 +946,14 @@ namespace veldeTec.Views
                         if (Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
                             pronoms.Add("PT");
     
-                        // The translation rows and the preposition rows draw on the three
-                        // definitions `_r4`–`_r6`, in sequence through `iBaseformIdx`.
+                        // The translation rows and the preposition rows draw on `_r4`–`_r6` and as
+                        // many more definitions as they need, one each, in sequence through `iBaseformIdx`.
                         var rowLayout = new List<RowDefinition>();
     
                         rowLayout.Add(_r4);
                         rowLayout.Add(_r5);
                         rowLayout.Add(_r6);
+                        while (rowLayout.Count < labert.Count + 2) rowLayout.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
 
                         int iBaseformIdx = 0, iBaseformIdxTag = 0;
     
