@@ -1,11 +1,6 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
-using veldeTec.Misc;
-using veldeTec.Models;
+using Plugin.InAppBilling;
 using veldeTec.Platform;
-using veldeTec.ViewModels;
-using veldeTec.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
@@ -14,68 +9,72 @@ namespace veldeTec.Tests
 {
     public class DetailTests
     {
-        /// <summary>Opens a verb's tense as Browse does (ItemsPage.xaml.cs 400-565) and gives the screen.</summary>
+        /// <summary>Settings visited once (it writes Browse's search switches), then Browse.</summary>
+        static AppSession Browse(AppSession app = null)
+        {
+            app = app ?? new AppSession();
+            app.Do("menu Settings");
+            app.Do("menu Browse");
+            return app;
+        }
+
+        /// <summary>In Browse, types the verb and taps its tense row.</summary>
         static string Open(AppSession app, string inf, string tense)
         {
-            List<Counter> Rows(string i, string n, string t) =>
-                app.Wait(App.service.GetQryResult("SELECT * FROM COUNTER WHERE Inf = '" + i + "' AND Name = '" + n + "' AND Type = '" + t + "' ORDER BY Inf"));
-            var model = inf.EndsWith("are") ? "(abitare)" : inf.EndsWith("ire") ? "(dormire)" : "(credere)";
-            var g = Rows(inf, "GERUNDIO", "0")[0];
-            var p = Rows(inf, "PARTICIPIO", "0")[0];
-            var vm = new ItemDetailViewModel(Rows(inf, tense, "0")[0], Rows(inf, tense, "1"), Rows(model, tense, "0")[0],
-                (g.IsIrreg == 1 ? "!" : "") + g.P1, (p.IsIrreg == 1 ? "!" : "") + p.P1,
-                g.P6 + "|" + g.P5 + "|" + g.P4 + "|" + g.P3 + "|" + g.P2, p.P6, p.P5);
-            ((NavigationPage)((FlyoutPage)Application.Current.MainPage).Detail).PushAsync(new ItemDetailPage(vm));
-            Driver.Settle();
-            return app.Show();
+            app.Do("type " + inf);
+            return app.Do("tap " + inf + " " + tense);
         }
 
         static string[] Parts(string label) =>
             ((Label)Screen.Top.FindByName(label)).FormattedText.Spans.Select(s => s.Text).ToArray();
 
-        static List<Item> Items(AppSession app, string where) =>
-            app.Wait(App.serviceItems.GetQryResult("SELECT * FROM Item WHERE " + where));
-
         [Fact]
         public void ARegularTenseShowsItsTableAndSections()
         {
             var app = new AppSession();
-            Preferences.Set("comrentetecivEs1_IsUnlockDictEs", true);
-            Preferences.Set("comrentetecivEs1_IsVosotros", true);
-            Preferences.Set("comrentetecivEs1_IsPrepo", true);
-            var screen = Open(app, "parlare", "IND. PRESENTE");
+            InAppBillingImplementation.MarkOwned("it_irregular_verbs_dict_es");
+            app.BecomePro();
+            app.Do("menu Profile");
+            app.Do("tap Toggle l'ausiliario");
+            app.Do("tap Toggle il significato");
+            var screen = Open(Browse(app), "parlare", "IND. PRESENTE");
             Assert.Contains("== parlare ==", screen);
             Assert.Contains("INFINITIVO\nparlare\nGERUNDIO\nparlando\nPARTICIPIO\nparlato\n  - IND. PRESENTE\nio\nparlo\no\ntu\nparli\ni\n", screen);
             Assert.Equal(new[] { "parl", "o", "", "" }, Parts("lp1a"));
-            Assert.Contains("L' AUSILIARIO\navere\n  -  IL SIGNIFICATO\nto speak\nES - hablar\n", screen);
-            Assert.Contains("  +  L' AUSILIARIO\n  -  IL SIGNIFICATO", app.Do("tap L' AUSILIARIO"));
+            // Profile's switches, both off, fold the auxiliary and the meaning.
+            Assert.Contains("  +  L' AUSILIARIO\n  +  IL SIGNIFICATO\n  +  LA PREPOSIZIONE\n", screen);
+            app.Do("tap L' AUSILIARIO");
+            Assert.Contains("  -  L' AUSILIARIO\navere\n  -  IL SIGNIFICATO\nto speak\nES - hablar\n", app.Do("tap IL SIGNIFICATO"));
+            Assert.Contains("  -  LA PREPOSIZIONE\ndi / con / a\n", app.Do("tap LA PREPOSIZIONE"));
             Assert.Contains("L' ESEMPIO\nparlare di musica con un amico\n", app.Do("tap L' ESEMPIO"));
-            Assert.Contains("toast: PRO version only", app.Do("tap LA PREPOSIZIONE"));
-            Assert.Contains("LA GRAMMATICA\n(T1) Il presente", app.Do("tap LA GRAMMATICA"));
+            // Pro and online, the vendor server's grammar blocks stand for the shipped text.
+            Assert.Contains("  -  LA GRAMMATICA\nindicativo presente: formazione\n", app.Do("tap LA GRAMMATICA"));
         }
 
         [Fact]
         public void AnIrregularTenseShowsItsIrregularPartsAndForms()
         {
-            var app = new AppSession();
+            var app = Browse();
             var screen = Open(app, "fare", "IND. PRESENTE");
             Assert.Contains("GERUNDIO\nfacendo\nPARTICIPIO\nfatto\n", screen);
             Assert.Contains("io\nfaccio\no\n", screen);
             Assert.Equal(new[] { "", "", "facci", "o" }, Parts("lp1a"));
             Assert.Equal(new[] { "", "", "fanno", "" }, Parts("lp6a"));
             Assert.Equal(FontAttributes.Italic, ((Label)Screen.Top.FindByName("lbGGerundio")).FormattedText.Spans[0].FontAttributes);
+            Assert.Contains("toast: PRO version only", app.Do("tap LA PREPOSIZIONE"));
+            Assert.Contains("LA GRAMMATICA\n(T1) Il presente", app.Do("tap LA GRAMMATICA"));
         }
 
         [Fact]
         public void GerundioAndParticipioShowOneFormAndTheirGrammar()
         {
-            var app = new AppSession();
-            Preferences.Set("comrentetecivEs1_IsVosotros", true);
+            var app = Browse();
             var screen = Open(app, "parlare", "GERUNDIO");
             Assert.Contains("  - GERUNDIO\nparlando\nando\n  -  L' AUSILIARIO\navere\n", screen);
             Assert.DoesNotContain("L' ESEMPIO", screen);
             Assert.Contains("compound tense = avere/essere + participio\nprogressive tense = stare + gerundio", app.Do("tap LA GRAMMATICA"));
 
+            app.Do("back");
             screen = Open(app, "essere", "PARTICIPIO");
             Assert.Contains("  - PARTICIPIO\nstato\nuto\n", screen);
             Assert.Equal(new[] { "", "", "stato", "" }, Parts("lp1a"));
@@ -85,72 +84,74 @@ namespace veldeTec.Tests
         [Fact]
         public void TheHeartTagsATenseAndTheOldestFavouriteGoesOverTheLimit()
         {
-            var app = new AppSession();
+            var app = Browse();
             Open(app, "parlare", "IND. PRESENTE");
             var screen = app.Do("tap ♡");
             Assert.Contains("toolbar: ❤\n", screen);
             Assert.Contains("toast: Tagged as favourite", screen);
             app.Do("back");
-            Assert.Contains("toolbar: ❤\n", Open(app, "parlare", "IND. PRESENTE"));
+            Assert.Contains("toolbar: ❤\n", app.Do("tap parlare IND. PRESENTE"));
             screen = app.Do("tap ❤");
             Assert.Contains("toolbar: ♡\n", screen);
             Assert.Contains("toast: Untagged as favourite", screen);
-            Assert.Empty(Items(app, "Type = '1'"));
+            app.Do("back");
 
-            var tenses = new[] { "IND. PRESENTE", "IND. IMPERFETTO", "IND. FUTURO", "IND. CONDIZIONALE", "CONG. PRESENTE", "CONG. IMPERFETTO" };
-            for (int k = 0; k < tenses.Length; k++)
-                app.Wait(App.serviceItems.AddNewItem(new Item { Inf = "avere", Name = tenses[k], Type = "1", LastAccess = DateTime.Now.AddDays(k - 10) }));
-            app.Do("tap ♡");
-            var left = Items(app, "Type = '1'");
-            Assert.DoesNotContain(left, i => i.Inf == "avere" && i.Name == "IND. PRESENTE");
-            Assert.Equal(6, left.Count);
-            Assert.Contains(left, i => i.Inf == "parlare");
+            // The basic edition keeps six favourites: the seventh tag drops the oldest.
+            var tenses = new[] { "IND. PRESENTE", "IND. IMPERFETTO", "IND. PASSATO REMOTO", "IND. FUTURO", "IND. CONDIZIONALE", "GERUNDIO", "PARTICIPIO" };
+            foreach (var tense in tenses)
+                foreach (var c in new[] { "tap parlare " + tense, "tap ♡", "back" })
+                    app.Do(c);
+            screen = app.Do("menu Favourites");
+            Assert.DoesNotContain("row: parlare IND. PRESENTE", screen);
+            Assert.All(tenses.Skip(1), t => Assert.Contains("row: parlare " + t + " Tagged on", screen));
         }
 
         [Fact]
         public void TappingAPronounOrCaptionTagsThatFormAsAFavourite()
         {
-            var app = new AppSession();
+            var app = Browse();
             Open(app, "parlare", "IND. PRESENTE");
             var screen = app.Do("tap noi");
             Assert.Contains("toast: Tagged as favourite: parliamo", screen);
             Assert.Contains("noi\nparliamo\niamo\n❤\n", screen);
             app.Do("tap GERUNDIO");
-            var rows = Items(app, "Type = '3' ORDER BY Notes");
-            Assert.Equal(new[] { "G0 GERUNDIO parlando", "P4 IND. PRESENTE parliamo" }, rows.Select(i => i.Notes + " " + i.Name + " " + i.IconNotes));
 
             app.Do("back");
-            screen = Open(app, "parlare", "IND. PRESENTE");
+            screen = app.Do("tap parlare IND. PRESENTE");
             Assert.Contains("GERUNDIO\nparlando\n❤\n", screen);
             Assert.Contains("noi\nparliamo\niamo\n❤\n", screen);
             screen = app.Do("tap noi");
             Assert.Contains("toast: Untagged as favourite: parliamo", screen);
             Assert.Contains("noi\nparliamo\niamo\nvoi", screen);
+            screen = app.Do("menu Favourites");
+            Assert.Contains("row: parlare GERUNDIO Tagged on ", screen);
+            Assert.DoesNotContain("parliamo", screen);
         }
 
         [Fact]
         public void TheNoteOfATenseIsSavedCancelledAndBlanked()
         {
-            var app = new AppSession();
+            var app = Browse();
             Open(app, "parlare", "IND. PRESENTE");
             Assert.Contains("editor: \n", app.Do("tap ✐"));
             Assert.Contains("toast: (no change)", app.Do("tap Ok"));
             app.Do("tap ✐");
             app.Do("type ricordare -iamo");
             Assert.Contains("toast: Saved", app.Do("tap Ok"));
+            Assert.Contains("row: parlare IND. PRESENTE ricordare -iamo Last on ", app.Do("menu Notes"));
+            app.Do("menu Browse");
             Assert.Contains("editor: ricordare -iamo\n", app.Do("tap ✐"));
             Assert.Contains("toast: Cancelled", app.Do("tap Cancel"));
             app.Do("tap ✐");
             app.Do("type ");
             Assert.Contains("toast: Saved", app.Do("tap Ok"));
-            var notes = app.Wait(new util().GetNotes("parlare", "IND. PRESENTE"));
-            Assert.Equal(new[] { "", "ricordare -iamo" }, notes.Select(n => n.Notes));
+            Assert.Contains("editor: \n", app.Do("tap ✐"));
         }
 
         [Fact]
         public void TheTenseIsCopiedSharedAndEmailed()
         {
-            var app = new AppSession();
+            var app = Browse();
             Open(app, "parlare", "IND. PRESENTE");
             Assert.Contains("toast: Copied to clipboard", app.Do("tap Copy to clipboard"));
             var text = Clipboard.GetTextAsync().Result;
@@ -165,10 +166,15 @@ namespace veldeTec.Tests
         [Fact]
         public void TheViewsCountComesFromHistory()
         {
-            var app = new AppSession();
+            var app = Browse();
+            app.Do("type parlare");
             for (int k = 0; k < 3; k++)
-                app.Wait(App.serviceItems.AddNewItem(new Item { Inf = "parlare", Name = "IND. PRESENTE", Type = "0", LastAccess = DateTime.Now }));
-            Assert.Contains("Views: 3", Open(app, "parlare", "IND. PRESENTE"));
+            {
+                app.Do("tap parlare IND. PRESENTE");
+                app.Do("back");
+            }
+            app.Do("menu History");
+            Assert.Contains("Views: 3", app.Do("tap parlare IND. PRESENTE"));
         }
     }
 }
