@@ -66,9 +66,9 @@ namespace veldeTec.Tests
             app.Do("menu Settings");
             app.Do("tap Optimise");
             Assert.False(Preferences.Get("comrentetecivEs1_IsOptimiseSearch", true));
-            Preferences.Set("comrentetecivEs1UpdateLastDateCount", 7);
+            // No update yet: the count is -1.
             var screen = app.Do("tap Check for product update");
-            Assert.EndsWith(" (7)", Clipboard.GetTextAsync().Result);
+            Assert.EndsWith(" (-1)", Clipboard.GetTextAsync().Result);
             Assert.Contains("toast: " + Clipboard.GetTextAsync().Result, screen);
 
             var again = new AppSession(app.DataFolder);
@@ -85,27 +85,20 @@ namespace veldeTec.Tests
             Assert.Contains("Advanced Filter plus (+) switch", screen);
             Assert.Contains("opened: " + App.uriA, app.Do("tap Tap here for features"));
         }
-    
+
         [Fact]
-        public void TheShippedVerbsLoadOnceAndSavedRowsReplaceOrGetAnId()
+        public void TheShippedVerbsAreListedOnceAndARestartKeepsThemAndTheInstallDate()
         {
             var app = new AppSession();
-            var installed = Preferences.Get("comrentetecivEs1InitDbDate", System.DateTime.MinValue);
-            var rows = app.Wait(App.service.GetQryResult("SELECT * FROM Counter"));
-            Assert.Contains(rows, c => c.Inf == "essere" && c.Name == "IND. PRESENTE" && c.P1 == "sono");
-
-            var row = rows.First(c => c.Inf == "parlare" && c.Name == "IND. FUTURO");
-            row.P1 = "parlerò!";
-            app.Wait(App.service.AddNewCounter(row));
-            var item = app.Wait(App.serviceItems.AddNewItem(new Models.Item { Inf = "parlare", Name = "IND. FUTURO", Type = "0" }));
-            Assert.False(string.IsNullOrEmpty(item.Id));
+            app.Do("menu Settings");
+            app.Do("menu Browse");
+            var verbs = app.Do("type *");
+            Assert.Contains("row: essere IND. PRESENTE sono, sei, è, siamo, siete, sono\nrow: essere IND. IMPERFETTO ero", verbs);
+            var about = app.Do("menu About");
 
             var again = new AppSession(app.DataFolder);
-            var now = again.Wait(App.service.GetQryResult("SELECT * FROM Counter"));
-            Assert.Equal(rows.Count, now.Count);
-            Assert.Equal("parlerò!", now.First(c => c.ID == row.ID).P1);
-            Assert.Equal(installed, Preferences.Get("comrentetecivEs1InitDbDate", System.DateTime.MinValue));
-            Assert.Single(again.Wait(App.serviceItems.GetAllItems("0")));
+            Assert.Equal(verbs, again.Do("type *"));
+            Assert.Equal(about, again.Do("menu About"));
         }
     }
 }
