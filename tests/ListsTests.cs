@@ -1,4 +1,7 @@
+using System.Linq;
+using veldeTec.Platform;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using Xunit;
 
 namespace veldeTec.Tests
@@ -106,7 +109,16 @@ namespace veldeTec.Tests
             Assert.Contains("editor: aux", app.Do("tap avere"));
             app.Do("type ho, hai, ha");
             Assert.Contains("toast: Saved", app.Do("tap Ok"));
+            Assert.Matches("row: avere IND. PRESENTE ho, hai, ha Last on .*\n", app.Do("menu Notes"));
             Assert.Contains("editor: ho, hai, ha", app.Do("tap avere"));
+            // A quick second tap on Ok while the editor closes does nothing more.
+            var ok = Screen.Elements(Screen.Top).OfType<Button>().First(b => b.Text == "Ok");
+            ok.SendClicked();
+            ok.SendClicked();
+            Driver.Settle();
+            Assert.Empty(app.Loop.Errors);
+            Assert.Contains("== Notes ==", app.Show());
+            app.Do("tap avere");
             app.Do("type something else");
             Assert.Contains("toast: Cancelled", app.Do("tap Cancel"));
             app.Do("tap avere");

@@ -157,10 +157,9 @@ namespace veldeTec.Misc
                 HorizontalOptions = LayoutOptions.Start,
             };
 
-            // A DateTime left at its default formats as "Mon Jan 01 0001 00:00:00". That string is
-            // read as "never accessed" and the label stays blank.
+            // A DateTime left at its default is read as "never accessed" and the label stays blank.
             string sLastAccess = string.Format("{0:ddd MMM dd yyyy HH:mm:ss}", lastAccess);
-            if(sLastAccess == "Mon Jan 01 0001 00:00:00") { sLastAccess = ""; } else { sLastAccess = "Last on: " + sLastAccess; }
+            if(lastAccess == default(DateTime)) { sLastAccess = ""; } else { sLastAccess = "Last on: " + sLastAccess; }
             Label holdLblLast = new Label { Text = sLastAccess, LineBreakMode = LineBreakMode.WordWrap, HorizontalOptions = LayoutOptions.Center, FontSize = 12 };
 
             // Create a label for the message
@@ -212,9 +211,13 @@ namespace veldeTec.Misc
                 BackgroundColor = Color.FromRgb(0.8, 0.8, 0.8)
             };
             // The modal is popped before SetResult, so the awaiting caller resumes only once the
-            // dialog is gone. SetResult throws if it is called twice on the same source.
+            // dialog is gone. Only the first Ok or Cancel closes it: a second tap while it closes
+            // would pop another page and set the result twice.
+            bool closing = false;
             btnYes.Clicked += async (s, e) =>
             {
+                if (closing) return;
+                closing = true;
                 // Captured before popping, so the text is read while the page is still live.
                 string result = txtInput.Text;
                 // Close the modal screen
@@ -233,6 +236,8 @@ namespace veldeTec.Misc
             };
             btnNo.Clicked += async (s, e) =>
             {
+                if (closing) return;
+                closing = true;
                 // Close the modal screen
                 await navigation.PopModalAsync();
 

@@ -1,5 +1,5 @@
+using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using veldeTec.Models;
 using Xamarin.Essentials;
@@ -8,74 +8,73 @@ using Xamarin.Forms;
 namespace veldeTec.Services
 {
     /// <summary>
-    /// Keeps an in-memory list for add, update and delete, while reads go straight to
-    /// App.serviceItems, so the two can differ.
+    /// Adds, updates, deletes and reads through App.serviceItems.
     /// </summary>
     public class ItemsDataStore : IItemsDataStore<Item>
     {
-        private readonly List<Item> items;
-
         public ItemsDataStore()
         {
-            items = new List<Item>();
-
-            // The flag is written straight after LoadDataSet starts and is not awaited, so an
-            // interrupted first load is never retried.
+            // LoadDataSet writes the flag once its copy is done, so an interrupted or failed first
+            // load runs again at the next start.
             if (Preferences.Get("comrentetecivEs1IsInitDbItems", false) == false)
             {
                 // Initialise user database.
                 DependencyService.Get<IMessage>().ShortAlert("Initialising user database...");
 
                 LoadDataSet();
-
-                Preferences.Set("comrentetecivEs1IsInitDbItems", true);
             }
         }
 
         /// <summary>
-        /// async void: exceptions here cannot be caught by the constructor and the caller cannot
-        /// wait for the copy to finish.
+        /// async void: the caller cannot wait for the copy to finish, so its exceptions are
+        /// caught here.
         /// </summary>
         private async void LoadDataSet()
         {
-            // Reads type "1" items through the service and saves copies back through the same
-            // service, leaving Id unset on each new item.
-            var items = await GetItemsAsync(false, "1");
-
-            foreach (var item in items)
+            try
             {
-                var newItem = new Models.Item
+                // Reads type "1" items through the service and saves copies back through the same
+                // service, leaving Id unset on each new item.
+                var items = await GetItemsAsync(false, "1");
+
+                foreach (var item in items)
                 {
-                    Name = item.Name,
-                    Inf = item.Inf,
-                    LastAccess = item.LastAccess,
-                };
-                await App.serviceItems.AddNewItem(newItem);
+                    var newItem = new Models.Item
+                    {
+                        Name = item.Name,
+                        Inf = item.Inf,
+                        LastAccess = item.LastAccess,
+                    };
+                    await App.serviceItems.AddNewItem(newItem);
+                }
+
+                Preferences.Set("comrentetecivEs1IsInitDbItems", true);
+            }
+            catch (Exception)
+            {
+                // The flag stays unset, so the load runs again at the next start.
             }
         }
 
         public async Task<bool> AddItemAsync(Item item)
         {
-            items.Add(item);
+            await App.serviceItems.AddNewItem(item);
 
             return await Task.FromResult(true);
         }
 
         public async Task<bool> UpdateItemAsync(Item item)
         {
-            // If no item matches, oldItem is null, Remove does nothing and the item is simply
+            // The save replaces the row with the item's Id; if no row matches, the item is simply
             // added.
-            var oldItem = items.Where((Item arg) => arg.Id == item.Id).FirstOrDefault();
-            items.Remove(oldItem);
-            items.Add(item);
+            await App.serviceItems.AddNewItem(item);
 
             return await Task.FromResult(true);
         }
 
         public async Task<bool> DeleteItemAsync(int id)
         {
-            var oldItem = items.Where((Item arg) => arg.Id == id.ToString()).FirstOrDefault();
-            items.Remove(oldItem);
+            await App.serviceItems.DeleteItem(new Item { Id = id.ToString() });
 
             return await Task.FromResult(true);
         }

@@ -70,7 +70,7 @@ namespace veldeTec.ViewModels
                 }
                 if (searchText == "*" || string.IsNullOrWhiteSpace(searchText))
                 {
-                    Qry = "SELECT Inf, Name, LastAccess, COUNT(*) AS Count FROM Item WHERE " +
+                    Qry = "SELECT Inf, Name, MAX(LastAccess) AS LastAccess, COUNT(*) AS Count FROM Item WHERE " +
                         " Type = '" + Type + "' GROUP BY Inf, Name " +
                         " ORDER BY " + CommaOrder;
                 }
@@ -79,7 +79,7 @@ namespace veldeTec.ViewModels
                     // Single quotes are doubled so the text stays inside the SQL literal; the
                     // match is a prefix match on Inf.
                     string safeSearch = searchText.Replace("'", "''");
-                    Qry = "SELECT Inf, Name, LastAccess, COUNT(*) AS Count FROM Item WHERE " +
+                    Qry = "SELECT Inf, Name, MAX(LastAccess) AS LastAccess, COUNT(*) AS Count FROM Item WHERE " +
                         " Type = '" + Type + "' " +
                         " AND " +
                         " Inf " + "LIKE '" + safeSearch + "%'" + " GROUP BY Inf, Name " +

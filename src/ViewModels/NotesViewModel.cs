@@ -56,7 +56,7 @@ namespace veldeTec.ViewModels
                 }
 
                 if ((searchText=="*")||(String.IsNullOrWhiteSpace(searchText)))
-                    qry = "SELECT * FROM Item WHERE " +
+                    qry = "SELECT *, MAX(LastAccess) FROM Item WHERE " +
                             " Type = '"+mode+"'" +
                             " GROUP BY Inf, Name " +
                             " ORDER BY "+sby+xxx;
@@ -64,7 +64,7 @@ namespace veldeTec.ViewModels
                     var safeText = searchText.Replace("'", "''");
                     var more = " OR " +
                                 " (Notes LIKE '%"+safeText+"%') ";
-                    qry = "SELECT * FROM Item WHERE " +
+                    qry = "SELECT *, MAX(LastAccess) FROM Item WHERE " +
                             " Type = '"+mode+"'"+
                             " AND " +
                             " ( " +

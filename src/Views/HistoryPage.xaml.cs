@@ -474,12 +474,12 @@ namespace veldeTec.Views
             // number of lookups of that tense.
             if (searchText == "*")
             {
-                qry = "SELECT Inf, Name, LastAccess, COUNT(*) AS Count" + " FROM " + "Item" + " WHERE " + " Type" + " = " + "'" + marker + "' GROUP BY Inf, Name " + " ORDER BY " + addstr;
+                qry = "SELECT Inf, Name, MAX(LastAccess) AS LastAccess, COUNT(*) AS Count" + " FROM " + "Item" + " WHERE " + " Type" + " = " + "'" + marker + "' GROUP BY Inf, Name " + " ORDER BY " + addstr;
             }
             else
             {
                 // Otherwise the search is a prefix match, e.g. "parl" finds "parlare".
-                qry = "SELECT Inf, Name, LastAccess, COUNT(*) AS Count" + " FROM " + "Item" + " WHERE " + " (" + " (" + " Inf " + " LIKE " + "'" + searchText + "%' " + cdtn + " )" + " AND " + " (" + " Type" + " = " + "'" + marker + "'" + ")" + "" + " )" + " GROUP BY Inf, Name " + " ORDER BY " + addstr;
+                qry = "SELECT Inf, Name, MAX(LastAccess) AS LastAccess, COUNT(*) AS Count" + " FROM " + "Item" + " WHERE " + " (" + " (" + " Inf " + " LIKE " + "'" + searchText + "%' " + cdtn + " )" + " AND " + " (" + " Type" + " = " + "'" + marker + "'" + ")" + "" + " )" + " GROUP BY Inf, Name " + " ORDER BY " + addstr;
             }
 
             // Pro users with at least two characters can search by suffix. "-are" lists every

@@ -342,7 +342,7 @@ namespace veldeTec.Views
 
             if (searchText == "*")
             {
-                qry = "SELECT * FROM Item" + viaTitle
+                qry = "SELECT *, MAX(LastAccess) FROM Item" + viaTitle
                     + " WHERE " + " Type = '" + marker + "'" + " GROUP BY Inf, Name "
                     + " ORDER BY " + srt;
             }
@@ -354,7 +354,7 @@ namespace veldeTec.Views
                 var filter = " OR " + " (Notes LIKE '%" + searchText + "%') ";
 
                 // Inf matches as a prefix and Notes as a substring, for example "ab%" and "%ab%".
-                qry = "SELECT * FROM Item" + viaTitle
+                qry = "SELECT *, MAX(LastAccess) FROM Item" + viaTitle
                     + " WHERE " + " (" + " ( " + " Inf  " + " LIKE '" + searchText + "%' " + filter + ")" + " AND " + " (Type = '" + marker + "')" + ")" + " GROUP BY Inf, Name "
                     + " ORDER BY " + srt;
             }
