@@ -164,7 +164,7 @@ namespace veldeTec.Views
                     lblnotes.IsVisible = false;
                     notesrd.Height = new GridLength(0, GridUnitType.Absolute);
                 }
-                _ggnotes.Children.Add(lblnotes, c0, ++c1);
+                _ggnotes.Children.Add(lblnotes, c0, c1++);
                 idpslo.Children.Add(_ggnotes);
 
                 // With inf "hablar", tense "PRESENTE" and the first note, the key is
