@@ -760,7 +760,7 @@ namespace veldeTec.Views
 
                         // Tapping any part of a row acts on that row's label. The whole `labels`
                         // list is passed along with it.
-                        boxView.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
+                        boxView.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(InfEn, labels, speakerSettings, 2); }) });
                         InfEn.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(InfEn, labels, speakerSettings, 2); }) });
                         boxViewLblInf.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(InfEn, labels, speakerSettings, 2); }) });
                         gerInf.GestureRecognizers.Add(new TapGestureRecognizer
