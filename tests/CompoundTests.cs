@@ -1,6 +1,8 @@
 using System.Linq;
 using Plugin.InAppBilling;
+using veldeTec.Platform;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using Xunit;
 
 namespace veldeTec.Tests
@@ -45,6 +47,27 @@ namespace veldeTec.Tests
             Assert.Equal(7, rows.Length);
             Assert.Contains("row: fare CONG. PASSATO abbia fatto, abbia fatto, abbia fatto, abbiamo fatto, abbiate fatto, abbiano fatto", rows);
             Assert.Contains("row: fare CONG. TRAPASSATO avessi fatto, avessi fatto, avesse fatto, avessimo fatto, aveste fatto, avessero fatto", rows);
+        }
+
+        /// <summary>Types into the page's search bar keystroke after keystroke, each before the last one's search ends.</summary>
+        internal static string TypeFast(AppSession app, params string[] keystrokes)
+        {
+            var bar = Screen.Elements(NavigationPage.GetTitleView(Screen.Top)).Concat(Screen.Elements((Screen.Top as ContentPage)?.Content)).OfType<SearchBar>().First();
+            foreach (var text in keystrokes)
+                bar.Text = text;
+            Driver.Settle();
+            return app.Show();
+        }
+
+        [Fact]
+        public void KeystrokesTypedDuringASearchShowTheLastSearchOnce()
+        {
+            var app = new AppSession();
+            app.Do("menu Compound verbs");
+            Assert.Equal(Rows(app.Do("type parlato")), Rows(TypeFast(app, "parla", "parlat")));
+            var screen = TypeFast(app, "parlato", "parlatox");
+            Assert.Contains("No hit.", screen);
+            Assert.Empty(Rows(screen));
         }
 
         [Fact]

@@ -236,15 +236,18 @@ namespace veldeTec.Views
                     bool T1abbiamo = false;
                     bool T1siamo = false;
 
-                    // The list is rebuilt from scratch on each search, so rows never accumulate
-                    // across keystrokes.
-                    viewModel.Items.Clear();
                     string werben = "avere";
                         // Both auxiliary conjugations are fetched once per keystroke and reused
                         // for every matching participle. Each one yields one row per tense, with
                         // its six persons in P1..P6.
                         List<Counter> qryResult5 = await ShowQryResults1("avere", "0");
                         List<Counter> qryResult6 = await ShowQryResults1("essere", "0");
+
+                    // A later keystroke's search has replaced this one, so its rows are not shown.
+                    if (SearchContent.Text != e.NewTextValue) { ItemsListView.EndRefresh(); return; }
+                    // The list is rebuilt from scratch after the last await, so rows of a search
+                    // still running from another keystroke never mix with these.
+                    viewModel.Items.Clear();
 
                     foreach (var it in qryResult)
                     {
