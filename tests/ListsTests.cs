@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -128,6 +129,19 @@ namespace veldeTec.Tests
             app.Do("menu History");
             Assert.Matches("row: parlare IND. PASSATO PROSSIMO .*\ntoolbar", app.Do("type #are"));
             Assert.Matches("row: parlare IND. PASSATO PROSSIMO ", app.Do("type -are"));
+        }
+
+        [Fact]
+        public void KeystrokesTypedDuringASearchShowTheLastSearchOnce()
+        {
+            var app = Filled();
+            app.Do("menu Favourites");
+            var screen = CompoundTests.TypeFast(app, "pa", "par");
+            Assert.Contains("row: parlare", screen);
+            Assert.Single(Regex.Matches(screen, "row: "));
+            Assert.DoesNotContain("row: ", CompoundTests.TypeFast(app, "par", "parx"));
+            app.Do("menu Notes");
+            Assert.Single(Regex.Matches(CompoundTests.TypeFast(app, "a", "av"), "row: avere"));
         }
     }
 }

@@ -320,10 +320,13 @@ namespace veldeTec.Views
 
                     #region Result Processing
 
-                    ItemsListView.ItemsSource = null; viewModel.Items.Clear();
-
 					var util = new Misc.util();
 					var ergebnis = await util.GetNotes("", "");
+
+					// A later keystroke's search has replaced this one, so its rows are not shown. The list
+					// is cleared after the last await, so rows of another search never mix with these.
+					if (SearchContent.Text != e.NewTextValue) { ItemsListView.EndRefresh(); return; }
+                    ItemsListView.ItemsSource = null; viewModel.Items.Clear();
 
 					string notes = "";
 					foreach (var a in results)

@@ -254,16 +254,18 @@ namespace veldeTec.Views
                         if (App.IsAssert) lbl.Text += " " + rec.Count;
                     }
 
-                    // The source is detached and the items are cleared before rebuilding, so the
-                    // list doesn't show stale rows while new ones are added.
+                    // GET FAVOURITES
+                    var util = new util();
+                    List<Item> favourites = await util.GetFavourite("", "", "");
+
+                    // A later keystroke's search has replaced this one, so its rows are not shown.
+                    if (SearchContent.Text != e.NewTextValue) { ItemsListView.EndRefresh(); return; }
+                    // The source is detached and the items are cleared after the last await, so
+                    // the list doesn't show stale rows or rows of another search.
                     ItemsListView.ItemsSource = null;
                     viewModel.Items.Clear();
                     ItemsListView.EndRefresh();
                     ItemsListView.BeginRefresh();
-
-                    // GET FAVOURITES
-                    var util = new util();
-                    List<Item> favourites = await util.GetFavourite("", "", "");
 
                     foreach (var item in rec)
                     {
