@@ -35,6 +35,9 @@ namespace veldeTec.Tests
                 Rows(app.Do("type avrò parlato")));
             Assert.Equal(new[] { "row: andare IND. PASSATO PROSSIMO sono andato/a, sei andato/a, è andato/a, siamo andati/e, siete andati/e, sono andati/e" },
                 Rows(app.Do("type sono andat")));
+            // "aveste" is also a CONG. TRAPASSATO form, which the basic edition does not show.
+            Assert.Equal(new[] { "row: parlare IND. TRAPASSATO REMOTO ebbi parlato, avesti parlato, ebbe parlato, avemmo parlato, aveste parlato, ebbero parlato" },
+                Rows(app.Do("type aveste parlato")));
         }
 
         [Fact]

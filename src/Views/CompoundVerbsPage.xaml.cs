@@ -195,9 +195,9 @@ namespace veldeTec.Views
                     mstr = mstr.Substring(k).Trim();
 
                     // Later matches overwrite earlier ones because Contains tests substrings, so
-                    // the last table that matches decides the tense. "abbiamo" and "siamo" appear
-                    // in both T1 and T6, so they end up as CONG. PASSATO here. The T1abbiamo and
-                    // T1siamo flags below correct the indicative rows.
+                    // the last table that matches sets tiempo. "abbiamo" and "siamo" appear in
+                    // both T1 and T6, "aveste" and "foste" in both T3 and T7, so each row below
+                    // keeps the label of its own tense.
                     if (T1.Any(auxh.Contains)) tiempo = "IND. PASSATO PROSSIMO";
 
                     if (T2.Any(auxh.Contains)) tiempo = "IND. TRAPASSATO PROSSIMO";
@@ -378,17 +378,16 @@ namespace veldeTec.Views
                             }
                             else
                             {
-                                m.Name = tiempo;
+                                m.Name = _Type;
                                 // A typed auxiliary only keeps rows where one of the six persons
-                                // matches it exactly. The substring test above only picks the
-                                // tense label.
+                                // matches it exactly.
                                 if (it1.P1.Equals(auxh) || it1.P2.Equals(auxh) || it1.P3.Equals(auxh) || it1.P4.Equals(auxh) || it1.P5.Equals(auxh) || it1.P6.Equals(auxh))
                                 {
                                     // This relies on the "ho" or "sono" row coming before the
                                     // "abbia" or "sia" row in v1. The indicative row sets the flag
-                                    // and is relabelled IND. PASSATO PROSSIMO. The subjunctive row
-                                    // then clears the flag, so its row keeps the CONG. PASSATO
-                                    // label chosen from T6.
+                                    // and is labelled IND. PASSATO PROSSIMO. The subjunctive row
+                                    // then clears the flag, so its row keeps its CONG. PASSATO
+                                    // label.
                                     if ((auxh.Equals("abbiamo") & T1abbiamo) || (auxh.Equals("siamo") & T1siamo)) m.Name = "IND. PASSATO PROSSIMO";
                                     viewModel.Items.Add(m);
                                     _idx++;
