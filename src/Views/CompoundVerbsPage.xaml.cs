@@ -66,13 +66,13 @@ namespace veldeTec.Views
                 if (itm.IsIrreg == 1) Gerundio = "!" + Gerundio;
             }
 
-            // The auxiliary code comes from P5 of the last PARTICIPIO row. It stays "0" when there
-            // is none.
+            // The auxiliary code comes from P5 of the last PARTICIPIO row of this verb; the prefix
+            // search also finds other verbs. It stays "0" when there is none.
             List<Counter> qryResult2 = await ShowQryResults1(item.Inf, "0", "PARTICIPIO");
             string aux = "0";
             foreach (var itm in qryResult2)
             {
-                aux = itm.P5;
+                if (itm.Inf == item.Inf) aux = itm.P5;
             }
 
 
@@ -405,6 +405,7 @@ namespace veldeTec.Views
                                 else
                                     it.Type = "*" + it.Type;
                             }                        
+                        else iIrregVerb++;
                     }
                     ItemsListView.ItemsSource = viewModel.Items;
 
@@ -492,14 +493,14 @@ namespace veldeTec.Views
         /// <summary>
         /// Keeps the history capped at the preference limit, which defaults to favP for Pro users
         /// and favB otherwise. Once the number of distinct (Inf, Name) entries exceeds the limit,
-        /// every row of the group listed first when ordered by LastAccess is deleted before the new
+        /// every row of the group whose latest LastAccess is oldest is deleted before the new
         /// entry is added.
         /// </summary>
         private async void LogHistory(String itemInf, String itemName)
         {
             var marker = "0";
             //delete first
-            var qrystr = "SELECT Inf, Name, LastAccess, COUNT(*) AS Count FROM Item WHERE " +
+            var qrystr = "SELECT Inf, Name, MAX(LastAccess) AS LastAccess, COUNT(*) AS Count FROM Item WHERE " +
                 " Type = '" + marker + "'" +
                 " GROUP BY Inf, Name " +
                 " ORDER BY LastAccess";
