@@ -391,10 +391,10 @@ namespace veldeTec.Views
 
                 int a = args.SelectedItemIndex;
                 // Keys are stored as bare host names, so the scheme and the '/' are added here.
-                // The verb text is appended raw after the query part.
+                // The search text is appended, escaped, after the query part.
                 string webDictUri_in = "http://" + App.webDictUri.Keys.ElementAt(a)
                                                   + "/" + App.webDictUri.Values.ElementAt(a);
-                string webDictUri_bt = webDictUri_in + item.Inf;
+                string webDictUri_bt = webDictUri_in + Uri.EscapeDataString(item.Inf);
                 Device.OpenUri(new Uri(webDictUri_bt));
   
                 return;  
@@ -1810,14 +1810,14 @@ namespace veldeTec.Views
 
         /// <summary>
         /// Adds a history row. When the distinct verb-and-tense entries exceed the limit, first
-        /// removes every row of the entry with the oldest LastAccess. At most one entry is evicted
+        /// removes every row of the entry whose latest LastAccess is oldest. At most one entry is evicted
         /// per call.
         /// </summary>
         private async void LogHistory(string itemInf, string itemName)
         {
             string marker = "0";
 
-            var itemsHistList = "SELECT Inf, Name, LastAccess, COUNT(*) as Count FROM Item "
+            var itemsHistList = "SELECT Inf, Name, MAX(LastAccess) AS LastAccess, COUNT(*) as Count FROM Item "
                                      + "WHERE " + " Type = '" + marker + "'" + " GROUP BY Inf, Name "
                         + "ORDER BY LastAccess ";
 
