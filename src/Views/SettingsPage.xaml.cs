@@ -365,7 +365,9 @@ namespace veldeTec.Views
                     DependencyService.Get<IMessage>().LongAlert(strMSG);
                 }
             }
-            catch { }
+            // A body that does not parse or an entry that cannot be stored ends here, so the
+            // button and the label say so.
+            catch { btUpdate.Text = "UPDATE"; swStart.Text = "Update failed"; }
 
             Device.StartTimer(TimeSpan.FromSeconds(3), () =>
             {
