@@ -82,7 +82,7 @@ namespace veldeTec.Views
             idpslo.Children.Add(WL);
             idpslo.Children.Add(new Label
             {
-                Text = sm1,
+                Text = s1date,
                 Margin = new Thickness(5, 2, 5, 2),
                 FontSize = 16,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
