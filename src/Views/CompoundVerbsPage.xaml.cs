@@ -66,13 +66,13 @@ namespace veldeTec.Views
                 if (itm.IsIrreg == 1) Gerundio = "!" + Gerundio;
             }
 
-            // The auxiliary code comes from P5 of the last PARTICIPIO row. It stays "0" when there
-            // is none.
+            // The auxiliary code comes from P5 of the last PARTICIPIO row of this verb; the prefix
+            // search also finds other verbs. It stays "0" when there is none.
             List<Counter> qryResult2 = await ShowQryResults1(item.Inf, "0", "PARTICIPIO");
             string aux = "0";
             foreach (var itm in qryResult2)
             {
-                aux = itm.P5;
+                if (itm.Inf == item.Inf) aux = itm.P5;
             }
 
 
@@ -195,9 +195,9 @@ namespace veldeTec.Views
                     mstr = mstr.Substring(k).Trim();
 
                     // Later matches overwrite earlier ones because Contains tests substrings, so
-                    // the last table that matches decides the tense. "abbiamo" and "siamo" appear
-                    // in both T1 and T6, so they end up as CONG. PASSATO here. The T1abbiamo and
-                    // T1siamo flags below correct the indicative rows.
+                    // the last table that matches sets tiempo. "abbiamo" and "siamo" appear in
+                    // both T1 and T6, "aveste" and "foste" in both T3 and T7, so each row below
+                    // keeps the label of its own tense.
                     if (T1.Any(auxh.Contains)) tiempo = "IND. PASSATO PROSSIMO";
 
                     if (T2.Any(auxh.Contains)) tiempo = "IND. TRAPASSATO PROSSIMO";
@@ -236,15 +236,18 @@ namespace veldeTec.Views
                     bool T1abbiamo = false;
                     bool T1siamo = false;
 
-                    // The list is rebuilt from scratch on each search, so rows never accumulate
-                    // across keystrokes.
-                    viewModel.Items.Clear();
                     string werben = "avere";
                         // Both auxiliary conjugations are fetched once per keystroke and reused
                         // for every matching participle. Each one yields one row per tense, with
                         // its six persons in P1..P6.
                         List<Counter> qryResult5 = await ShowQryResults1("avere", "0");
                         List<Counter> qryResult6 = await ShowQryResults1("essere", "0");
+
+                    // A later keystroke's search has replaced this one, so its rows are not shown.
+                    if (SearchContent.Text != e.NewTextValue) { ItemsListView.EndRefresh(); return; }
+                    // The list is rebuilt from scratch after the last await, so rows of a search
+                    // still running from another keystroke never mix with these.
+                    viewModel.Items.Clear();
 
                     foreach (var it in qryResult)
                     {
@@ -375,17 +378,16 @@ namespace veldeTec.Views
                             }
                             else
                             {
-                                m.Name = tiempo;
+                                m.Name = _Type;
                                 // A typed auxiliary only keeps rows where one of the six persons
-                                // matches it exactly. The substring test above only picks the
-                                // tense label.
+                                // matches it exactly.
                                 if (it1.P1.Equals(auxh) || it1.P2.Equals(auxh) || it1.P3.Equals(auxh) || it1.P4.Equals(auxh) || it1.P5.Equals(auxh) || it1.P6.Equals(auxh))
                                 {
                                     // This relies on the "ho" or "sono" row coming before the
                                     // "abbia" or "sia" row in v1. The indicative row sets the flag
-                                    // and is relabelled IND. PASSATO PROSSIMO. The subjunctive row
-                                    // then clears the flag, so its row keeps the CONG. PASSATO
-                                    // label chosen from T6.
+                                    // and is labelled IND. PASSATO PROSSIMO. The subjunctive row
+                                    // then clears the flag, so its row keeps its CONG. PASSATO
+                                    // label.
                                     if ((auxh.Equals("abbiamo") & T1abbiamo) || (auxh.Equals("siamo") & T1siamo)) m.Name = "IND. PASSATO PROSSIMO";
                                     viewModel.Items.Add(m);
                                     _idx++;
@@ -403,6 +405,7 @@ namespace veldeTec.Views
                                 else
                                     it.Type = "*" + it.Type;
                             }                        
+                        else iIrregVerb++;
                     }
                     ItemsListView.ItemsSource = viewModel.Items;
 
@@ -490,14 +493,14 @@ namespace veldeTec.Views
         /// <summary>
         /// Keeps the history capped at the preference limit, which defaults to favP for Pro users
         /// and favB otherwise. Once the number of distinct (Inf, Name) entries exceeds the limit,
-        /// every row of the group listed first when ordered by LastAccess is deleted before the new
+        /// every row of the group whose latest LastAccess is oldest is deleted before the new
         /// entry is added.
         /// </summary>
         private async void LogHistory(String itemInf, String itemName)
         {
             var marker = "0";
             //delete first
-            var qrystr = "SELECT Inf, Name, LastAccess, COUNT(*) AS Count FROM Item WHERE " +
+            var qrystr = "SELECT Inf, Name, MAX(LastAccess) AS LastAccess, COUNT(*) AS Count FROM Item WHERE " +
                 " Type = '" + marker + "'" +
                 " GROUP BY Inf, Name " +
                 " ORDER BY LastAccess";
