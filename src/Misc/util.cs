@@ -334,9 +334,8 @@ namespace veldeTec.Misc
             //    Grouping qry here, NOTES column in groups not supported as result may vary
             string itemType = "2";
             // One row per (Inf, Name) group, so the limit counts groups, not individual notes.
-            // Ordering ascending puts the oldest group first; which row's LastAccess a group
-            // reports is left to SQLite.
-            string qry = "SELECT Inf, Name, LastAccess, COUNT(*) AS Count FROM Item WHERE " +
+            // Ordering ascending by each group's latest LastAccess puts the oldest group first.
+            string qry = "SELECT Inf, Name, MAX(LastAccess) AS LastAccess, COUNT(*) AS Count FROM Item WHERE " +
                          " Type = '" + itemType + "' GROUP BY Inf, Name " + " ORDER BY LastAccess";
             List<Item> items = await App.serviceItems.GetQryResult(qry);
 

@@ -140,9 +140,9 @@ namespace veldeTec.Views
         public static async void LogFavourite(string itemInf, string itemName, string marker, string nameGPVerb = "", string conjGPVerb = "")
         {
             // Rows are grouped per infinitive and tense across both markers '1' and '3', so Count
-            // here is the number of distinct entries, not raw rows. Ascending LastAccess puts the
-            // oldest group first.
-            string qry = "SELECT Inf, Name, LastAccess, COUNT(*) AS Count FROM Item " +
+            // here is the number of distinct entries, not raw rows. Ascending by each group's latest
+            // LastAccess puts the oldest group first.
+            string qry = "SELECT Inf, Name, MAX(LastAccess) AS LastAccess, COUNT(*) AS Count FROM Item " +
                "WHERE " +
                " (Type = '1' OR Type = '3') " +
                " GROUP BY" +
