@@ -14,7 +14,7 @@ namespace veldeTec.Views
         /// assert mode, and on the first visit to a lesson tab runs the extra-sample download and
         /// gesture setup once.
         /// </summary>
-        private void ob(object sender, EventArgs e)
+        private void OnCurrentPageChanged(object sender, EventArgs e)
         {
             int pos = Children.IndexOf(this.CurrentPage);
 
