@@ -16,7 +16,7 @@ namespace veldeTec.Views
         /// participle and gerund, then every other tense in the order of `tenses`. Regular forms
         /// are re-split into stem and ending so the ending can be shown apart.
         /// </summary>
-        private async Task ShowRegVerbStack1()
+        private async Task BuildTenseTabs()
         {
             var reflIo = ""; var reflTu = ""; var reflLui = ""; var reflNoi = ""; var reflVoi = ""; var reflLoro = "";
             // Only infinitives ending in -rsi get the reflexive pronouns. For all other verbs the
@@ -29,60 +29,60 @@ namespace veldeTec.Views
             
             var item = viewModel.counter;
 
-            var qLength = item.Inf.Length;
-            // `hasVerbEnding` is the last three characters and `fivsone` is everything before
+            var infLength = item.Inf.Length;
+            // `verbEnding` is the last three characters and `stem` is everything before
             // them. For "parlare" (length 7) that gives "are" and "parl". An infinitive shorter
             // than three characters makes Substring throw.
-            string altag = "(abitare)", hasVerbEnding = item.Inf.Substring(qLength - 3);
-            string fivsone = item.Inf.Substring(0, qLength - 3);
+            string modelVerb = "(abitare)", verbEnding = item.Inf.Substring(infLength - 3);
+            string stem = item.Inf.Substring(0, infLength - 3);
 
             // The ending chooses which model verb's endings are loaded for the cross-check column:
             // abitare for -are, dormire for -ire, credere for -ere and -rre.
-            switch (hasVerbEnding)
+            switch (verbEnding)
             {
-                case "are": altag = "(abitare)"; break;
-                case "ire": altag = "(dormire)"; break;
+                case "are": modelVerb = "(abitare)"; break;
+                case "ire": modelVerb = "(dormire)"; break;
                 case "ere":
-                case "rre": altag = "(credere)"; break;
+                case "rre": modelVerb = "(credere)"; break;
                 case "rsi":
                     // A reflexive infinitive needs four characters to find its ending. For
                     // "lavarsi" that is "arsi", and the stem becomes "lav" at the end of this
                     // case.
-                    hasVerbEnding = item.Inf.Substring(qLength - 4); // für riflessivo verbs
-                    switch (hasVerbEnding)
+                    verbEnding = item.Inf.Substring(infLength - 4); // für riflessivo verbs
+                    switch (verbEnding)
                     {
-                        case "arsi": hasVerbEnding = "arsi"; altag = "(abitare)"; break;
-                        case "irsi": hasVerbEnding = "irsi"; altag = "(dormire)"; break;
-                        case "ersi": hasVerbEnding = "ersi"; altag = "(credere)"; break;
+                        case "arsi": verbEnding = "arsi"; modelVerb = "(abitare)"; break;
+                        case "irsi": verbEnding = "irsi"; modelVerb = "(dormire)"; break;
+                        case "ersi": verbEnding = "ersi"; modelVerb = "(credere)"; break;
                         // Any other -rsi ending is treated as "rrsi" and uses the credere model.
-                        default: hasVerbEnding = "rrsi"; altag = "(credere)"; break;
+                        default: verbEnding = "rrsi"; modelVerb = "(credere)"; break;
                     }
-                    // The stem is recomputed without the four-letter ending, so `gruCut` later
+                    // The stem is recomputed without the four-letter ending, so `stemLength` later
                     // matches reflexive verbs too.
-                    fivsone = item.Inf.Substring(0, qLength - 4);
+                    stem = item.Inf.Substring(0, infLength - 4);
                     break;
                 default:
                     // For an infinitive written in parentheses, the ending is read from the three
                     // characters before the closing one. For "(parlare)", Substring(5, 3) gives
-                    // "are". `fivsone` is not recomputed in this branch.
-                    if (item.Inf[0] == '(' && item.Inf[qLength - 1] == ')')
+                    // "are". `stem` is not recomputed in this branch.
+                    if (item.Inf[0] == '(' && item.Inf[infLength - 1] == ')')
                     {
-                        var lastChars = item.Inf.Substring(qLength - 4, 3);
+                        var lastChars = item.Inf.Substring(infLength - 4, 3);
                         switch (lastChars)
                         {
-                            case "are": hasVerbEnding = "are"; altag = "(abitare)"; break;
-                            case "ere": hasVerbEnding = "ere"; altag = "(credere)"; break;
-                            case "ire": hasVerbEnding = "ire"; altag = "(dormire)"; break;
+                            case "are": verbEnding = "are"; modelVerb = "(abitare)"; break;
+                            case "ere": verbEnding = "ere"; modelVerb = "(credere)"; break;
+                            case "ire": verbEnding = "ire"; modelVerb = "(dormire)"; break;
                         }
                     }
                     break;
             }
 
-            var milaplus = "-";
+            var dash = "-";
             
             // The dash between stem and ending appears only when this preference is on. Otherwise
             // a regular form is joined back together, for example "parlo" instead of "parl-o".
-            if (!Preferences.Get("comrentetecivEs1_IsRegVerbShowDash", false)) milaplus = "";
+            if (!Preferences.Get("comrentetecivEs1_IsRegVerbShowDash", false)) dash = "";
 
             // Every row of the query result is filtered below, either by tense name or by
             // infinitive.
@@ -116,9 +116,9 @@ namespace veldeTec.Views
             var p5 = "";
             var p6 = "";
 
-            // `gruCut` is the stem length used to cut each stored form. For the stem "parl" it is
+            // `stemLength` is the stem length used to cut each stored form. For the stem "parl" it is
             // 4, so "parlo".Substring(4) gives "o".
-            var gruCut = fivsone.Length;
+            var stemLength = stem.Length;
 
             foreach (var mora in pa)
             {
@@ -137,18 +137,18 @@ namespace veldeTec.Views
                 if (mora.IsIrreg == 0)
                 {
                     // A regular form is rebuilt as stem + optional dash + the part after the stem:
-                    // "parlo" becomes "parl-o". Each non-empty form must be at least `gruCut`
+                    // "parlo" becomes "parl-o". Each non-empty form must be at least `stemLength`
                     // characters long.
-                    p1 = !string.IsNullOrEmpty(p1) ? fivsone + milaplus + p1.Substring(gruCut) : p1;
+                    p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
                     // For participle and gerund rows only P1 is a verb form. P2–P6 carry other
                     // data (translations, auxiliary code, meaning), so they are not split.
                     if (!mora.Name.Equals("GERUNDIO") && !mora.Name.Equals("PARTICIPIO"))
                     {
-                        p2 = !string.IsNullOrEmpty(p2) ? fivsone + milaplus + p2.Substring(gruCut) : p2;
-                        p3 = !string.IsNullOrEmpty(p3) ? fivsone + milaplus + p3.Substring(gruCut) : p3;
-                        p4 = !string.IsNullOrEmpty(p4) ? fivsone + milaplus + p4.Substring(gruCut) : p4;
-                        p5 = !string.IsNullOrEmpty(p5) ? fivsone + milaplus + p5.Substring(gruCut) : p5;
-                        p6 = !string.IsNullOrEmpty(p6) ? fivsone + milaplus + p6.Substring(gruCut) : p6;
+                        p2 = !string.IsNullOrEmpty(p2) ? stem + dash + p2.Substring(stemLength) : p2;
+                        p3 = !string.IsNullOrEmpty(p3) ? stem + dash + p3.Substring(stemLength) : p3;
+                        p4 = !string.IsNullOrEmpty(p4) ? stem + dash + p4.Substring(stemLength) : p4;
+                        p5 = !string.IsNullOrEmpty(p5) ? stem + dash + p5.Substring(stemLength) : p5;
+                        p6 = !string.IsNullOrEmpty(p6) ? stem + dash + p6.Substring(stemLength) : p6;
                     }
                 }
 
@@ -228,7 +228,7 @@ namespace veldeTec.Views
                     p6 = mora.P6;
 
                     // Only P1 is a verb form here, so only P1 is split into stem and ending.
-                    if (mora.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? fivsone + milaplus + p1.Substring(gruCut) : p1;
+                    if (mora.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
 
                     labert1.Add(p1);
                     labert2.Add(p2);
@@ -278,7 +278,7 @@ namespace veldeTec.Views
                     p5 = mora.P5;
                     p6 = mora.P6;
 
-                    if (mora.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? fivsone + milaplus + p1.Substring(gruCut) : p1;
+                    if (mora.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
 
                     labert1.Add(p1);
                     labert2.Add(p2);
@@ -350,12 +350,12 @@ namespace veldeTec.Views
 
                         if (mora.IsIrreg == 0)
                         {
-                            p1 = !string.IsNullOrEmpty(p1) ? fivsone + milaplus + p1.Substring(gruCut) : p1;
-                            p2 = !string.IsNullOrEmpty(p2) ? fivsone + milaplus + p2.Substring(gruCut) : p2;
-                            p3 = !string.IsNullOrEmpty(p3) ? fivsone + milaplus + p3.Substring(gruCut) : p3;
-                            p4 = !string.IsNullOrEmpty(p4) ? fivsone + milaplus + p4.Substring(gruCut) : p4;
-                            p5 = !string.IsNullOrEmpty(p5) ? fivsone + milaplus + p5.Substring(gruCut) : p5;
-                            p6 = !string.IsNullOrEmpty(p6) ? fivsone + milaplus + p6.Substring(gruCut) : p6;
+                            p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
+                            p2 = !string.IsNullOrEmpty(p2) ? stem + dash + p2.Substring(stemLength) : p2;
+                            p3 = !string.IsNullOrEmpty(p3) ? stem + dash + p3.Substring(stemLength) : p3;
+                            p4 = !string.IsNullOrEmpty(p4) ? stem + dash + p4.Substring(stemLength) : p4;
+                            p5 = !string.IsNullOrEmpty(p5) ? stem + dash + p5.Substring(stemLength) : p5;
+                            p6 = !string.IsNullOrEmpty(p6) ? stem + dash + p6.Substring(stemLength) : p6;
                         }
 
                         labert1.Add(p1);
@@ -615,7 +615,7 @@ namespace veldeTec.Views
 
                 // Loads the model verb's endings for this tense (abitare, credere or dormire).
                 // These fill the light-grey cross-check column.
-                foreach (var ending in await ShowQryResults_ItemDetailView(altag, r.Name, "0"))
+                foreach (var ending in await ShowQryResults_ItemDetailView(modelVerb, r.Name, "0"))
                     itemsSource.Add(ending);
 
                 // Assumes the model verb has at least one row for every tense shown;
@@ -626,7 +626,7 @@ namespace veldeTec.Views
                 // letter of each model ending is replaced by "r": "erò" becomes "rrò", and with
                 // the stem "po" from "porre" that gives "porrò". This mutates the loaded model
                 // row.
-                if (hasVerbEnding == "rre" || hasVerbEnding == "rrsi")
+                if (verbEnding == "rre" || verbEnding == "rrsi")
                     if (r.Name == "IND. FUTURO" || r.Name == "IND. CONDIZIONALE")
                     {
                         regular.P1 = "r" + regular.P1.Substring(1); // abitare->abiterrà=>avEre->averrà
@@ -712,7 +712,7 @@ namespace veldeTec.Views
 
                         // The infinitive is split like a regular form: "parlare" with the dash on
                         // becomes "parl-are".
-                        var lufnacheinfinitivo = fivsone + milaplus + viewModel.counter.Inf.Substring(gruCut);
+                        var lufnacheinfinitivo = stem + dash + viewModel.counter.Inf.Substring(stemLength);
                         
                         chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
                         
@@ -774,7 +774,7 @@ namespace veldeTec.Views
                         if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
                             chartLayout.Children.Add(new Label
                             {
-                                Text = "-" + hasVerbEnding, Margin = new Thickness(0, 2, 10, 2), FontSize = 16,
+                                Text = "-" + verbEnding, Margin = new Thickness(0, 2, 10, 2), FontSize = 16,
                                 HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
                                 TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center,
                             }, tag4, rowInt);

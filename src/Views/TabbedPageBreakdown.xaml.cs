@@ -129,7 +129,7 @@ namespace veldeTec.Views
             };
             /* --- navigate swipe ---  */
 
-            Device.BeginInvokeOnMainThread(async () => await ShowRegVerbStack1());
+            Device.BeginInvokeOnMainThread(async () => await BuildTenseTabs());
         }
         /// <summary>
         /// Doubles each single quote so the value can sit inside a '...' SQL literal; for example
