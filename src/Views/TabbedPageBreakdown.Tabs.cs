@@ -86,22 +86,22 @@ namespace veldeTec.Views
 
             // Every row of the query result is filtered below, either by tense name or by
             // infinitive.
-            var sb = await ShowQryResults_ItemDetailView();
+            var queryRows = await ShowQryResults_ItemDetailView();
             int tag0 = 0, tag1 = 1, tag2 = 0, tag3 = 2, tag4 = 3;
             var alvma = "-aux-";
             var alcma = "-Meaning-";
             var alasma = "-Dict-";
             var labert = new List<string>();
-            // `pa` holds the rows for the selected tense. `pa3` and `pa4` hold the participle and
+            // `selectedTenseRows` holds the rows for the selected tense. `participleRows` and `gerundRows` hold the participle and
             // gerund rows of the same verb.
-            var pa = sb.Where(o => o.Name.Equals(item.Name)).ToList();
-            var pa2 = sb.Where(o => o.Inf.Equals(item.Inf)).ToList();
-            var pa3 = pa2.Where(o => o.Name.Equals("PARTICIPIO")).ToList();
-            var pa4 = pa2.Where(o => o.Name.Equals("GERUNDIO")).ToList();
-            var pvc = new List<Counter>();
-            // Assumes at least one row matches the selected tense; `pa[0]` throws on an empty
+            var selectedTenseRows = queryRows.Where(o => o.Name.Equals(item.Name)).ToList();
+            var verbRows = queryRows.Where(o => o.Inf.Equals(item.Inf)).ToList();
+            var participleRows = verbRows.Where(o => o.Name.Equals("PARTICIPIO")).ToList();
+            var gerundRows = verbRows.Where(o => o.Name.Equals("GERUNDIO")).ToList();
+            var tabTenses = new List<Counter>();
+            // Assumes at least one row matches the selected tense; `selectedTenseRows[0]` throws on an empty
             // list.
-            var ce = new Counter { Inf = pa[0].Inf, Name = pa[0].Name, IsIrreg = pa[0].IsIrreg };
+            var ce = new Counter { Inf = selectedTenseRows[0].Inf, Name = selectedTenseRows[0].Name, IsIrreg = selectedTenseRows[0].IsIrreg };
             var labert1 = new List<string>();
             var labert2 = new List<string>();
             var labert3 = new List<string>();
@@ -120,7 +120,7 @@ namespace veldeTec.Views
             // 4, so "parlo".Substring(4) gives "o".
             var stemLength = stem.Length;
 
-            foreach (var mora in pa)
+            foreach (var mora in selectedTenseRows)
             {
                 p1 = mora.P1;
                 p2 = mora.P2;
@@ -201,16 +201,16 @@ namespace veldeTec.Views
             }
             
 
-            // The selected tense is always the first entry of `pvc`, so it becomes the first tab; a
+            // The selected tense is always the first entry of `tabTenses`, so it becomes the first tab; a
             // selected participle or gerund is not added twice below.
-            pvc.Add(ce);
+            tabTenses.Add(ce);
 
             // The participle group follows right after the selected tense. This keeps participle
-            // and gerund adjacent in `pvc`, which the GENERAL block depends on.
-            if (pa3.Count > 0 && !item.Name.Equals("PARTICIPIO"))
+            // and gerund adjacent in `tabTenses`, which the GENERAL block depends on.
+            if (participleRows.Count > 0 && !item.Name.Equals("PARTICIPIO"))
             {
                 ce = new Counter
-                     { Inf = pa3[0].Inf, Name = pa3[0].Name, IsIrreg = pa3[0].IsIrreg };
+                     { Inf = participleRows[0].Inf, Name = participleRows[0].Name, IsIrreg = participleRows[0].IsIrreg };
                 labert1 = new List<string>();
                 labert2 = new List<string>();
                 labert3 = new List<string>();
@@ -218,7 +218,7 @@ namespace veldeTec.Views
                 labert5 = new List<string>();
                 labert6 = new List<string>();
 
-                foreach (var mora in pa3)
+                foreach (var mora in participleRows)
                 {
                     p1 = mora.P1;
                     p2 = mora.P2;
@@ -254,14 +254,14 @@ namespace veldeTec.Views
                 // tabs read `_participio`. It has to be set before those tabs are built.
                 this._participio = ce.P1;
 
-                pvc.Add(ce);
+                tabTenses.Add(ce);
             }
 
             // The gerund group comes right after the participle group.
-            if (pa4.Count > 0 && !item.Name.Equals("GERUNDIO"))
+            if (gerundRows.Count > 0 && !item.Name.Equals("GERUNDIO"))
             {
                 ce = new Counter
-                     { Inf = pa4[0].Inf, Name = pa4[0].Name, IsIrreg = pa4[0].IsIrreg };
+                     { Inf = gerundRows[0].Inf, Name = gerundRows[0].Name, IsIrreg = gerundRows[0].IsIrreg };
                 labert1 = new List<string>();
                 labert2 = new List<string>();
                 labert3 = new List<string>();
@@ -269,7 +269,7 @@ namespace veldeTec.Views
                 labert5 = new List<string>();
                 labert6 = new List<string>();
 
-                foreach (var mora in pa4)
+                foreach (var mora in gerundRows)
                 {
                     p1 = mora.P1;
                     p2 = mora.P2;
@@ -312,15 +312,15 @@ namespace veldeTec.Views
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
                     labert.Add(ce.P2);
                 
-                pvc.Add(ce);
+                tabTenses.Add(ce);
             }
             
 
             // Participle and gerund are excluded here because they were already added above.
-            var pa5 = pa2.Where(o => !o.Name.Equals("PARTICIPIO") && !o.Name.Equals("GERUNDIO")).ToList();
+            var otherTenseRows = verbRows.Where(o => !o.Name.Equals("PARTICIPIO") && !o.Name.Equals("GERUNDIO")).ToList();
             foreach (var curTense in tenses)
             {
-                // The selected tense is skipped because it already sits first in `pvc`.
+                // The selected tense is skipped because it already sits first in `tabTenses`.
                 if (!curTense.Equals(viewModel.counter.Name))
                 {
                     labert1 = new List<string>();
@@ -332,7 +332,7 @@ namespace veldeTec.Views
                     ce = new Counter();
 
                     var curTenses = new List<Counter>();
-                    curTenses.AddRange(pa5.Where(o => o.Name.Equals(curTense)));
+                    curTenses.AddRange(otherTenseRows.Where(o => o.Name.Equals(curTense)));
                     
                     foreach (var mora in curTenses)
                     {
@@ -378,7 +378,7 @@ namespace veldeTec.Views
                         ce.P6 = string.Join(" | ", labert6.Distinct().ToArray());
 
                         ce.Name = curTense;
-                        pvc.Add(ce);
+                        tabTenses.Add(ce);
                     }
                 }
             }
@@ -415,7 +415,7 @@ namespace veldeTec.Views
 
             // `bb` counts the tabs built so far. The free-version cutoff further down uses it.
             int tileRow = 1, tileCol = 1, bb = 0;
-            foreach (var r in pvc)
+            foreach (var r in tabTenses)
             {
                 bb += 1;
 
