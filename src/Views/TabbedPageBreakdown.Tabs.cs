@@ -399,12 +399,12 @@ namespace veldeTec.Views
                     break;
             }
 
-            var ama = "";
+            var previousTense = "";
             var isGeneral = false;
-            var aus = "";
-            var aus1 = "";
-            var alas = "";
-            var r_abstand = 0;
+            var pairedTense = "";
+            var pairedForm = "";
+            var pairedEnding = "";
+            var pairedIrregular = 0;
 
             var v_gt_Aus_Pro = "";
 
@@ -413,11 +413,11 @@ namespace veldeTec.Views
                 v_gt_Aus_Pro = "Note that the participle will either keep its original -o ending or change to -a, -i or -e when " +
                                "the auxiliary is <essere>. ";
 
-            // `bb` counts the tabs built so far. The free-version cutoff further down uses it.
-            int tileRow = 1, tileCol = 1, bb = 0;
+            // `tenseCount` counts the tenses built so far. The free-version cutoff further down uses it.
+            int tileRow = 1, tileCol = 1, tenseCount = 0;
             foreach (var r in tabTenses)
             {
-                bb += 1;
+                tenseCount += 1;
 
                 // The grammar texts are repopulated for every tense tab.
                 var Util = new util();
@@ -695,9 +695,9 @@ namespace veldeTec.Views
                     P1l.Text = r.P1;
 
                     // The GENERAL layout is built only when participle and gerund come one after
-                    // the other, in either order. It reads `aus`, `aus1`, `alas` and `r_abstand`,
+                    // the other, in either order. It reads `pairedTense`, `pairedForm`, `pairedEnding` and `pairedIrregular`,
                     // which were saved from the previous iteration.
-                    if (r.Name.Equals("GERUNDIO") && ama.Equals("PARTICIPIO") || r.Name.Equals("PARTICIPIO") && ama.Equals("GERUNDIO"))
+                    if (r.Name.Equals("GERUNDIO") && previousTense.Equals("PARTICIPIO") || r.Name.Equals("PARTICIPIO") && previousTense.Equals("GERUNDIO"))
                     {
                         var rowInt = 0;
                         
@@ -744,7 +744,7 @@ namespace veldeTec.Views
 
                         var P1lb = new Label
                         {
-                            Text = aus1, Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
+                            Text = pairedForm, Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
                             LineBreakMode = LineBreakMode.WordWrap, VerticalTextAlignment = TextAlignment.Center,
                         };
 
@@ -781,10 +781,10 @@ namespace veldeTec.Views
 
                         rowInt += 1;
 
-                        var ausGrammar = aus;
-                        // `r_abstand` is the IsIrreg sum of the previous form, so 0 means regular
+                        var ausGrammar = pairedTense;
+                        // `pairedIrregular` is the IsIrreg sum of the previous form, so 0 means regular
                         // and earns the star.
-                        if (r_abstand == 0) ausGrammar += " *";
+                        if (pairedIrregular == 0) ausGrammar += " *";
                         
                         chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
                         
@@ -812,7 +812,7 @@ namespace veldeTec.Views
                         if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
                             chartLayout.Children.Add(new Label
                             {
-                                Text = "-" + alas, Margin = new Thickness(0, 2, 10, 2), FontSize = 16,
+                                Text = "-" + pairedEnding, Margin = new Thickness(0, 2, 10, 2), FontSize = 16,
                                 HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
                                 TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center,
                             }, tag4, rowInt);
@@ -1080,11 +1080,11 @@ namespace veldeTec.Views
                         
                         // Rows the GENERAL layout added but never filled, past `rowInt`, are
                         // dropped so no empty band stays at the bottom.
-                        int r_abstand2 = chartLayout.RowDefinitions.Count - 1;
+                        int lastRowIndex = chartLayout.RowDefinitions.Count - 1;
                         
-                        if (rowInt < r_abstand2)
-                            for (var anna = rowInt; anna < r_abstand2; anna++)
-                                chartLayout.RowDefinitions.RemoveAt(anna);
+                        if (rowInt < lastRowIndex)
+                            for (var rowIndex = rowInt; rowIndex < lastRowIndex; rowIndex++)
+                                chartLayout.RowDefinitions.RemoveAt(rowIndex);
 
                         // Makes the page built in this iteration take the title "GENERAL".
                         isGeneral = true;
@@ -1101,10 +1101,10 @@ namespace veldeTec.Views
                     // Saved for the next iteration, where the paired participle or gerund builds
                     // the GENERAL layout from them. These assignments must stay after the GENERAL
                     // block.
-                    aus = r.Name;
-                    aus1 = r.P1;
-                    alas = regular.P1;
-                    r_abstand = r.IsIrreg;
+                    pairedTense = r.Name;
+                    pairedForm = r.P1;
+                    pairedEnding = regular.P1;
+                    pairedIrregular = r.IsIrreg;
 
                     var grammar = new List<string>();
                     grammar.Add(bgrammar); grammar.Add(bgrammar1); grammar.Add(bgrammar2); grammar.Add(bgrammar3);
@@ -2084,7 +2084,7 @@ namespace veldeTec.Views
 
                 // In the free version, from the fourth tab on, the subjunctive and imperative tabs
                 // are replaced by a single PRO notice and an empty grammar area.
-                if (!App.IsPro && bb > 3)
+                if (!App.IsPro && tenseCount > 3)
                     if (r.Name == "CONG. PRESENTE" || r.Name == "CONG. IMPERFETTO" ||
                         r.Name == "IMPERATIVO")
                     { // <-- show PRO message
@@ -2132,7 +2132,7 @@ namespace veldeTec.Views
 
                 // Remembers this tense so the next iteration can tell whether participle and
                 // gerund are adjacent.
-                ama = r.Name;
+                previousTense = r.Name;
             }
         }
     }
