@@ -89,8 +89,8 @@ namespace veldeTec.Views
             var queryRows = await ShowQryResults_ItemDetailView();
             int tag0 = 0, tag1 = 1, tag2 = 0, tag3 = 2, tag4 = 3;
             var alvma = "-aux-";
-            var alcma = "-Meaning-";
-            var alasma = "-Dict-";
+            var prepositionText = "-Meaning-";
+            var meaning = "-Dict-";
             var labert = new List<string>();
             // `selectedTenseRows` holds the rows for the selected tense. `participleRows` and `gerundRows` hold the participle and
             // gerund rows of the same verb.
@@ -176,7 +176,7 @@ namespace veldeTec.Views
             {
                 // In a participle row, P6 feeds the preposition block (split on '|' later) and P5
                 // carries the auxiliary code read by the switch on `alvma`.
-                alcma = ce.P6;
+                prepositionText = ce.P6;
                 alvma = ce.P5;
             }
 
@@ -185,7 +185,7 @@ namespace veldeTec.Views
                 // In a gerund row, P6 is the meaning and P2–P5 are dictionary translations (P5 ES,
                 // P4 FR, P3 DE, P2 PT). They must be added in the order ES, FR, DE, PT, matching the
                 // `pronoms` list built in the GENERAL block, because the two lists are paired by index.
-                alasma = ce.P6;
+                meaning = ce.P6;
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
                     labert.Add(ce.P5);
@@ -247,7 +247,7 @@ namespace veldeTec.Views
                 ce.P6 = string.Join(" | ", labert6.Distinct().ToArray());
 
             
-                alcma = ce.P6;
+                prepositionText = ce.P6;
                 alvma = ce.P5;
             
                 // The joined participle is stored here because the compound-tense tiles of later
@@ -298,7 +298,7 @@ namespace veldeTec.Views
 
                 // The gerund's meaning and translations override anything taken from the selected
                 // tense.
-                alasma = ce.P6;
+                meaning = ce.P6;
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
                     labert.Add(ce.P5);
@@ -406,11 +406,11 @@ namespace veldeTec.Views
             var pairedEnding = "";
             var pairedIrregular = 0;
 
-            var v_gt_Aus_Pro = "";
+            var essereNote = "";
 
             // The agreement note is added whenever essere may be used, including "avere / essere".
             if (!"avere".Equals(alvma))
-                v_gt_Aus_Pro = "Note that the participle will either keep its original -o ending or change to -a, -i or -e when " +
+                essereNote = "Note that the participle will either keep its original -o ending or change to -a, -i or -e when " +
                                "the auxiliary is <essere>. ";
 
             // `tenseCount` counts the tenses built so far. The free-version cutoff further down uses it.
@@ -427,7 +427,7 @@ namespace veldeTec.Views
                 bgrammar = "-";
                 bgrammar3 = "A compound tense is formed using <avere> or <essere> as an " +
                             "auxiliary or helping verb + the past participle (participio). " +
-                            v_gt_Aus_Pro + "The English equivalent of this particular tense is ";
+                            essereNote + "The English equivalent of this particular tense is ";
                                 
                 bgrammar2 = "";
 
@@ -712,13 +712,13 @@ namespace veldeTec.Views
 
                         // The infinitive is split like a regular form: "parlare" with the dash on
                         // becomes "parl-are".
-                        var lufnacheinfinitivo = stem + dash + viewModel.counter.Inf.Substring(stemLength);
+                        var splitInfinitive = stem + dash + viewModel.counter.Inf.Substring(stemLength);
                         
                         chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
                         
                         var InfEn = new Label
                         {
-                            Text = lufnacheinfinitivo,
+                            Text = splitInfinitive,
                             Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
                             VerticalTextAlignment = TextAlignment.Center,
                         };
@@ -748,7 +748,7 @@ namespace veldeTec.Views
                             LineBreakMode = LineBreakMode.WordWrap, VerticalTextAlignment = TextAlignment.Center,
                         };
 
-                        var spline = new Label
+                        var currentTenseLabel = new Label
                         {
                             Text = "", Margin = new Thickness(5, 2, 0, 2), FontSize = 15, HorizontalOptions = LayoutOptions.StartAndExpand,
                             LineBreakMode = LineBreakMode.TailTruncation, VerticalTextAlignment = TextAlignment.Center, FontAttributes = FontAttributes.Bold,
@@ -829,15 +829,15 @@ namespace veldeTec.Views
                         Grid.SetColumnSpan(boxView, 4);
                         var boxViewLblGerundio = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                         chartLayout.Children.Add(boxViewLblGerundio, tag0, rowInt);
-                        spline.Text = ausGrammar;
-                        chartLayout.Children.Add(spline, tag0, rowInt);
+                        currentTenseLabel.Text = ausGrammar;
+                        chartLayout.Children.Add(currentTenseLabel, tag0, rowInt);
                         
                         chartLayout.Children.Add(P1l, tag1, rowInt);
                         
                         boxView.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
                         P1l.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
                         boxViewLblGerundio.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
-                        spline.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
+                        currentTenseLabel.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
 
                         if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
                             chartLayout.Children.Add(new Label
@@ -847,14 +847,14 @@ namespace veldeTec.Views
                                 TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center,
                             }, tag4, rowInt);
 
-                        var gl1 = new Label
+                        var auxiliaryHeader = new Label
                         {
                             Text = "L' AUSILIARIO", Margin = new Thickness(0, 2, 0, 5), FontSize = 12,
                             HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap, FontAttributes = FontAttributes.Bold,
                             VerticalTextAlignment = TextAlignment.End,
                         };
 
-                        var al12_pr1lb = new Label
+                        var auxiliaryLabel = new Label
                         {
                             Text = alvma, Margin = new Thickness(5, 2, 0, 2),
                             FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
@@ -871,19 +871,19 @@ namespace veldeTec.Views
                         chartLayoutTile.ColumnDefinitions.Add(_c0);
                         chartLayoutTile.ColumnDefinitions.Add(_c1);
                         chartLayoutTile.RowDefinitions.Add(_r0);
-                        chartLayoutTile.Children.Add(gl1, tileCol, tileRow++);
+                        chartLayoutTile.Children.Add(auxiliaryHeader, tileCol, tileRow++);
                         chartLayoutTile.RowDefinitions.Add(_r1);
                         chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
                         Grid.SetColumnSpan(boxView, 4);
-                        chartLayoutTile.Children.Add(al12_pr1lb, tileCol, tileRow++);
+                        chartLayoutTile.Children.Add(auxiliaryLabel, tileCol, tileRow++);
                         
                         rowInt += 1;
 
-                        var meaningText = alasma;
+                        var meaningText = meaning;
                         
                         // "to " is put in front of the meaning unless it already starts with a
                         // modal such as "can" or "must". For example, "speak" becomes "to speak".
-                        string paze = !meaningText.StartsWith("can") && !meaningText.StartsWith("should") && !meaningText.StartsWith("will") &&
+                        string shownMeaning = !meaningText.StartsWith("can") && !meaningText.StartsWith("should") && !meaningText.StartsWith("will") &&
                                       !meaningText.StartsWith("must") && !meaningText.StartsWith("may")
                                           ? "to " + meaningText
                                           : meaningText;
@@ -902,13 +902,13 @@ namespace veldeTec.Views
                         // ElementAt(0) throws.
                         if (string.IsNullOrEmpty(meaningText))
                         {
-                            paze = "... ☁";
+                            shownMeaning = "... ☁";
                             var uri = "http://" + App.webDictUri.Keys.ElementAt(0) + "/" + App.webDictUri.Values.ElementAt(0);
                             lblMeaning.GestureRecognizers.Add(new TapGestureRecognizer
                                                               { Command = new Command(() => { Device.OpenUri(new Uri(uri)); }), });
                         }
 
-                        lblMeaning.Text = paze;
+                        lblMeaning.Text = shownMeaning;
 
                         var lblSignificato = new Label
                         {
@@ -998,23 +998,23 @@ namespace veldeTec.Views
                             }
                         }
 
-                        // `alcma` has the form "prepositions|rest". Without a '|', the whole text
+                        // `prepositionText` has the form "prepositions|rest". Without a '|', the whole text
                         // is the rest and the preposition is "-".
-                        if (!string.IsNullOrWhiteSpace(alcma))
+                        if (!string.IsNullOrWhiteSpace(prepositionText))
                         {
                             string a, b;
                             
-                            var q = alcma.IndexOf('|');
+                            var q = prepositionText.IndexOf('|');
                             
                             if (-1 == q)
                             {
                                 a = "-";
-                                b = alcma;
+                                b = prepositionText;
                             }
                             else
                             {
-                                a = alcma.Substring(0, q);
-                                b = alcma.Substring(q + 1);
+                                a = prepositionText.Substring(0, q);
+                                b = prepositionText.Substring(q + 1);
                             }
 
                             // A "-" preposition means there is none, and the block is not shown.
@@ -1048,7 +1048,7 @@ namespace veldeTec.Views
                                 // Spaces are put around slashes: "a/di" becomes "a / di".
                                 a = string.Join(" / ", a.Split(new char[] { '/' }));
 
-                                var gl1_ = new Label
+                                var prepositionHeader = new Label
                                 {
                                     Text = "LA PREPOSIZIONE",
                                     Margin = new Thickness(0, 2, 0, 5), FontSize = 12, HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -1056,7 +1056,7 @@ namespace veldeTec.Views
                                     VerticalTextAlignment = TextAlignment.End,
                                 };
 
-                                var al12_pr1lb_ = new Label
+                                var prepositionLabel = new Label
                                 {
                                     Text = a, Margin = new Thickness(5, 2, 0, 2),
                                     FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
@@ -1066,12 +1066,12 @@ namespace veldeTec.Views
                                 boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                                 
                                 chartLayoutTile.RowDefinitions.Add(rowLayout[iBaseformIdx]);
-                                chartLayoutTile.Children.Add(gl1_, tileCol, tileRow++);
+                                chartLayoutTile.Children.Add(prepositionHeader, tileCol, tileRow++);
 
                                 chartLayoutTile.RowDefinitions.Add(rowLayout[++iBaseformIdx]);
                                 chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
                                 Grid.SetColumnSpan(boxView, 4);
-                                chartLayoutTile.Children.Add(al12_pr1lb_, tileCol, tileRow++);
+                                chartLayoutTile.Children.Add(prepositionLabel, tileCol, tileRow++);
                             }
                         }
                         else dictRow += 1;
@@ -1264,13 +1264,13 @@ namespace veldeTec.Views
                     Grid.SetColumnSpan(boxView2, 4);
                     var boxViewTu = new BoxView { Color = Color.Default };
                     chartLayout.Children.Add(boxViewTu, tag0, tag2);
-                    var tux = new Label
+                    var tu = new Label
                     {
                         Text = "tu", Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
                         LineBreakMode = LineBreakMode.TailTruncation, FontAttributes = FontAttributes.Bold, VerticalTextAlignment = TextAlignment.Center
                     };
                     
-                    chartLayout.Children.Add(tux, tag0, tag2);
+                    chartLayout.Children.Add(tu, tag0, tag2);
                     
                     boxView2.GestureRecognizers.Add(new TapGestureRecognizer
                     {
@@ -1287,7 +1287,7 @@ namespace veldeTec.Views
                         Command = new Command(() => { OnLabelClicked(pr2N, labels, speakerSettings); }),
                     });
 
-                    tux.GestureRecognizers.Add(new TapGestureRecognizer
+                    tu.GestureRecognizers.Add(new TapGestureRecognizer
                     {
                         Command = new Command(() => { OnLabelClicked(pr2N, labels, speakerSettings); }),
                     });
