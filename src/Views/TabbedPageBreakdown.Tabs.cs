@@ -1122,7 +1122,7 @@ namespace veldeTec.Views
                     chartLayout.Children.Add(_pr2, tag3, tag2);
 
                     _pr2.GestureRecognizers
-                        .Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked2(r.Name); }) });
+                        .Add(new TapGestureRecognizer { Command = new Command(() => { OnEditNoteClicked(r.Name); }) });
 
                     var lblfav = new Label
                     {

@@ -184,18 +184,18 @@ namespace veldeTec.Views
             }
         }
 
-        protected void OnClickExtra(ColumnDefinition c0, ColumnDefinition c1, string _llnotes,
+        protected void OnClickExtra(ColumnDefinition c0, ColumnDefinition c1, string text,
                                     BoxView boxView, List<Label> labels = null, bool TTSCopy = true)
         {
             if (labels != null)
             {
                 foreach (Label l in labels)
                 {
-                    var _sz = l.FontSize;
+                    var fontSize = l.FontSize;
                     // Each tap steps the font through 12 → 14 → 16 → 18 → 20 → 12. Only the step
                     // to 16 widens c0 to 5 star; every other step collapses it to zero. Sizes
                     // outside this cycle are left unchanged.
-                    switch (_sz)
+                    switch (fontSize)
                         {
                             case 12:
                                 l.FontSize = 14;
@@ -241,8 +241,8 @@ namespace veldeTec.Views
                 char[] delimiterChars = { '-' };
                 // Hyphens used for syllable splitting are removed before speaking or copying, so
                 // "par-la-re" becomes "parlare".
-                string _llnotes_NL = string.Join("", _llnotes.Split(delimiterChars));
-                SayItOut(_llnotes_NL);
+                string spokenText = string.Join("", text.Split(delimiterChars));
+                SayItOut(spokenText);
                 // Returning false makes the timer fire once, giving a 0.3-second flash of the box.
                 Device.StartTimer(TimeSpan.FromSeconds(0.3), () =>
                 {
@@ -280,7 +280,7 @@ namespace veldeTec.Views
             OnClickExtra(grid.ColumnDefinitions[0], grid.ColumnDefinitions[1], label.Text, boxView, labels, TTSCopy);
         }
 
-        void OnLabelClicked2(string tense)
+        void OnEditNoteClicked(string tense)
         {
             Save_ClickedNote(viewModel.counter.Inf, tense, new veldeTec.Misc.util());
         }
@@ -343,7 +343,7 @@ namespace veldeTec.Views
             var result = await veldeTec.Misc.util.InputBox(Navigation, item.LastAccess, inf, tense, item.Notes);
 
             var msg = result;
-            bool areEIuquals = true;
+            bool isUnchanged = true;
             // A blank answer over an existing non-blank note counts as a change, so the note is
             // saved as blank.
             if (string.IsNullOrEmpty(result) || string.IsNullOrEmpty(result.Trim()))
@@ -358,7 +358,7 @@ namespace veldeTec.Views
                 } else
                 {
                     msg = "(... => blank)";
-                    areEIuquals = false;
+                    isUnchanged = false;
                 }
             }
             else
@@ -369,12 +369,12 @@ namespace veldeTec.Views
                     msg = "Cancelled";
                 } else
                 {
-                    areEIuquals = false;
+                    isUnchanged = false;
                 }
             }
 
             // Saves only when the text differs and the dialog was not cancelled.
-            if(!areEIuquals && result != "{{-1}}")
+            if(!isUnchanged && result != "{{-1}}")
             {
                 Util.SaveNotes(inf, tense, result);
                 msg = "Saved";
