@@ -519,10 +519,10 @@ namespace veldeTec.Views
                 // becomes just "...". The longer texts are cleared.
                 if (!App.IsPro)
                 {
-                    var x_pos = bgrammar1.IndexOf(" ");
+                    var spacePos = bgrammar1.IndexOf(" ");
 
-                    if (x_pos != -1)
-                        bgrammar1 = bgrammar1.Substring(0, x_pos) + " ...";
+                    if (spacePos != -1)
+                        bgrammar1 = bgrammar1.Substring(0, spacePos) + " ...";
                     else
                         bgrammar1 = "...";
 
@@ -658,18 +658,18 @@ namespace veldeTec.Views
                 chartLayout.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
                 chartLayout.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
 
-                string rtemp = r.Name;
+                string tenseTitle = r.Name;
                 
                 // A star marks a regular tense. The forced-regular avere imperfetto is matched
                 // explicitly as well.
                 if (r.Inf == "avere" && r.Name == "IND. IMPERFETTO" || r.IsIrreg == 0)
-                    rtemp += " *";
+                    tenseTitle += " *";
 
                 chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
 
                 var tenseLabel = new Label
                 {
-                    Text = rtemp, Margin = new Thickness(0, 2, 0, 0), FontSize = 12,
+                    Text = tenseTitle, Margin = new Thickness(0, 2, 0, 0), FontSize = 12,
                     HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
                     FontAttributes = FontAttributes.Bold,
                 };

@@ -539,7 +539,7 @@ namespace veldeTec.Views
             char[] delimiterChars = { ' ' };
             // The tense code, for example "T1", is matched against each record's Name to find the
             // grammar blocks.
-            string tenseG1 = (gplaystr.Split(delimiterChars))[1];
+            string tenseCode = (gplaystr.Split(delimiterChars))[1];
 
             NetworkAccess accessType = Connectivity.NetworkAccess;
             try
@@ -656,7 +656,7 @@ namespace veldeTec.Views
                     {
                         string tagName = exc.Name;
 
-                        if (tagName == tenseG1)
+                        if (tagName == tenseCode)
                         {
                             // Grammar records fill the four fixed note labels by Block "1" to "4".
                             // Any other block value overwrites the first label, prefixed with "!
