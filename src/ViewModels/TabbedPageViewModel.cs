@@ -6,14 +6,14 @@ namespace veldeTec.ViewModels
     public class TabbedPageViewModel : BaseViewModel
     {
         public string GInf { get; set; }
-        public string mmode { get; set; }
+        public string Mode { get; set; }
 
         public TabbedPageViewModel(string itemName, string mode)
         {
 			Title = itemName;
 
 			GInf = itemName;
-			mmode = mode;
+			Mode = mode;
 		}
     }
     public class TabbedPageViewModelBreakdown : BaseViewModel

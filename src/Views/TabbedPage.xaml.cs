@@ -9,7 +9,7 @@ namespace veldeTec.Views
     public partial class TabbedPage : ContentPage
     {
         /// <summary>
-        /// Set by the constructor before paintInfo runs; paintInfo reads mmode, GInf and Title from
+        /// Set by the constructor before paintInfo runs; paintInfo reads Mode, GInf and Title from
         /// it.
         /// </summary>
         TabbedPageViewModel viewModel;
@@ -28,7 +28,7 @@ namespace veldeTec.Views
 
             // Any mode other than "verbPrep" or "aux" leaves hintStart, hintMiddle, searchTerm and hintEnd empty, so the
             // hint label shows only "HOME" and no title is set.
-            switch (viewModel.mmode)
+            switch (viewModel.Mode)
             {
                 case "verbPrep":
                     viewModel.Title = heading = "VERBO + PREPOSIZIONE";
