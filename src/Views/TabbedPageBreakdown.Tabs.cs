@@ -16,7 +16,7 @@ namespace veldeTec.Views
         /// participle and gerund, then every other tense in the order of `tenses`. Regular forms
         /// are re-split into stem and ending so the ending can be shown apart.
         /// </summary>
-        private async Task ShowRegVerbStack1()
+        private async Task BuildTenseTabs()
         {
             var reflIo = ""; var reflTu = ""; var reflLui = ""; var reflNoi = ""; var reflVoi = ""; var reflLoro = "";
             // Only infinitives ending in -rsi get the reflexive pronouns. For all other verbs the
@@ -29,79 +29,79 @@ namespace veldeTec.Views
             
             var item = viewModel.counter;
 
-            var qLength = item.Inf.Length;
-            // `hasVerbEnding` is the last three characters and `fivsone` is everything before
+            var infLength = item.Inf.Length;
+            // `verbEnding` is the last three characters and `stem` is everything before
             // them. For "parlare" (length 7) that gives "are" and "parl". An infinitive shorter
             // than three characters makes Substring throw.
-            string altag = "(abitare)", hasVerbEnding = item.Inf.Substring(qLength - 3);
-            string fivsone = item.Inf.Substring(0, qLength - 3);
+            string modelVerb = "(abitare)", verbEnding = item.Inf.Substring(infLength - 3);
+            string stem = item.Inf.Substring(0, infLength - 3);
 
             // The ending chooses which model verb's endings are loaded for the cross-check column:
             // abitare for -are, dormire for -ire, credere for -ere and -rre.
-            switch (hasVerbEnding)
+            switch (verbEnding)
             {
-                case "are": altag = "(abitare)"; break;
-                case "ire": altag = "(dormire)"; break;
+                case "are": modelVerb = "(abitare)"; break;
+                case "ire": modelVerb = "(dormire)"; break;
                 case "ere":
-                case "rre": altag = "(credere)"; break;
+                case "rre": modelVerb = "(credere)"; break;
                 case "rsi":
                     // A reflexive infinitive needs four characters to find its ending. For
                     // "lavarsi" that is "arsi", and the stem becomes "lav" at the end of this
                     // case.
-                    hasVerbEnding = item.Inf.Substring(qLength - 4); // für riflessivo verbs
-                    switch (hasVerbEnding)
+                    verbEnding = item.Inf.Substring(infLength - 4); // für riflessivo verbs
+                    switch (verbEnding)
                     {
-                        case "arsi": hasVerbEnding = "arsi"; altag = "(abitare)"; break;
-                        case "irsi": hasVerbEnding = "irsi"; altag = "(dormire)"; break;
-                        case "ersi": hasVerbEnding = "ersi"; altag = "(credere)"; break;
+                        case "arsi": verbEnding = "arsi"; modelVerb = "(abitare)"; break;
+                        case "irsi": verbEnding = "irsi"; modelVerb = "(dormire)"; break;
+                        case "ersi": verbEnding = "ersi"; modelVerb = "(credere)"; break;
                         // Any other -rsi ending is treated as "rrsi" and uses the credere model.
-                        default: hasVerbEnding = "rrsi"; altag = "(credere)"; break;
+                        default: verbEnding = "rrsi"; modelVerb = "(credere)"; break;
                     }
-                    // The stem is recomputed without the four-letter ending, so `gruCut` later
+                    // The stem is recomputed without the four-letter ending, so `stemLength` later
                     // matches reflexive verbs too.
-                    fivsone = item.Inf.Substring(0, qLength - 4);
+                    stem = item.Inf.Substring(0, infLength - 4);
                     break;
                 default:
                     // For an infinitive written in parentheses, the ending is read from the three
                     // characters before the closing one. For "(parlare)", Substring(5, 3) gives
-                    // "are". `fivsone` is not recomputed in this branch.
-                    if (item.Inf[0] == '(' && item.Inf[qLength - 1] == ')')
+                    // "are". `stem` is not recomputed in this branch.
+                    if (item.Inf[0] == '(' && item.Inf[infLength - 1] == ')')
                     {
-                        var lastChars = item.Inf.Substring(qLength - 4, 3);
+                        var lastChars = item.Inf.Substring(infLength - 4, 3);
                         switch (lastChars)
                         {
-                            case "are": hasVerbEnding = "are"; altag = "(abitare)"; break;
-                            case "ere": hasVerbEnding = "ere"; altag = "(credere)"; break;
-                            case "ire": hasVerbEnding = "ire"; altag = "(dormire)"; break;
+                            case "are": verbEnding = "are"; modelVerb = "(abitare)"; break;
+                            case "ere": verbEnding = "ere"; modelVerb = "(credere)"; break;
+                            case "ire": verbEnding = "ire"; modelVerb = "(dormire)"; break;
                         }
                     }
                     break;
             }
 
-            var milaplus = "-";
+            var dash = "-";
             
             // The dash between stem and ending appears only when this preference is on. Otherwise
             // a regular form is joined back together, for example "parlo" instead of "parl-o".
-            if (!Preferences.Get("comrentetecivEs1_IsRegVerbShowDash", false)) milaplus = "";
+            if (!Preferences.Get("comrentetecivEs1_IsRegVerbShowDash", false)) dash = "";
 
             // Every row of the query result is filtered below, either by tense name or by
             // infinitive.
-            var sb = await ShowQryResults_ItemDetailView();
+            var queryRows = await ShowQryResults_ItemDetailView();
             int tag0 = 0, tag1 = 1, tag2 = 0, tag3 = 2, tag4 = 3;
             var alvma = "-aux-";
-            var alcma = "-Meaning-";
-            var alasma = "-Dict-";
+            var prepositionText = "-Meaning-";
+            var meaning = "-Dict-";
             var labert = new List<string>();
-            // `pa` holds the rows for the selected tense. `pa3` and `pa4` hold the participle and
+            // `selectedTenseRows` holds the rows for the selected tense. `participleRows` and `gerundRows` hold the participle and
             // gerund rows of the same verb.
-            var pa = sb.Where(o => o.Name.Equals(item.Name)).ToList();
-            var pa2 = sb.Where(o => o.Inf.Equals(item.Inf)).ToList();
-            var pa3 = pa2.Where(o => o.Name.Equals("PARTICIPIO")).ToList();
-            var pa4 = pa2.Where(o => o.Name.Equals("GERUNDIO")).ToList();
-            var pvc = new List<Counter>();
-            // Assumes at least one row matches the selected tense; `pa[0]` throws on an empty
+            var selectedTenseRows = queryRows.Where(o => o.Name.Equals(item.Name)).ToList();
+            var verbRows = queryRows.Where(o => o.Inf.Equals(item.Inf)).ToList();
+            var participleRows = verbRows.Where(o => o.Name.Equals("PARTICIPIO")).ToList();
+            var gerundRows = verbRows.Where(o => o.Name.Equals("GERUNDIO")).ToList();
+            var tabTenses = new List<Counter>();
+            // Assumes at least one row matches the selected tense; `selectedTenseRows[0]` throws on an empty
             // list.
-            var ce = new Counter { Inf = pa[0].Inf, Name = pa[0].Name, IsIrreg = pa[0].IsIrreg };
+            var ce = new Counter { Inf = selectedTenseRows[0].Inf, Name = selectedTenseRows[0].Name, IsIrreg = selectedTenseRows[0].IsIrreg };
             var labert1 = new List<string>();
             var labert2 = new List<string>();
             var labert3 = new List<string>();
@@ -116,11 +116,11 @@ namespace veldeTec.Views
             var p5 = "";
             var p6 = "";
 
-            // `gruCut` is the stem length used to cut each stored form. For the stem "parl" it is
+            // `stemLength` is the stem length used to cut each stored form. For the stem "parl" it is
             // 4, so "parlo".Substring(4) gives "o".
-            var gruCut = fivsone.Length;
+            var stemLength = stem.Length;
 
-            foreach (var mora in pa)
+            foreach (var mora in selectedTenseRows)
             {
                 p1 = mora.P1;
                 p2 = mora.P2;
@@ -137,18 +137,18 @@ namespace veldeTec.Views
                 if (mora.IsIrreg == 0)
                 {
                     // A regular form is rebuilt as stem + optional dash + the part after the stem:
-                    // "parlo" becomes "parl-o". Each non-empty form must be at least `gruCut`
+                    // "parlo" becomes "parl-o". Each non-empty form must be at least `stemLength`
                     // characters long.
-                    p1 = !string.IsNullOrEmpty(p1) ? fivsone + milaplus + p1.Substring(gruCut) : p1;
+                    p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
                     // For participle and gerund rows only P1 is a verb form. P2–P6 carry other
                     // data (translations, auxiliary code, meaning), so they are not split.
                     if (!mora.Name.Equals("GERUNDIO") && !mora.Name.Equals("PARTICIPIO"))
                     {
-                        p2 = !string.IsNullOrEmpty(p2) ? fivsone + milaplus + p2.Substring(gruCut) : p2;
-                        p3 = !string.IsNullOrEmpty(p3) ? fivsone + milaplus + p3.Substring(gruCut) : p3;
-                        p4 = !string.IsNullOrEmpty(p4) ? fivsone + milaplus + p4.Substring(gruCut) : p4;
-                        p5 = !string.IsNullOrEmpty(p5) ? fivsone + milaplus + p5.Substring(gruCut) : p5;
-                        p6 = !string.IsNullOrEmpty(p6) ? fivsone + milaplus + p6.Substring(gruCut) : p6;
+                        p2 = !string.IsNullOrEmpty(p2) ? stem + dash + p2.Substring(stemLength) : p2;
+                        p3 = !string.IsNullOrEmpty(p3) ? stem + dash + p3.Substring(stemLength) : p3;
+                        p4 = !string.IsNullOrEmpty(p4) ? stem + dash + p4.Substring(stemLength) : p4;
+                        p5 = !string.IsNullOrEmpty(p5) ? stem + dash + p5.Substring(stemLength) : p5;
+                        p6 = !string.IsNullOrEmpty(p6) ? stem + dash + p6.Substring(stemLength) : p6;
                     }
                 }
 
@@ -176,7 +176,7 @@ namespace veldeTec.Views
             {
                 // In a participle row, P6 feeds the preposition block (split on '|' later) and P5
                 // carries the auxiliary code read by the switch on `alvma`.
-                alcma = ce.P6;
+                prepositionText = ce.P6;
                 alvma = ce.P5;
             }
 
@@ -185,7 +185,7 @@ namespace veldeTec.Views
                 // In a gerund row, P6 is the meaning and P2–P5 are dictionary translations (P5 ES,
                 // P4 FR, P3 DE, P2 PT). They must be added in the order ES, FR, DE, PT, matching the
                 // `pronoms` list built in the GENERAL block, because the two lists are paired by index.
-                alasma = ce.P6;
+                meaning = ce.P6;
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
                     labert.Add(ce.P5);
@@ -201,16 +201,16 @@ namespace veldeTec.Views
             }
             
 
-            // The selected tense is always the first entry of `pvc`, so it becomes the first tab; a
+            // The selected tense is always the first entry of `tabTenses`, so it becomes the first tab; a
             // selected participle or gerund is not added twice below.
-            pvc.Add(ce);
+            tabTenses.Add(ce);
 
             // The participle group follows right after the selected tense. This keeps participle
-            // and gerund adjacent in `pvc`, which the GENERAL block depends on.
-            if (pa3.Count > 0 && !item.Name.Equals("PARTICIPIO"))
+            // and gerund adjacent in `tabTenses`, which the GENERAL block depends on.
+            if (participleRows.Count > 0 && !item.Name.Equals("PARTICIPIO"))
             {
                 ce = new Counter
-                     { Inf = pa3[0].Inf, Name = pa3[0].Name, IsIrreg = pa3[0].IsIrreg };
+                     { Inf = participleRows[0].Inf, Name = participleRows[0].Name, IsIrreg = participleRows[0].IsIrreg };
                 labert1 = new List<string>();
                 labert2 = new List<string>();
                 labert3 = new List<string>();
@@ -218,7 +218,7 @@ namespace veldeTec.Views
                 labert5 = new List<string>();
                 labert6 = new List<string>();
 
-                foreach (var mora in pa3)
+                foreach (var mora in participleRows)
                 {
                     p1 = mora.P1;
                     p2 = mora.P2;
@@ -228,7 +228,7 @@ namespace veldeTec.Views
                     p6 = mora.P6;
 
                     // Only P1 is a verb form here, so only P1 is split into stem and ending.
-                    if (mora.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? fivsone + milaplus + p1.Substring(gruCut) : p1;
+                    if (mora.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
 
                     labert1.Add(p1);
                     labert2.Add(p2);
@@ -247,21 +247,21 @@ namespace veldeTec.Views
                 ce.P6 = string.Join(" | ", labert6.Distinct().ToArray());
 
             
-                alcma = ce.P6;
+                prepositionText = ce.P6;
                 alvma = ce.P5;
             
                 // The joined participle is stored here because the compound-tense tiles of later
                 // tabs read `_participio`. It has to be set before those tabs are built.
                 this._participio = ce.P1;
 
-                pvc.Add(ce);
+                tabTenses.Add(ce);
             }
 
             // The gerund group comes right after the participle group.
-            if (pa4.Count > 0 && !item.Name.Equals("GERUNDIO"))
+            if (gerundRows.Count > 0 && !item.Name.Equals("GERUNDIO"))
             {
                 ce = new Counter
-                     { Inf = pa4[0].Inf, Name = pa4[0].Name, IsIrreg = pa4[0].IsIrreg };
+                     { Inf = gerundRows[0].Inf, Name = gerundRows[0].Name, IsIrreg = gerundRows[0].IsIrreg };
                 labert1 = new List<string>();
                 labert2 = new List<string>();
                 labert3 = new List<string>();
@@ -269,7 +269,7 @@ namespace veldeTec.Views
                 labert5 = new List<string>();
                 labert6 = new List<string>();
 
-                foreach (var mora in pa4)
+                foreach (var mora in gerundRows)
                 {
                     p1 = mora.P1;
                     p2 = mora.P2;
@@ -278,7 +278,7 @@ namespace veldeTec.Views
                     p5 = mora.P5;
                     p6 = mora.P6;
 
-                    if (mora.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? fivsone + milaplus + p1.Substring(gruCut) : p1;
+                    if (mora.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
 
                     labert1.Add(p1);
                     labert2.Add(p2);
@@ -298,7 +298,7 @@ namespace veldeTec.Views
 
                 // The gerund's meaning and translations override anything taken from the selected
                 // tense.
-                alasma = ce.P6;
+                meaning = ce.P6;
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
                     labert.Add(ce.P5);
@@ -312,15 +312,15 @@ namespace veldeTec.Views
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
                     labert.Add(ce.P2);
                 
-                pvc.Add(ce);
+                tabTenses.Add(ce);
             }
             
 
             // Participle and gerund are excluded here because they were already added above.
-            var pa5 = pa2.Where(o => !o.Name.Equals("PARTICIPIO") && !o.Name.Equals("GERUNDIO")).ToList();
+            var otherTenseRows = verbRows.Where(o => !o.Name.Equals("PARTICIPIO") && !o.Name.Equals("GERUNDIO")).ToList();
             foreach (var curTense in tenses)
             {
-                // The selected tense is skipped because it already sits first in `pvc`.
+                // The selected tense is skipped because it already sits first in `tabTenses`.
                 if (!curTense.Equals(viewModel.counter.Name))
                 {
                     labert1 = new List<string>();
@@ -332,7 +332,7 @@ namespace veldeTec.Views
                     ce = new Counter();
 
                     var curTenses = new List<Counter>();
-                    curTenses.AddRange(pa5.Where(o => o.Name.Equals(curTense)));
+                    curTenses.AddRange(otherTenseRows.Where(o => o.Name.Equals(curTense)));
                     
                     foreach (var mora in curTenses)
                     {
@@ -350,12 +350,12 @@ namespace veldeTec.Views
 
                         if (mora.IsIrreg == 0)
                         {
-                            p1 = !string.IsNullOrEmpty(p1) ? fivsone + milaplus + p1.Substring(gruCut) : p1;
-                            p2 = !string.IsNullOrEmpty(p2) ? fivsone + milaplus + p2.Substring(gruCut) : p2;
-                            p3 = !string.IsNullOrEmpty(p3) ? fivsone + milaplus + p3.Substring(gruCut) : p3;
-                            p4 = !string.IsNullOrEmpty(p4) ? fivsone + milaplus + p4.Substring(gruCut) : p4;
-                            p5 = !string.IsNullOrEmpty(p5) ? fivsone + milaplus + p5.Substring(gruCut) : p5;
-                            p6 = !string.IsNullOrEmpty(p6) ? fivsone + milaplus + p6.Substring(gruCut) : p6;
+                            p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
+                            p2 = !string.IsNullOrEmpty(p2) ? stem + dash + p2.Substring(stemLength) : p2;
+                            p3 = !string.IsNullOrEmpty(p3) ? stem + dash + p3.Substring(stemLength) : p3;
+                            p4 = !string.IsNullOrEmpty(p4) ? stem + dash + p4.Substring(stemLength) : p4;
+                            p5 = !string.IsNullOrEmpty(p5) ? stem + dash + p5.Substring(stemLength) : p5;
+                            p6 = !string.IsNullOrEmpty(p6) ? stem + dash + p6.Substring(stemLength) : p6;
                         }
 
                         labert1.Add(p1);
@@ -378,7 +378,7 @@ namespace veldeTec.Views
                         ce.P6 = string.Join(" | ", labert6.Distinct().ToArray());
 
                         ce.Name = curTense;
-                        pvc.Add(ce);
+                        tabTenses.Add(ce);
                     }
                 }
             }
@@ -399,25 +399,25 @@ namespace veldeTec.Views
                     break;
             }
 
-            var ama = "";
+            var previousTense = "";
             var isGeneral = false;
-            var aus = "";
-            var aus1 = "";
-            var alas = "";
-            var r_abstand = 0;
+            var pairedTense = "";
+            var pairedForm = "";
+            var pairedEnding = "";
+            var pairedIrregular = 0;
 
-            var v_gt_Aus_Pro = "";
+            var essereNote = "";
 
             // The agreement note is added whenever essere may be used, including "avere / essere".
             if (!"avere".Equals(alvma))
-                v_gt_Aus_Pro = "Note that the participle will either keep its original -o ending or change to -a, -i or -e when " +
+                essereNote = "Note that the participle will either keep its original -o ending or change to -a, -i or -e when " +
                                "the auxiliary is <essere>. ";
 
-            // `bb` counts the tabs built so far. The free-version cutoff further down uses it.
-            int tileRow = 1, tileCol = 1, bb = 0;
-            foreach (var r in pvc)
+            // `tenseCount` counts the tenses built so far. The free-version cutoff further down uses it.
+            int tileRow = 1, tileCol = 1, tenseCount = 0;
+            foreach (var r in tabTenses)
             {
-                bb += 1;
+                tenseCount += 1;
 
                 // The grammar texts are repopulated for every tense tab.
                 var Util = new util();
@@ -427,7 +427,7 @@ namespace veldeTec.Views
                 bgrammar = "-";
                 bgrammar3 = "A compound tense is formed using <avere> or <essere> as an " +
                             "auxiliary or helping verb + the past participle (participio). " +
-                            v_gt_Aus_Pro + "The English equivalent of this particular tense is ";
+                            essereNote + "The English equivalent of this particular tense is ";
                                 
                 bgrammar2 = "";
 
@@ -519,10 +519,10 @@ namespace veldeTec.Views
                 // becomes just "...". The longer texts are cleared.
                 if (!App.IsPro)
                 {
-                    var x_pos = bgrammar1.IndexOf(" ");
+                    var spacePos = bgrammar1.IndexOf(" ");
 
-                    if (x_pos != -1)
-                        bgrammar1 = bgrammar1.Substring(0, x_pos) + " ...";
+                    if (spacePos != -1)
+                        bgrammar1 = bgrammar1.Substring(0, spacePos) + " ...";
                     else
                         bgrammar1 = "...";
 
@@ -615,7 +615,7 @@ namespace veldeTec.Views
 
                 // Loads the model verb's endings for this tense (abitare, credere or dormire).
                 // These fill the light-grey cross-check column.
-                foreach (var ending in await ShowQryResults_ItemDetailView(altag, r.Name, "0"))
+                foreach (var ending in await ShowQryResults_ItemDetailView(modelVerb, r.Name, "0"))
                     itemsSource.Add(ending);
 
                 // Assumes the model verb has at least one row for every tense shown;
@@ -626,7 +626,7 @@ namespace veldeTec.Views
                 // letter of each model ending is replaced by "r": "erò" becomes "rrò", and with
                 // the stem "po" from "porre" that gives "porrò". This mutates the loaded model
                 // row.
-                if (hasVerbEnding == "rre" || hasVerbEnding == "rrsi")
+                if (verbEnding == "rre" || verbEnding == "rrsi")
                     if (r.Name == "IND. FUTURO" || r.Name == "IND. CONDIZIONALE")
                     {
                         regular.P1 = "r" + regular.P1.Substring(1); // abitare->abiterrà=>avEre->averrà
@@ -658,18 +658,18 @@ namespace veldeTec.Views
                 chartLayout.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
                 chartLayout.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
 
-                string rtemp = r.Name;
+                string tenseTitle = r.Name;
                 
                 // A star marks a regular tense. The forced-regular avere imperfetto is matched
                 // explicitly as well.
                 if (r.Inf == "avere" && r.Name == "IND. IMPERFETTO" || r.IsIrreg == 0)
-                    rtemp += " *";
+                    tenseTitle += " *";
 
                 chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
 
                 var tenseLabel = new Label
                 {
-                    Text = rtemp, Margin = new Thickness(0, 2, 0, 0), FontSize = 12,
+                    Text = tenseTitle, Margin = new Thickness(0, 2, 0, 0), FontSize = 12,
                     HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
                     FontAttributes = FontAttributes.Bold,
                 };
@@ -695,9 +695,9 @@ namespace veldeTec.Views
                     P1l.Text = r.P1;
 
                     // The GENERAL layout is built only when participle and gerund come one after
-                    // the other, in either order. It reads `aus`, `aus1`, `alas` and `r_abstand`,
+                    // the other, in either order. It reads `pairedTense`, `pairedForm`, `pairedEnding` and `pairedIrregular`,
                     // which were saved from the previous iteration.
-                    if (r.Name.Equals("GERUNDIO") && ama.Equals("PARTICIPIO") || r.Name.Equals("PARTICIPIO") && ama.Equals("GERUNDIO"))
+                    if (r.Name.Equals("GERUNDIO") && previousTense.Equals("PARTICIPIO") || r.Name.Equals("PARTICIPIO") && previousTense.Equals("GERUNDIO"))
                     {
                         var rowInt = 0;
                         
@@ -712,13 +712,13 @@ namespace veldeTec.Views
 
                         // The infinitive is split like a regular form: "parlare" with the dash on
                         // becomes "parl-are".
-                        var lufnacheinfinitivo = fivsone + milaplus + viewModel.counter.Inf.Substring(gruCut);
+                        var splitInfinitive = stem + dash + viewModel.counter.Inf.Substring(stemLength);
                         
                         chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
                         
                         var InfEn = new Label
                         {
-                            Text = lufnacheinfinitivo,
+                            Text = splitInfinitive,
                             Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
                             VerticalTextAlignment = TextAlignment.Center,
                         };
@@ -744,11 +744,11 @@ namespace veldeTec.Views
 
                         var P1lb = new Label
                         {
-                            Text = aus1, Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
+                            Text = pairedForm, Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
                             LineBreakMode = LineBreakMode.WordWrap, VerticalTextAlignment = TextAlignment.Center,
                         };
 
-                        var spline = new Label
+                        var currentTenseLabel = new Label
                         {
                             Text = "", Margin = new Thickness(5, 2, 0, 2), FontSize = 15, HorizontalOptions = LayoutOptions.StartAndExpand,
                             LineBreakMode = LineBreakMode.TailTruncation, VerticalTextAlignment = TextAlignment.Center, FontAttributes = FontAttributes.Bold,
@@ -774,17 +774,17 @@ namespace veldeTec.Views
                         if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
                             chartLayout.Children.Add(new Label
                             {
-                                Text = "-" + hasVerbEnding, Margin = new Thickness(0, 2, 10, 2), FontSize = 16,
+                                Text = "-" + verbEnding, Margin = new Thickness(0, 2, 10, 2), FontSize = 16,
                                 HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
                                 TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center,
                             }, tag4, rowInt);
 
                         rowInt += 1;
 
-                        var ausGrammar = aus;
-                        // `r_abstand` is the IsIrreg sum of the previous form, so 0 means regular
+                        var ausGrammar = pairedTense;
+                        // `pairedIrregular` is the IsIrreg sum of the previous form, so 0 means regular
                         // and earns the star.
-                        if (r_abstand == 0) ausGrammar += " *";
+                        if (pairedIrregular == 0) ausGrammar += " *";
                         
                         chartLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30, GridUnitType.Absolute) });
                         
@@ -812,7 +812,7 @@ namespace veldeTec.Views
                         if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
                             chartLayout.Children.Add(new Label
                             {
-                                Text = "-" + alas, Margin = new Thickness(0, 2, 10, 2), FontSize = 16,
+                                Text = "-" + pairedEnding, Margin = new Thickness(0, 2, 10, 2), FontSize = 16,
                                 HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
                                 TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center,
                             }, tag4, rowInt);
@@ -829,15 +829,15 @@ namespace veldeTec.Views
                         Grid.SetColumnSpan(boxView, 4);
                         var boxViewLblGerundio = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                         chartLayout.Children.Add(boxViewLblGerundio, tag0, rowInt);
-                        spline.Text = ausGrammar;
-                        chartLayout.Children.Add(spline, tag0, rowInt);
+                        currentTenseLabel.Text = ausGrammar;
+                        chartLayout.Children.Add(currentTenseLabel, tag0, rowInt);
                         
                         chartLayout.Children.Add(P1l, tag1, rowInt);
                         
                         boxView.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
                         P1l.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
                         boxViewLblGerundio.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
-                        spline.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
+                        currentTenseLabel.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked(P1l, labels, speakerSettings); }) });
 
                         if (Preferences.Get("comrentetecivEs1_IsRegVerbShowEndingCrossCheck", false))
                             chartLayout.Children.Add(new Label
@@ -847,14 +847,14 @@ namespace veldeTec.Views
                                 TextColor = Color.LightGray, VerticalTextAlignment = TextAlignment.Center,
                             }, tag4, rowInt);
 
-                        var gl1 = new Label
+                        var auxiliaryHeader = new Label
                         {
                             Text = "L' AUSILIARIO", Margin = new Thickness(0, 2, 0, 5), FontSize = 12,
                             HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap, FontAttributes = FontAttributes.Bold,
                             VerticalTextAlignment = TextAlignment.End,
                         };
 
-                        var al12_pr1lb = new Label
+                        var auxiliaryLabel = new Label
                         {
                             Text = alvma, Margin = new Thickness(5, 2, 0, 2),
                             FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
@@ -871,19 +871,19 @@ namespace veldeTec.Views
                         chartLayoutTile.ColumnDefinitions.Add(_c0);
                         chartLayoutTile.ColumnDefinitions.Add(_c1);
                         chartLayoutTile.RowDefinitions.Add(_r0);
-                        chartLayoutTile.Children.Add(gl1, tileCol, tileRow++);
+                        chartLayoutTile.Children.Add(auxiliaryHeader, tileCol, tileRow++);
                         chartLayoutTile.RowDefinitions.Add(_r1);
                         chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
                         Grid.SetColumnSpan(boxView, 4);
-                        chartLayoutTile.Children.Add(al12_pr1lb, tileCol, tileRow++);
+                        chartLayoutTile.Children.Add(auxiliaryLabel, tileCol, tileRow++);
                         
                         rowInt += 1;
 
-                        var meaningText = alasma;
+                        var meaningText = meaning;
                         
                         // "to " is put in front of the meaning unless it already starts with a
                         // modal such as "can" or "must". For example, "speak" becomes "to speak".
-                        string paze = !meaningText.StartsWith("can") && !meaningText.StartsWith("should") && !meaningText.StartsWith("will") &&
+                        string shownMeaning = !meaningText.StartsWith("can") && !meaningText.StartsWith("should") && !meaningText.StartsWith("will") &&
                                       !meaningText.StartsWith("must") && !meaningText.StartsWith("may")
                                           ? "to " + meaningText
                                           : meaningText;
@@ -902,13 +902,13 @@ namespace veldeTec.Views
                         // ElementAt(0) throws.
                         if (string.IsNullOrEmpty(meaningText))
                         {
-                            paze = "... ☁";
+                            shownMeaning = "... ☁";
                             var uri = "http://" + App.webDictUri.Keys.ElementAt(0) + "/" + App.webDictUri.Values.ElementAt(0);
                             lblMeaning.GestureRecognizers.Add(new TapGestureRecognizer
                                                               { Command = new Command(() => { Device.OpenUri(new Uri(uri)); }), });
                         }
 
-                        lblMeaning.Text = paze;
+                        lblMeaning.Text = shownMeaning;
 
                         var lblSignificato = new Label
                         {
@@ -998,23 +998,23 @@ namespace veldeTec.Views
                             }
                         }
 
-                        // `alcma` has the form "prepositions|rest". Without a '|', the whole text
+                        // `prepositionText` has the form "prepositions|rest". Without a '|', the whole text
                         // is the rest and the preposition is "-".
-                        if (!string.IsNullOrWhiteSpace(alcma))
+                        if (!string.IsNullOrWhiteSpace(prepositionText))
                         {
                             string a, b;
                             
-                            var q = alcma.IndexOf('|');
+                            var q = prepositionText.IndexOf('|');
                             
                             if (-1 == q)
                             {
                                 a = "-";
-                                b = alcma;
+                                b = prepositionText;
                             }
                             else
                             {
-                                a = alcma.Substring(0, q);
-                                b = alcma.Substring(q + 1);
+                                a = prepositionText.Substring(0, q);
+                                b = prepositionText.Substring(q + 1);
                             }
 
                             // A "-" preposition means there is none, and the block is not shown.
@@ -1048,7 +1048,7 @@ namespace veldeTec.Views
                                 // Spaces are put around slashes: "a/di" becomes "a / di".
                                 a = string.Join(" / ", a.Split(new char[] { '/' }));
 
-                                var gl1_ = new Label
+                                var prepositionHeader = new Label
                                 {
                                     Text = "LA PREPOSIZIONE",
                                     Margin = new Thickness(0, 2, 0, 5), FontSize = 12, HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -1056,7 +1056,7 @@ namespace veldeTec.Views
                                     VerticalTextAlignment = TextAlignment.End,
                                 };
 
-                                var al12_pr1lb_ = new Label
+                                var prepositionLabel = new Label
                                 {
                                     Text = a, Margin = new Thickness(5, 2, 0, 2),
                                     FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
@@ -1066,12 +1066,12 @@ namespace veldeTec.Views
                                 boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                                 
                                 chartLayoutTile.RowDefinitions.Add(rowLayout[iBaseformIdx]);
-                                chartLayoutTile.Children.Add(gl1_, tileCol, tileRow++);
+                                chartLayoutTile.Children.Add(prepositionHeader, tileCol, tileRow++);
 
                                 chartLayoutTile.RowDefinitions.Add(rowLayout[++iBaseformIdx]);
                                 chartLayoutTile.Children.Add(boxView, tileCol, tileRow);
                                 Grid.SetColumnSpan(boxView, 4);
-                                chartLayoutTile.Children.Add(al12_pr1lb_, tileCol, tileRow++);
+                                chartLayoutTile.Children.Add(prepositionLabel, tileCol, tileRow++);
                             }
                         }
                         else dictRow += 1;
@@ -1080,11 +1080,11 @@ namespace veldeTec.Views
                         
                         // Rows the GENERAL layout added but never filled, past `rowInt`, are
                         // dropped so no empty band stays at the bottom.
-                        int r_abstand2 = chartLayout.RowDefinitions.Count - 1;
+                        int lastRowIndex = chartLayout.RowDefinitions.Count - 1;
                         
-                        if (rowInt < r_abstand2)
-                            for (var anna = rowInt; anna < r_abstand2; anna++)
-                                chartLayout.RowDefinitions.RemoveAt(anna);
+                        if (rowInt < lastRowIndex)
+                            for (var rowIndex = rowInt; rowIndex < lastRowIndex; rowIndex++)
+                                chartLayout.RowDefinitions.RemoveAt(rowIndex);
 
                         // Makes the page built in this iteration take the title "GENERAL".
                         isGeneral = true;
@@ -1101,10 +1101,10 @@ namespace veldeTec.Views
                     // Saved for the next iteration, where the paired participle or gerund builds
                     // the GENERAL layout from them. These assignments must stay after the GENERAL
                     // block.
-                    aus = r.Name;
-                    aus1 = r.P1;
-                    alas = regular.P1;
-                    r_abstand = r.IsIrreg;
+                    pairedTense = r.Name;
+                    pairedForm = r.P1;
+                    pairedEnding = regular.P1;
+                    pairedIrregular = r.IsIrreg;
 
                     var grammar = new List<string>();
                     grammar.Add(bgrammar); grammar.Add(bgrammar1); grammar.Add(bgrammar2); grammar.Add(bgrammar3);
@@ -1122,7 +1122,7 @@ namespace veldeTec.Views
                     chartLayout.Children.Add(_pr2, tag3, tag2);
 
                     _pr2.GestureRecognizers
-                        .Add(new TapGestureRecognizer { Command = new Command(() => { OnLabelClicked2(r.Name); }) });
+                        .Add(new TapGestureRecognizer { Command = new Command(() => { OnEditNoteClicked(r.Name); }) });
 
                     var lblfav = new Label
                     {
@@ -1264,13 +1264,13 @@ namespace veldeTec.Views
                     Grid.SetColumnSpan(boxView2, 4);
                     var boxViewTu = new BoxView { Color = Color.Default };
                     chartLayout.Children.Add(boxViewTu, tag0, tag2);
-                    var tux = new Label
+                    var tu = new Label
                     {
                         Text = "tu", Margin = new Thickness(5, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand,
                         LineBreakMode = LineBreakMode.TailTruncation, FontAttributes = FontAttributes.Bold, VerticalTextAlignment = TextAlignment.Center
                     };
                     
-                    chartLayout.Children.Add(tux, tag0, tag2);
+                    chartLayout.Children.Add(tu, tag0, tag2);
                     
                     boxView2.GestureRecognizers.Add(new TapGestureRecognizer
                     {
@@ -1287,7 +1287,7 @@ namespace veldeTec.Views
                         Command = new Command(() => { OnLabelClicked(pr2N, labels, speakerSettings); }),
                     });
 
-                    tux.GestureRecognizers.Add(new TapGestureRecognizer
+                    tu.GestureRecognizers.Add(new TapGestureRecognizer
                     {
                         Command = new Command(() => { OnLabelClicked(pr2N, labels, speakerSettings); }),
                     });
@@ -2084,7 +2084,7 @@ namespace veldeTec.Views
 
                 // In the free version, from the fourth tab on, the subjunctive and imperative tabs
                 // are replaced by a single PRO notice and an empty grammar area.
-                if (!App.IsPro && bb > 3)
+                if (!App.IsPro && tenseCount > 3)
                     if (r.Name == "CONG. PRESENTE" || r.Name == "CONG. IMPERFETTO" ||
                         r.Name == "IMPERATIVO")
                     { // <-- show PRO message
@@ -2132,7 +2132,7 @@ namespace veldeTec.Views
 
                 // Remembers this tense so the next iteration can tell whether participle and
                 // gerund are adjacent.
-                ama = r.Name;
+                previousTense = r.Name;
             }
         }
     }
