@@ -92,30 +92,30 @@ namespace veldeTec.Views
                     var id = Preferences.Get(nameSpaceVersion, string.Empty);
 
                     string s_debugString = "";
-                    int iticnf = 5;
-                    string MMS = App.Lang;
-                    string ICallLabel = "OnStart";
-                    s_debugString = MMS + " " + ICallLabel + " " + ICallLabel;
-                    iticnf = 0;
+                    int mode = 5;
+                    string lang = App.Lang;
+                    string callLabel = "OnStart";
+                    s_debugString = lang + " " + callLabel + " " + callLabel;
+                    mode = 0;
                     string IsFromPehaps = "0";
                     if (App.IsPro == true) IsFromPehaps = "1";
                     App.pageCaller = "A";
-                    App.pageCallerSearch = ICallLabel;
+                    App.pageCallerSearch = callLabel;
 
                     var check4e = new veldeTec.Services.Check4ExtraFromWeb();
-                    check4e.Check4ExtraFromWeb1(id, iticnf.ToString(), IsFromPehaps, s_debugString);
+                    check4e.Check4ExtraFromWeb1(id, mode.ToString(), IsFromPehaps, s_debugString);
 
                     // Only seed the default when nothing was loaded, so Add cannot hit a duplicate
                     // key here.
                     if (App.webDictUri.Count == 0)
                     {
-                        // The stored default must contain a '|'. Without one, iws2[1] throws and
+                        // The stored default must contain a '|'. Without one, uriParts[1] throws and
                         // the empty catch below swallows it, which leaves the dictionary list
                         // empty.
-                        string id2 = Preferences.Get("comrentetecivEs1webDictUriDefault", "translate.google.com|?op=translate&sl=it&tl=en&text=");
-                        char[] delimiterChars2 = { '|' };
-                        string[] iws2 = id2.Split(delimiterChars2);
-                        App.webDictUri.Add(iws2[0], iws2[1]);
+                        string defaultDictUri = Preferences.Get("comrentetecivEs1webDictUriDefault", "translate.google.com|?op=translate&sl=it&tl=en&text=");
+                        char[] delimiterChars = { '|' };
+                        string[] uriParts = defaultDictUri.Split(delimiterChars);
+                        App.webDictUri.Add(uriParts[0], uriParts[1]);
                     }
                 }
             }
@@ -124,7 +124,7 @@ namespace veldeTec.Views
             }
         }
 
-        private void Xmatch_Clicked(object sender, EventArgs  TapGestureRecognizer_Tapped)
+        private void Xmatch_Clicked(object sender, EventArgs  e)
         {
             // Cycles ME -> MF -> MS -> ME; any unknown value restarts at ME.
             TagXmatch.Text = TagXmatch.Text == "ME" ? "MF" : TagXmatch.Text == "MF" ? "MS" : "ME";
@@ -149,7 +149,7 @@ namespace veldeTec.Views
             }
         }
 
-        private void IsUpdate_Clicked(object sender, EventArgs TapGestureRecognizer_Tapped)
+        private void IsUpdate_Clicked(object sender, EventArgs e)
         {
             DependencyService.Get<IMessage>().LongAlert("UPDATE available ≡ > SETTINGS");
         }
@@ -376,18 +376,18 @@ namespace veldeTec.Views
                 nameSpaceVersion = Preferences.Get(nameSpaceVersion, string.Empty);
 
                 string s_debugString = "";
-                int iticnf = 5;
-                string MMS = App.Lang;
-                string ICallLabel = "?UNK";
-                s_debugString = MMS + " " + ICallLabel + " " + TagXmatch.Text + "_" + string.Join("_", lblstatusbar.Text.Split(' '));
-                iticnf = 6;
+                int mode = 5;
+                string lang = App.Lang;
+                string callLabel = "?UNK";
+                s_debugString = lang + " " + callLabel + " " + TagXmatch.Text + "_" + string.Join("_", lblstatusbar.Text.Split(' '));
+                mode = 6;
                 string IsFromPehaps = "0";
                 if (App.IsPro == true) IsFromPehaps = "1";
                 App.pageCaller = "W";
                 App.pageCallerSearch = item.Inf;
 
                 var check4e = new veldeTec.Services.Check4ExtraFromWeb();
-                check4e.Check4ExtraFromWeb1(nameSpaceVersion, iticnf.ToString(), IsFromPehaps, s_debugString);
+                check4e.Check4ExtraFromWeb1(nameSpaceVersion, mode.ToString(), IsFromPehaps, s_debugString);
 
                 int a = args.SelectedItemIndex;
                 // Keys are stored as bare host names, so the scheme and the '/' are added here.
@@ -649,7 +649,7 @@ namespace veldeTec.Views
             }
         }
 
-        private void SearchContent_CancelButtonClicked(object sender, EventArgs TapGestureRecognizer_Tapped)
+        private void SearchContent_CancelButtonClicked(object sender, EventArgs e)
         {
             lbl.Text = "-";
             ItemsListView.ItemsSource = null;
