@@ -389,44 +389,42 @@ namespace veldeTec.Views
                 var check4e = new veldeTec.Services.Check4ExtraFromWeb();
                 check4e.Check4ExtraFromWeb1(nameSpaceVersion, mode.ToString(), IsFromPehaps, s_debugString);
 
-                int a = args.SelectedItemIndex;
+                int index = args.SelectedItemIndex;
                 // Keys are stored as bare host names, so the scheme and the '/' are added here.
                 // The search text is appended, escaped, after the query part.
-                string webDictUri_in = "http://" + App.webDictUri.Keys.ElementAt(a)
-                                                  + "/" + App.webDictUri.Values.ElementAt(a);
-                string webDictUri_bt = webDictUri_in + Uri.EscapeDataString(item.Inf);
-                Device.OpenUri(new Uri(webDictUri_bt));
+                string webDictUri_in = "http://" + App.webDictUri.Keys.ElementAt(index)
+                                                  + "/" + App.webDictUri.Values.ElementAt(index);
+                Device.OpenUri(new Uri(webDictUri_in + Uri.EscapeDataString(item.Inf)));
   
                 return;  
             }
 
             // A DICT row has no tense of its own, so it is swapped for the verb's IND. PRESENTE
-            // row. r2[0] throws if that row is missing.
+            // row. presentRows[0] throws if that row is missing.
             if (item.Name == "DICT")
             {
                 var gInfo = await ShowQryResults_ItemDetailView(item.Inf, "IND. PRESENTE", "0");
-                List<veldeTec.Models.Counter> newList1110 = new List<veldeTec.Models.Counter>();
-                foreach (var kvp1110 in gInfo)
-                { newList1110.Add(kvp1110); }
+                List<veldeTec.Models.Counter> presentRows = new List<veldeTec.Models.Counter>();
+                foreach (var row in gInfo)
+                { presentRows.Add(row); }
 
-                var r2 = newList1110;
-                item = r2[0];
+                item = presentRows[0];
             }
 
             // Marker "1" rows for the same verb and tense go to the detail page as the second
             // list.
             var gloResult = await ShowQryResults_ItemDetailView(item.Inf, item.Name, "1");
-            List<veldeTec.Models.Counter> newList111 = new List<veldeTec.Models.Counter>();
-            foreach (var kvp111 in gloResult)
-            { newList111.Add(kvp111); }
+            List<veldeTec.Models.Counter> type1Rows = new List<veldeTec.Models.Counter>();
+            foreach (var row in gloResult)
+            { type1Rows.Add(row); }
 
             // The last three letters pick the model verb of the conjugation group. Substring needs
             // an Inf of at least three characters.
-            int intV = item.Inf.Length;
+            int infLength = item.Inf.Length;
 
             var itemsRefName = "(abitare)";
 
-            var ends = item.Inf.Substring(intV - 3);
+            var ends = item.Inf.Substring(infLength - 3);
 
             switch (ends)
             {
@@ -446,7 +444,7 @@ namespace veldeTec.Views
                 // Reflexive endings need four letters. Example: "lavarsi" -> "arsi" -> (abitare).
                 // Any other "rsi" form is treated as the -rre group.
                 case "rsi":
-                    ends = item.Inf.Substring(intV - 4);
+                    ends = item.Inf.Substring(infLength - 4);
                     switch (ends)
                     {
                         case "arsi":
@@ -471,9 +469,9 @@ namespace veldeTec.Views
                 default:
                     // A parenthesised Inf such as "(abitare)" is matched on the three letters
                     // before the ')'. Example: Substring(9 - 4, 3) = "are".
-                    if (item.Inf[0] == '(' && item.Inf[intV - 1] == ')')
+                    if (item.Inf[0] == '(' && item.Inf[infLength - 1] == ')')
                     {
-                        switch (item.Inf.Substring(intV - 4, 3))
+                        switch (item.Inf.Substring(infLength - 4, 3))
                         {
 
                             case "are":
@@ -492,14 +490,14 @@ namespace veldeTec.Views
                     break;
             }
 
-            // Loads the model verb's row for the same tense. newList1[0] assumes that row exists.
+            // Loads the model verb's row for the same tense. modelRows[0] assumes that row exists.
             var gloResultRef = await ShowQryResults_ItemDetailView(itemsRefName, item.Name, "0");
 
-            List<veldeTec.Models.Counter> newList1 = new List<veldeTec.Models.Counter>();
-            foreach (var kvp in gloResultRef)
-            { newList1.Add(kvp); }
+            List<veldeTec.Models.Counter> modelRows = new List<veldeTec.Models.Counter>();
+            foreach (var row in gloResultRef)
+            { modelRows.Add(row); }
 
-            var itemsRef = newList1[0];
+            var itemsRef = modelRows[0];
 
             var Dict = "";
             {
@@ -511,10 +509,9 @@ namespace veldeTec.Views
                 string Gerundio = "";
 
                 // If several rows come back, the last one wins.
-                foreach (var kvp2 in gloResultGER)
+                foreach (var gerundio in gloResultGER)
                 {
                     {
-                        var gerundio = kvp2;
                         Gerundio = gerundio.P1;
                         Dict = gerundio.P6;
                         // Dict keeps the translation slots in reverse order, "P6|P5|P4|P3|P2", and
@@ -530,9 +527,8 @@ namespace veldeTec.Views
                 }
 
                 var gloResultPAR = await ShowQryResults_ItemDetailView(item.Inf, "PARTICIPIO", "0");
-                foreach (var kvp1 in gloResultPAR)
+                foreach (var participio in gloResultPAR)
                 {
-                    var participio = kvp1;
                     Participio = participio.P1;
                     if (participio.IsIrreg == 1)
                     {
@@ -564,7 +560,7 @@ namespace veldeTec.Views
                 {
                     await Navigation.PushAsync(
                         new ItemDetailPage(
-                            new ItemDetailViewModel(item, newList111, itemsRef, Gerundio, Participio, Dict, Meaning, aux)));
+                            new ItemDetailViewModel(item, type1Rows, itemsRef, Gerundio, Participio, Dict, Meaning, aux)));
                 }
             }
 
