@@ -20,8 +20,8 @@ namespace veldeTec.ViewModels
         public Command LoadItemsCommand { get; set; }
         public Command LoadItemsFHCommand { get; set; }
 
-        public List<Item> f { get; set; }
-        public List<Item> h { get; set; }
+        public List<Item> Favourites { get; set; }
+        public List<Item> Notes { get; set; }
 
         public bool mIsInitConstructor = false;
 
@@ -79,7 +79,7 @@ namespace veldeTec.ViewModels
                 }
 
                 var bc = new util();
-                List<Item> h = await bc.GetNotes("","");
+                List<Item> notes = await bc.GetNotes("","");
 
                 foreach (var item in items)
                 {
@@ -108,8 +108,8 @@ namespace veldeTec.ViewModels
                             item.Type = "*" + item.Type;
                         }
 
-                        if (h.Count>=1)
-                            foreach (var j in h.Where(o => o.Inf.Equals(item.Inf)&&o.Name.Equals(item.Name)))
+                        if (notes.Count>=1)
+                            foreach (var note in notes.Where(o => o.Inf.Equals(item.Inf)&&o.Name.Equals(item.Name)))
                             {
                                 item.IconNotes = "✐";
                                 break;
@@ -149,8 +149,8 @@ namespace veldeTec.ViewModels
 
                 var util = new util();
 
-                f = await util.GetFavourite("","","");
-                h = await util.GetNotes("","");
+                Favourites = await util.GetFavourite("","","");
+                Notes = await util.GetNotes("","");
             }
             catch (Exception)
             {

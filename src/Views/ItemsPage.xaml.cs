@@ -754,9 +754,7 @@ namespace veldeTec.Views
                                     int rdictcount = 0;
                                     if (IsSearchInDictionary)
                                     {
-                                        var result2 = await ShowQryResultsSearchMuxDictorNotes(mySBStringPropertyxt);
-
-                                        var results2 = result2;
+                                        var dictResults = await ShowQryResultsSearchTranslations(mySBStringPropertyxt);
 
                                         // Translation text is split into single words so each word
                                         // is matched alone. Example: "to eat/to dine" gives "to",
@@ -764,7 +762,7 @@ namespace veldeTec.Views
                                         char[] delimiterChars1 = { '/', ',', ' ', '-', '(', ')', '|'};
 
                                         bool matchedItem = false;
-                                        foreach (var kvp in results2)
+                                        foreach (var kvp in dictResults)
                                         { 
                                             matchedItem = false;
                                             var vp1 = kvp.P1.Split(delimiterChars1);
@@ -821,7 +819,7 @@ namespace veldeTec.Views
 
                                         // Counts every row the dictionary query returned, matched
                                         // or not. Any count above zero allows DICT rows.
-                                        rdictcount = rdictcount + results2.Count;
+                                        rdictcount = rdictcount + dictResults.Count;
                                     }
 
 
@@ -962,14 +960,14 @@ namespace veldeTec.Views
                                                     {
                                                         char[] delimiterChars = {  '/' };
 
-                                                        var dtIndex1 = item.P6.IndexOf("|");
-                                                        var kvp6Out = item.P6.Substring(0, dtIndex1);
+                                                        var barIndex = item.P6.IndexOf("|");
+                                                        var prepositions = item.P6.Substring(0, barIndex);
 
                                                         item.Name = "PREPOSIZIONE";
 
-                                                        kvp6Out = string.Join(" / ", kvp6Out.Split(delimiterChars));
+                                                        prepositions = string.Join(" / ", prepositions.Split(delimiterChars));
 
-                                                        item.Type = kvp6Out;
+                                                        item.Type = prepositions;
                                                     }
                                                     else
                                                     {
@@ -993,7 +991,7 @@ namespace veldeTec.Views
                                                 !(item.Name.StartsWith("NOTE"))
                                                     )
                                             {
-                                                var xt = item.P5.Trim();
+                                                var trimmedP5 = item.P5.Trim();
                                                 if (item.Name == "PREPOSIZIONE")
                                                 {
                                                     // Preposition rows are shown only in Pro dictionary
@@ -1070,7 +1068,7 @@ namespace veldeTec.Views
                                                     (item.P2 == "" ? "~" : item.P2.Trim()) + ", " +
                                                     (item.P3 == "" ? "~" : item.P3.Trim()) + ", " +
                                                     (item.P4 == "" ? "~" : item.P4.Trim()) + ", " +
-                                                    (item.P5 == "" ? "~" : xt) + ", " +
+                                                    (item.P5 == "" ? "~" : trimmedP5) + ", " +
                                                     (item.P6 == "" ? "~" : item.P6.Trim());
                                                 }
                                             }
@@ -1083,24 +1081,22 @@ namespace veldeTec.Views
                                             {
                                                 iRegVerb++;
 
-                                                var isRVisibley = isRVisible;
-
                                                 // Regular rows are hidden unless regular forms are
                                                 // searched. regVCnt keeps the hit count honest.
-                                                if (isRVisibley == false)
+                                                if (isRVisible == false)
                                                 {
                                                     regVCnt++;
                                                     continue;
                                                 }
 
                                                 {
-                                                    var bu = item.Type;
+                                                    var originalType = item.Type;
                                                     // A leading '*' marks a regular form; preposition
                                                     // rows keep their text.
                                                     item.Type = "*" + item.Type;
 
                                                     if (item.Name.Equals("PREPOSIZIONE"))
-                                                        item.Type = bu;
+                                                        item.Type = originalType;
                                                 }
 
 
@@ -1118,11 +1114,11 @@ namespace veldeTec.Views
                                             // The first favourite that matches sets the marker; a
                                             // Type of "1" picks the first glyph, anything else the
                                             // second.
-                                            if (viewModel.f != null && viewModel.f.Count >= 1)
+                                            if (viewModel.Favourites != null && viewModel.Favourites.Count >= 1)
                                             {
-                                                foreach (var fa in viewModel.f.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name)))
+                                                foreach (var favourite in viewModel.Favourites.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name)))
                                                 {
-                                                    if (fa.Type == "1")
+                                                    if (favourite.Type == "1")
                                                         item.Marker = "\u2764";
                                                     else
                                                         item.Marker = "\u2763";
@@ -1130,9 +1126,9 @@ namespace veldeTec.Views
                                                 }
                                             }
 
-                                            if (viewModel.h != null && viewModel.h.Count >= 1)
+                                            if (viewModel.Notes != null && viewModel.Notes.Count >= 1)
                                             {
-                                                foreach (var n in viewModel.h.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name)))
+                                                foreach (var note in viewModel.Notes.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name)))
                                                 {
                                                     item.IconNotes = "\u2710";
                                                     break;
@@ -1152,50 +1148,50 @@ namespace veldeTec.Views
                                             // Example: "(en) to eat".
                                             if (rdictcount > 0 && item.Name == "GDICT")
                                             {
-                                                bool noitem = false;
+                                                bool hasMatch = false;
                                                 var event_ = new Counter();
                                                 List<string> output = new List<string>();
 
-                                                string ofr1 = "(en) ";
-                                                string ofr2 = "(pt) ";
-                                                string ofr3 = "(de) ";
-                                                string ofr4 = "(fr) ";
-                                                string ofr5 = "(es) ";
+                                                string enLabel = "(en) ";
+                                                string ptLabel = "(pt) ";
+                                                string deLabel = "(de) ";
+                                                string frLabel = "(fr) ";
+                                                string esLabel = "(es) ";
 
                                                 if (App.IsZw)
                                                 { 
-                                                    ofr1 = ofr1 + "英 ";
-                                                    ofr2 = ofr2 + "葡 ";
-                                                    ofr3 = ofr3 + "德 ";
-                                                    ofr4 = ofr4 + "法 ";
-                                                    ofr5 = ofr5 + "西 ";
+                                                    enLabel = enLabel + "英 ";
+                                                    ptLabel = ptLabel + "葡 ";
+                                                    deLabel = deLabel + "德 ";
+                                                    frLabel = frLabel + "法 ";
+                                                    esLabel = esLabel + "西 ";
                                                 }
 
-                                                ofr1 = ofr1 + "to ";
+                                                enLabel = enLabel + "to ";
                                                 string TooltipM = "";
                                                 event_.Type = TooltipM;
                                                 if (!string.IsNullOrWhiteSpace(item.P6) && item.P6.ToLower().Contains(mySBStringPropertyxt))
-                                                { noitem = true; output.Add(ofr1 + item.P6); }
+                                                { hasMatch = true; output.Add(enLabel + item.P6); }
 
                                                 if (App.IsPro)
                                                 { 
                                                     if ((Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
                                                         && (!string.IsNullOrWhiteSpace(item.P2)) && item.P2.ToLower().Contains(mySBStringPropertyxt))
-                                                    { noitem = true; output.Add(ofr2 + item.P2); }
+                                                    { hasMatch = true; output.Add(ptLabel + item.P2); }
 
                                                     if ((Preferences.Get("comrentetecivEs1_IsUnlockDictDe", false))
                                                         && (!string.IsNullOrWhiteSpace(item.P3)) && item.P3.ToLower().Contains(mySBStringPropertyxt))
-                                                    { noitem = true; output.Add(ofr3 + item.P3); }
+                                                    { hasMatch = true; output.Add(deLabel + item.P3); }
 
                                                     if ((Preferences.Get("comrentetecivEs1_IsUnlockDictFr", false))
                                                         && (!string.IsNullOrWhiteSpace(item.P4)) && item.P4.ToLower().Contains(mySBStringPropertyxt))
-                                                    { noitem = true; output.Add(ofr4 + item.P4); }
+                                                    { hasMatch = true; output.Add(frLabel + item.P4); }
 
                                                     if ((Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
                                                         && (!string.IsNullOrWhiteSpace(item.P5)) && item.P5.ToLower().Contains(mySBStringPropertyxt))
-                                                    { noitem = true; output.Add(ofr5 + item.P5); }
+                                                    { hasMatch = true; output.Add(esLabel + item.P5); }
                                                 }
-                                                if (noitem)
+                                                if (hasMatch)
                                                 {
                                                     event_.Inf = item.Inf;
                                                     event_.Name = "DICT";
@@ -1866,7 +1862,7 @@ namespace veldeTec.Views
         /// Matches the search against gerund translation slots. P6 is always included, and P5, P4,
         /// P3 and P2 only with the Es, Fr, De and Pt unlocks. The list is therefore never empty.
         /// </summary>
-        private async Task<List<veldeTec.Models.Counter>> ShowQryResultsSearchMuxDictorNotes(string searchText)
+        private async Task<List<veldeTec.Models.Counter>> ShowQryResultsSearchTranslations(string searchText)
         {
             var IsRegVerb
                 = "";
