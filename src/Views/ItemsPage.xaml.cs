@@ -1872,40 +1872,35 @@ namespace veldeTec.Views
 
             List<string> sWhereClause = new List<string> { };
 
-            var vIND_PRESENTE = "";
-            var vIND_IMPERFETTO = "";
-            var vIND_PASSATO_REMOTO = "";
-            var vIND_FUTURO = "";
+            var ptClause = "";
+            var deClause = "";
+            var frClause = "";
+            var esClause = "";
 
             {
-                var vIND_PRESENTE_p1 = " (P2 LIKE '%" + searchText + "%') ";
-                var vIND_IMPERFETTO_p1 = " (P3 LIKE '%" + searchText + "%') ";
-                var vIND_PASSATO_REMOTO_p1 = " (P4 LIKE '%" + searchText + "%') ";
-                var vIND_FUTURO_p1 = " (P5 LIKE '%" + searchText + "%') ";
-
-                vIND_PRESENTE = vIND_PRESENTE_p1;
-                vIND_IMPERFETTO = vIND_IMPERFETTO_p1;
-                vIND_PASSATO_REMOTO = vIND_PASSATO_REMOTO_p1;
-                vIND_FUTURO = vIND_FUTURO_p1;
+                ptClause = " (P2 LIKE '%" + searchText + "%') ";
+                deClause = " (P3 LIKE '%" + searchText + "%') ";
+                frClause = " (P4 LIKE '%" + searchText + "%') ";
+                esClause = " (P5 LIKE '%" + searchText + "%') ";
             }
 
-            var vIND_CONDIZIONALE
+            var enClause
                 = " (P6 LIKE '%" + searchText + "%') ";
 
             {
-                sWhereClause.Add(vIND_CONDIZIONALE);
+                sWhereClause.Add(enClause);
 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
-                    sWhereClause.Add(vIND_FUTURO);
+                    sWhereClause.Add(esClause);
 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictFr", false))
-                    sWhereClause.Add(vIND_PASSATO_REMOTO);
+                    sWhereClause.Add(frClause);
 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictDe", false))
-                    sWhereClause.Add(vIND_IMPERFETTO);
+                    sWhereClause.Add(deClause);
 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
-                    sWhereClause.Add(vIND_PRESENTE);
+                    sWhereClause.Add(ptClause);
             }
 
             string myVarINF = "";
