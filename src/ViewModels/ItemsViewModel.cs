@@ -129,9 +129,9 @@ namespace veldeTec.ViewModels
             }
         }
 
-        void OnTapped(object s)
+        void OnTapped(object parameter)
         { 
-            if (s.ToString()=="pg1")
+            if (parameter.ToString()=="pg1")
                 Device.OpenUri(new Uri(App.uriA));
         }
 

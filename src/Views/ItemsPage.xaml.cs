@@ -582,10 +582,10 @@ namespace veldeTec.Views
                 }
                 else
                 {
-                    DateTime c2 = DateTime.Now;
+                    DateTime now = DateTime.Now;
                     // An interstitial shows when minute + second is a multiple of 3. Example:
                     // 10:12:30 gives 42, so it shows.
-                    if ((c2.Minute + c2.Second) % 3 == 0)
+                    if ((now.Minute + now.Second) % 3 == 0)
                     { DependencyService.Get<IAdInterstitial>().ShowAd(); }
                 }
             }
@@ -1656,7 +1656,7 @@ namespace veldeTec.Views
                                 if (j > 0 && j < 8)
                                 {
                                     j = j - 1;
-                                    string[] tensor = new string[7]
+                                    string[] tenseNames = new string[7]
                                 {
                                                               "IND. PRESENTE"
                                                           ,   "IND. IMPERFETTO"
@@ -1668,7 +1668,7 @@ namespace veldeTec.Views
                                 };
 
                                     {
-                                        string tlabel = tensor[j];
+                                        string tlabel = tenseNames[j];
 
                                         if (searchText[1] == 'g')
                                             tlabel = "GERUNDIO";
@@ -1692,7 +1692,7 @@ namespace veldeTec.Views
                     // keeps only IND. PRESENTE.
                     if (searchText.Length >= 2 && searchText[0] == '?' && searchText[1] == 'd')
                     {
-                        var xvm = "";
+                        var tenseFilter = "";
 
                         char si = ' ';
                         if (searchText.Length >= 3)
@@ -1700,7 +1700,7 @@ namespace veldeTec.Views
 
                         if (si == '#')
                         {
-                            xvm = " AND Name = 'IND. PRESENTE'";
+                            tenseFilter = " AND Name = 'IND. PRESENTE'";
                         }
 
                         {
@@ -1721,7 +1721,7 @@ namespace veldeTec.Views
                                                         " OR P6 = '-'" +
                                                         " )" +
                                                             ")" +
-                                                            " AND IsIrreg = '1'" + xvm + "";
+                                                            " AND IsIrreg = '1'" + tenseFilter + "";
                         }
                     }
 
@@ -1835,7 +1835,7 @@ namespace veldeTec.Views
                                      SqlText(itemName2Del) + "'" + " AND " + " Type = '" + marker + "'";
 
                 var items2Del = await App.serviceItems.GetQryResult(itemsHistList);
-                foreach (var kvpi2d in items2Del) await App.serviceItems.DeleteItem(kvpi2d);
+                foreach (var itemToDelete in items2Del) await App.serviceItems.DeleteItem(itemToDelete);
 
                 if (App.IsAssert)
                 {
@@ -1944,7 +1944,7 @@ namespace veldeTec.Views
         {
             base.OnSizeAllocated(width, height); //must be called
 
-            string tmp = width > height ? "Landscape" : "Portrait";
+            string orientation = width > height ? "Landscape" : "Portrait";
 
             // Orientation is recomputed only when the size actually changes; the search bar widths
             // above read it.
@@ -1954,7 +1954,7 @@ namespace veldeTec.Views
                 _height = height;
 
                 if (App.IsAssert)
-                    DependencyService.Get<IMessage>().ShortAlert(tmp);
+                    DependencyService.Get<IMessage>().ShortAlert(orientation);
 
                 if (width > height)
                 {
