@@ -1302,7 +1302,7 @@ namespace veldeTec.Views
                             ItemsListView.ItemsSource = null;
 
                             {
-                                string mm = "Spelling error, spaces, missing accent mark or active filters in Settings/My Profile? - Cycle through smart search filters (MS/ME/MF) or tap to check online ☁ ...";
+                                string longHint = "Spelling error, spaces, missing accent mark or active filters in Settings/My Profile? - Cycle through smart search filters (MS/ME/MF) or tap to check online ☁ ...";
 
                                 int p = 0;
                                 // One ONLINE row per web dictionary, in dictionary order; only the
@@ -1313,7 +1313,7 @@ namespace veldeTec.Views
                                     item.Name = "ONLINE (" + a.Key + ")";
 
                                     item.Inf = MySBStringPropertyOrg;
-                                    item.Type = p == 0 ? mm : "☁ ...";
+                                    item.Type = p == 0 ? longHint : "☁ ...";
                                     item.IsIrreg = 0;
                                     item.Version = 0;
                                     viewModel.Items.Add(item);
@@ -1694,11 +1694,11 @@ namespace veldeTec.Views
                     {
                         var tenseFilter = "";
 
-                        char si = ' ';
+                        char thirdChar = ' ';
                         if (searchText.Length >= 3)
-                            si = searchText[2];
+                            thirdChar = searchText[2];
 
-                        if (si == '#')
+                        if (thirdChar == '#')
                         {
                             tenseFilter = " AND Name = 'IND. PRESENTE'";
                         }
