@@ -92,30 +92,30 @@ namespace veldeTec.Views
                     var id = Preferences.Get(nameSpaceVersion, string.Empty);
 
                     string s_debugString = "";
-                    int iticnf = 5;
-                    string MMS = App.Lang;
-                    string ICallLabel = "OnStart";
-                    s_debugString = MMS + " " + ICallLabel + " " + ICallLabel;
-                    iticnf = 0;
+                    int mode = 5;
+                    string lang = App.Lang;
+                    string callLabel = "OnStart";
+                    s_debugString = lang + " " + callLabel + " " + callLabel;
+                    mode = 0;
                     string IsFromPehaps = "0";
                     if (App.IsPro == true) IsFromPehaps = "1";
                     App.pageCaller = "A";
-                    App.pageCallerSearch = ICallLabel;
+                    App.pageCallerSearch = callLabel;
 
                     var check4e = new veldeTec.Services.Check4ExtraFromWeb();
-                    check4e.Check4ExtraFromWeb1(id, iticnf.ToString(), IsFromPehaps, s_debugString);
+                    check4e.Check4ExtraFromWeb1(id, mode.ToString(), IsFromPehaps, s_debugString);
 
                     // Only seed the default when nothing was loaded, so Add cannot hit a duplicate
                     // key here.
                     if (App.webDictUri.Count == 0)
                     {
-                        // The stored default must contain a '|'. Without one, iws2[1] throws and
+                        // The stored default must contain a '|'. Without one, uriParts[1] throws and
                         // the empty catch below swallows it, which leaves the dictionary list
                         // empty.
-                        string id2 = Preferences.Get("comrentetecivEs1webDictUriDefault", "translate.google.com|?op=translate&sl=it&tl=en&text=");
-                        char[] delimiterChars2 = { '|' };
-                        string[] iws2 = id2.Split(delimiterChars2);
-                        App.webDictUri.Add(iws2[0], iws2[1]);
+                        string defaultDictUri = Preferences.Get("comrentetecivEs1webDictUriDefault", "translate.google.com|?op=translate&sl=it&tl=en&text=");
+                        char[] delimiterChars = { '|' };
+                        string[] uriParts = defaultDictUri.Split(delimiterChars);
+                        App.webDictUri.Add(uriParts[0], uriParts[1]);
                     }
                 }
             }
@@ -124,7 +124,7 @@ namespace veldeTec.Views
             }
         }
 
-        private void Xmatch_Clicked(object sender, EventArgs  TapGestureRecognizer_Tapped)
+        private void Xmatch_Clicked(object sender, EventArgs  e)
         {
             // Cycles ME -> MF -> MS -> ME; any unknown value restarts at ME.
             TagXmatch.Text = TagXmatch.Text == "ME" ? "MF" : TagXmatch.Text == "MF" ? "MS" : "ME";
@@ -149,7 +149,7 @@ namespace veldeTec.Views
             }
         }
 
-        private void IsUpdate_Clicked(object sender, EventArgs TapGestureRecognizer_Tapped)
+        private void IsUpdate_Clicked(object sender, EventArgs e)
         {
             DependencyService.Get<IMessage>().LongAlert("UPDATE available ≡ > SETTINGS");
         }
@@ -376,57 +376,55 @@ namespace veldeTec.Views
                 nameSpaceVersion = Preferences.Get(nameSpaceVersion, string.Empty);
 
                 string s_debugString = "";
-                int iticnf = 5;
-                string MMS = App.Lang;
-                string ICallLabel = "?UNK";
-                s_debugString = MMS + " " + ICallLabel + " " + TagXmatch.Text + "_" + string.Join("_", lblstatusbar.Text.Split(' '));
-                iticnf = 6;
+                int mode = 5;
+                string lang = App.Lang;
+                string callLabel = "?UNK";
+                s_debugString = lang + " " + callLabel + " " + TagXmatch.Text + "_" + string.Join("_", lblstatusbar.Text.Split(' '));
+                mode = 6;
                 string IsFromPehaps = "0";
                 if (App.IsPro == true) IsFromPehaps = "1";
                 App.pageCaller = "W";
                 App.pageCallerSearch = item.Inf;
 
                 var check4e = new veldeTec.Services.Check4ExtraFromWeb();
-                check4e.Check4ExtraFromWeb1(nameSpaceVersion, iticnf.ToString(), IsFromPehaps, s_debugString);
+                check4e.Check4ExtraFromWeb1(nameSpaceVersion, mode.ToString(), IsFromPehaps, s_debugString);
 
-                int a = args.SelectedItemIndex;
+                int index = args.SelectedItemIndex;
                 // Keys are stored as bare host names, so the scheme and the '/' are added here.
                 // The search text is appended, escaped, after the query part.
-                string webDictUri_in = "http://" + App.webDictUri.Keys.ElementAt(a)
-                                                  + "/" + App.webDictUri.Values.ElementAt(a);
-                string webDictUri_bt = webDictUri_in + Uri.EscapeDataString(item.Inf);
-                Device.OpenUri(new Uri(webDictUri_bt));
+                string webDictUri_in = "http://" + App.webDictUri.Keys.ElementAt(index)
+                                                  + "/" + App.webDictUri.Values.ElementAt(index);
+                Device.OpenUri(new Uri(webDictUri_in + Uri.EscapeDataString(item.Inf)));
   
                 return;  
             }
 
             // A DICT row has no tense of its own, so it is swapped for the verb's IND. PRESENTE
-            // row. r2[0] throws if that row is missing.
+            // row. presentRows[0] throws if that row is missing.
             if (item.Name == "DICT")
             {
                 var gInfo = await ShowQryResults_ItemDetailView(item.Inf, "IND. PRESENTE", "0");
-                List<veldeTec.Models.Counter> newList1110 = new List<veldeTec.Models.Counter>();
-                foreach (var kvp1110 in gInfo)
-                { newList1110.Add(kvp1110); }
+                List<veldeTec.Models.Counter> presentRows = new List<veldeTec.Models.Counter>();
+                foreach (var row in gInfo)
+                { presentRows.Add(row); }
 
-                var r2 = newList1110;
-                item = r2[0];
+                item = presentRows[0];
             }
 
             // Marker "1" rows for the same verb and tense go to the detail page as the second
             // list.
             var gloResult = await ShowQryResults_ItemDetailView(item.Inf, item.Name, "1");
-            List<veldeTec.Models.Counter> newList111 = new List<veldeTec.Models.Counter>();
-            foreach (var kvp111 in gloResult)
-            { newList111.Add(kvp111); }
+            List<veldeTec.Models.Counter> type1Rows = new List<veldeTec.Models.Counter>();
+            foreach (var row in gloResult)
+            { type1Rows.Add(row); }
 
             // The last three letters pick the model verb of the conjugation group. Substring needs
             // an Inf of at least three characters.
-            int intV = item.Inf.Length;
+            int infLength = item.Inf.Length;
 
             var itemsRefName = "(abitare)";
 
-            var ends = item.Inf.Substring(intV - 3);
+            var ends = item.Inf.Substring(infLength - 3);
 
             switch (ends)
             {
@@ -446,7 +444,7 @@ namespace veldeTec.Views
                 // Reflexive endings need four letters. Example: "lavarsi" -> "arsi" -> (abitare).
                 // Any other "rsi" form is treated as the -rre group.
                 case "rsi":
-                    ends = item.Inf.Substring(intV - 4);
+                    ends = item.Inf.Substring(infLength - 4);
                     switch (ends)
                     {
                         case "arsi":
@@ -471,9 +469,9 @@ namespace veldeTec.Views
                 default:
                     // A parenthesised Inf such as "(abitare)" is matched on the three letters
                     // before the ')'. Example: Substring(9 - 4, 3) = "are".
-                    if (item.Inf[0] == '(' && item.Inf[intV - 1] == ')')
+                    if (item.Inf[0] == '(' && item.Inf[infLength - 1] == ')')
                     {
-                        switch (item.Inf.Substring(intV - 4, 3))
+                        switch (item.Inf.Substring(infLength - 4, 3))
                         {
 
                             case "are":
@@ -492,14 +490,14 @@ namespace veldeTec.Views
                     break;
             }
 
-            // Loads the model verb's row for the same tense. newList1[0] assumes that row exists.
+            // Loads the model verb's row for the same tense. modelRows[0] assumes that row exists.
             var gloResultRef = await ShowQryResults_ItemDetailView(itemsRefName, item.Name, "0");
 
-            List<veldeTec.Models.Counter> newList1 = new List<veldeTec.Models.Counter>();
-            foreach (var kvp in gloResultRef)
-            { newList1.Add(kvp); }
+            List<veldeTec.Models.Counter> modelRows = new List<veldeTec.Models.Counter>();
+            foreach (var row in gloResultRef)
+            { modelRows.Add(row); }
 
-            var itemsRef = newList1[0];
+            var itemsRef = modelRows[0];
 
             var Dict = "";
             {
@@ -511,10 +509,9 @@ namespace veldeTec.Views
                 string Gerundio = "";
 
                 // If several rows come back, the last one wins.
-                foreach (var kvp2 in gloResultGER)
+                foreach (var gerundio in gloResultGER)
                 {
                     {
-                        var gerundio = kvp2;
                         Gerundio = gerundio.P1;
                         Dict = gerundio.P6;
                         // Dict keeps the translation slots in reverse order, "P6|P5|P4|P3|P2", and
@@ -530,9 +527,8 @@ namespace veldeTec.Views
                 }
 
                 var gloResultPAR = await ShowQryResults_ItemDetailView(item.Inf, "PARTICIPIO", "0");
-                foreach (var kvp1 in gloResultPAR)
+                foreach (var participio in gloResultPAR)
                 {
-                    var participio = kvp1;
                     Participio = participio.P1;
                     if (participio.IsIrreg == 1)
                     {
@@ -564,7 +560,7 @@ namespace veldeTec.Views
                 {
                     await Navigation.PushAsync(
                         new ItemDetailPage(
-                            new ItemDetailViewModel(item, newList111, itemsRef, Gerundio, Participio, Dict, Meaning, aux)));
+                            new ItemDetailViewModel(item, type1Rows, itemsRef, Gerundio, Participio, Dict, Meaning, aux)));
                 }
             }
 
@@ -586,10 +582,10 @@ namespace veldeTec.Views
                 }
                 else
                 {
-                    DateTime c2 = DateTime.Now;
+                    DateTime now = DateTime.Now;
                     // An interstitial shows when minute + second is a multiple of 3. Example:
                     // 10:12:30 gives 42, so it shows.
-                    if ((c2.Minute + c2.Second) % 3 == 0)
+                    if ((now.Minute + now.Second) % 3 == 0)
                     { DependencyService.Get<IAdInterstitial>().ShowAd(); }
                 }
             }
@@ -649,7 +645,7 @@ namespace veldeTec.Views
             }
         }
 
-        private void SearchContent_CancelButtonClicked(object sender, EventArgs TapGestureRecognizer_Tapped)
+        private void SearchContent_CancelButtonClicked(object sender, EventArgs e)
         {
             lbl.Text = "-";
             ItemsListView.ItemsSource = null;
@@ -758,9 +754,7 @@ namespace veldeTec.Views
                                     int rdictcount = 0;
                                     if (IsSearchInDictionary)
                                     {
-                                        var result2 = await ShowQryResultsSearchMuxDictorNotes(mySBStringPropertyxt);
-
-                                        var results2 = result2;
+                                        var dictResults = await ShowQryResultsSearchTranslations(mySBStringPropertyxt);
 
                                         // Translation text is split into single words so each word
                                         // is matched alone. Example: "to eat/to dine" gives "to",
@@ -768,7 +762,7 @@ namespace veldeTec.Views
                                         char[] delimiterChars1 = { '/', ',', ' ', '-', '(', ')', '|'};
 
                                         bool matchedItem = false;
-                                        foreach (var kvp in results2)
+                                        foreach (var kvp in dictResults)
                                         { 
                                             matchedItem = false;
                                             var vp1 = kvp.P1.Split(delimiterChars1);
@@ -825,7 +819,7 @@ namespace veldeTec.Views
 
                                         // Counts every row the dictionary query returned, matched
                                         // or not. Any count above zero allows DICT rows.
-                                        rdictcount = rdictcount + results2.Count;
+                                        rdictcount = rdictcount + dictResults.Count;
                                     }
 
 
@@ -966,14 +960,14 @@ namespace veldeTec.Views
                                                     {
                                                         char[] delimiterChars = {  '/' };
 
-                                                        var dtIndex1 = item.P6.IndexOf("|");
-                                                        var kvp6Out = item.P6.Substring(0, dtIndex1);
+                                                        var barIndex = item.P6.IndexOf("|");
+                                                        var prepositions = item.P6.Substring(0, barIndex);
 
                                                         item.Name = "PREPOSIZIONE";
 
-                                                        kvp6Out = string.Join(" / ", kvp6Out.Split(delimiterChars));
+                                                        prepositions = string.Join(" / ", prepositions.Split(delimiterChars));
 
-                                                        item.Type = kvp6Out;
+                                                        item.Type = prepositions;
                                                     }
                                                     else
                                                     {
@@ -997,7 +991,7 @@ namespace veldeTec.Views
                                                 !(item.Name.StartsWith("NOTE"))
                                                     )
                                             {
-                                                var xt = item.P5.Trim();
+                                                var trimmedP5 = item.P5.Trim();
                                                 if (item.Name == "PREPOSIZIONE")
                                                 {
                                                     // Preposition rows are shown only in Pro dictionary
@@ -1074,7 +1068,7 @@ namespace veldeTec.Views
                                                     (item.P2 == "" ? "~" : item.P2.Trim()) + ", " +
                                                     (item.P3 == "" ? "~" : item.P3.Trim()) + ", " +
                                                     (item.P4 == "" ? "~" : item.P4.Trim()) + ", " +
-                                                    (item.P5 == "" ? "~" : xt) + ", " +
+                                                    (item.P5 == "" ? "~" : trimmedP5) + ", " +
                                                     (item.P6 == "" ? "~" : item.P6.Trim());
                                                 }
                                             }
@@ -1087,24 +1081,22 @@ namespace veldeTec.Views
                                             {
                                                 iRegVerb++;
 
-                                                var isRVisibley = isRVisible;
-
                                                 // Regular rows are hidden unless regular forms are
                                                 // searched. regVCnt keeps the hit count honest.
-                                                if (isRVisibley == false)
+                                                if (isRVisible == false)
                                                 {
                                                     regVCnt++;
                                                     continue;
                                                 }
 
                                                 {
-                                                    var bu = item.Type;
+                                                    var originalType = item.Type;
                                                     // A leading '*' marks a regular form; preposition
                                                     // rows keep their text.
                                                     item.Type = "*" + item.Type;
 
                                                     if (item.Name.Equals("PREPOSIZIONE"))
-                                                        item.Type = bu;
+                                                        item.Type = originalType;
                                                 }
 
 
@@ -1122,11 +1114,11 @@ namespace veldeTec.Views
                                             // The first favourite that matches sets the marker; a
                                             // Type of "1" picks the first glyph, anything else the
                                             // second.
-                                            if (viewModel.f != null && viewModel.f.Count >= 1)
+                                            if (viewModel.Favourites != null && viewModel.Favourites.Count >= 1)
                                             {
-                                                foreach (var fa in viewModel.f.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name)))
+                                                foreach (var favourite in viewModel.Favourites.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name)))
                                                 {
-                                                    if (fa.Type == "1")
+                                                    if (favourite.Type == "1")
                                                         item.Marker = "\u2764";
                                                     else
                                                         item.Marker = "\u2763";
@@ -1134,9 +1126,9 @@ namespace veldeTec.Views
                                                 }
                                             }
 
-                                            if (viewModel.h != null && viewModel.h.Count >= 1)
+                                            if (viewModel.Notes != null && viewModel.Notes.Count >= 1)
                                             {
-                                                foreach (var n in viewModel.h.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name)))
+                                                foreach (var note in viewModel.Notes.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name)))
                                                 {
                                                     item.IconNotes = "\u2710";
                                                     break;
@@ -1156,50 +1148,50 @@ namespace veldeTec.Views
                                             // Example: "(en) to eat".
                                             if (rdictcount > 0 && item.Name == "GDICT")
                                             {
-                                                bool noitem = false;
+                                                bool hasMatch = false;
                                                 var event_ = new Counter();
                                                 List<string> output = new List<string>();
 
-                                                string ofr1 = "(en) ";
-                                                string ofr2 = "(pt) ";
-                                                string ofr3 = "(de) ";
-                                                string ofr4 = "(fr) ";
-                                                string ofr5 = "(es) ";
+                                                string enLabel = "(en) ";
+                                                string ptLabel = "(pt) ";
+                                                string deLabel = "(de) ";
+                                                string frLabel = "(fr) ";
+                                                string esLabel = "(es) ";
 
                                                 if (App.IsZw)
                                                 { 
-                                                    ofr1 = ofr1 + "英 ";
-                                                    ofr2 = ofr2 + "葡 ";
-                                                    ofr3 = ofr3 + "德 ";
-                                                    ofr4 = ofr4 + "法 ";
-                                                    ofr5 = ofr5 + "西 ";
+                                                    enLabel = enLabel + "英 ";
+                                                    ptLabel = ptLabel + "葡 ";
+                                                    deLabel = deLabel + "德 ";
+                                                    frLabel = frLabel + "法 ";
+                                                    esLabel = esLabel + "西 ";
                                                 }
 
-                                                ofr1 = ofr1 + "to ";
+                                                enLabel = enLabel + "to ";
                                                 string TooltipM = "";
                                                 event_.Type = TooltipM;
                                                 if (!string.IsNullOrWhiteSpace(item.P6) && item.P6.ToLower().Contains(mySBStringPropertyxt))
-                                                { noitem = true; output.Add(ofr1 + item.P6); }
+                                                { hasMatch = true; output.Add(enLabel + item.P6); }
 
                                                 if (App.IsPro)
                                                 { 
                                                     if ((Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
                                                         && (!string.IsNullOrWhiteSpace(item.P2)) && item.P2.ToLower().Contains(mySBStringPropertyxt))
-                                                    { noitem = true; output.Add(ofr2 + item.P2); }
+                                                    { hasMatch = true; output.Add(ptLabel + item.P2); }
 
                                                     if ((Preferences.Get("comrentetecivEs1_IsUnlockDictDe", false))
                                                         && (!string.IsNullOrWhiteSpace(item.P3)) && item.P3.ToLower().Contains(mySBStringPropertyxt))
-                                                    { noitem = true; output.Add(ofr3 + item.P3); }
+                                                    { hasMatch = true; output.Add(deLabel + item.P3); }
 
                                                     if ((Preferences.Get("comrentetecivEs1_IsUnlockDictFr", false))
                                                         && (!string.IsNullOrWhiteSpace(item.P4)) && item.P4.ToLower().Contains(mySBStringPropertyxt))
-                                                    { noitem = true; output.Add(ofr4 + item.P4); }
+                                                    { hasMatch = true; output.Add(frLabel + item.P4); }
 
                                                     if ((Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
                                                         && (!string.IsNullOrWhiteSpace(item.P5)) && item.P5.ToLower().Contains(mySBStringPropertyxt))
-                                                    { noitem = true; output.Add(ofr5 + item.P5); }
+                                                    { hasMatch = true; output.Add(esLabel + item.P5); }
                                                 }
-                                                if (noitem)
+                                                if (hasMatch)
                                                 {
                                                     event_.Inf = item.Inf;
                                                     event_.Name = "DICT";
@@ -1310,7 +1302,7 @@ namespace veldeTec.Views
                             ItemsListView.ItemsSource = null;
 
                             {
-                                string mm = "Spelling error, spaces, missing accent mark or active filters in Settings/My Profile? - Cycle through smart search filters (MS/ME/MF) or tap to check online ☁ ...";
+                                string longHint = "Spelling error, spaces, missing accent mark or active filters in Settings/My Profile? - Cycle through smart search filters (MS/ME/MF) or tap to check online ☁ ...";
 
                                 int p = 0;
                                 // One ONLINE row per web dictionary, in dictionary order; only the
@@ -1321,7 +1313,7 @@ namespace veldeTec.Views
                                     item.Name = "ONLINE (" + a.Key + ")";
 
                                     item.Inf = MySBStringPropertyOrg;
-                                    item.Type = p == 0 ? mm : "☁ ...";
+                                    item.Type = p == 0 ? longHint : "☁ ...";
                                     item.IsIrreg = 0;
                                     item.Version = 0;
                                     viewModel.Items.Add(item);
@@ -1664,7 +1656,7 @@ namespace veldeTec.Views
                                 if (j > 0 && j < 8)
                                 {
                                     j = j - 1;
-                                    string[] tensor = new string[7]
+                                    string[] tenseNames = new string[7]
                                 {
                                                               "IND. PRESENTE"
                                                           ,   "IND. IMPERFETTO"
@@ -1676,7 +1668,7 @@ namespace veldeTec.Views
                                 };
 
                                     {
-                                        string tlabel = tensor[j];
+                                        string tlabel = tenseNames[j];
 
                                         if (searchText[1] == 'g')
                                             tlabel = "GERUNDIO";
@@ -1700,15 +1692,15 @@ namespace veldeTec.Views
                     // keeps only IND. PRESENTE.
                     if (searchText.Length >= 2 && searchText[0] == '?' && searchText[1] == 'd')
                     {
-                        var xvm = "";
+                        var tenseFilter = "";
 
-                        char si = ' ';
+                        char thirdChar = ' ';
                         if (searchText.Length >= 3)
-                            si = searchText[2];
+                            thirdChar = searchText[2];
 
-                        if (si == '#')
+                        if (thirdChar == '#')
                         {
-                            xvm = " AND Name = 'IND. PRESENTE'";
+                            tenseFilter = " AND Name = 'IND. PRESENTE'";
                         }
 
                         {
@@ -1729,7 +1721,7 @@ namespace veldeTec.Views
                                                         " OR P6 = '-'" +
                                                         " )" +
                                                             ")" +
-                                                            " AND IsIrreg = '1'" + xvm + "";
+                                                            " AND IsIrreg = '1'" + tenseFilter + "";
                         }
                     }
 
@@ -1843,7 +1835,7 @@ namespace veldeTec.Views
                                      SqlText(itemName2Del) + "'" + " AND " + " Type = '" + marker + "'";
 
                 var items2Del = await App.serviceItems.GetQryResult(itemsHistList);
-                foreach (var kvpi2d in items2Del) await App.serviceItems.DeleteItem(kvpi2d);
+                foreach (var itemToDelete in items2Del) await App.serviceItems.DeleteItem(itemToDelete);
 
                 if (App.IsAssert)
                 {
@@ -1870,7 +1862,7 @@ namespace veldeTec.Views
         /// Matches the search against gerund translation slots. P6 is always included, and P5, P4,
         /// P3 and P2 only with the Es, Fr, De and Pt unlocks. The list is therefore never empty.
         /// </summary>
-        private async Task<List<veldeTec.Models.Counter>> ShowQryResultsSearchMuxDictorNotes(string searchText)
+        private async Task<List<veldeTec.Models.Counter>> ShowQryResultsSearchTranslations(string searchText)
         {
             var IsRegVerb
                 = "";
@@ -1880,40 +1872,35 @@ namespace veldeTec.Views
 
             List<string> sWhereClause = new List<string> { };
 
-            var vIND_PRESENTE = "";
-            var vIND_IMPERFETTO = "";
-            var vIND_PASSATO_REMOTO = "";
-            var vIND_FUTURO = "";
+            var ptClause = "";
+            var deClause = "";
+            var frClause = "";
+            var esClause = "";
 
             {
-                var vIND_PRESENTE_p1 = " (P2 LIKE '%" + searchText + "%') ";
-                var vIND_IMPERFETTO_p1 = " (P3 LIKE '%" + searchText + "%') ";
-                var vIND_PASSATO_REMOTO_p1 = " (P4 LIKE '%" + searchText + "%') ";
-                var vIND_FUTURO_p1 = " (P5 LIKE '%" + searchText + "%') ";
-
-                vIND_PRESENTE = vIND_PRESENTE_p1;
-                vIND_IMPERFETTO = vIND_IMPERFETTO_p1;
-                vIND_PASSATO_REMOTO = vIND_PASSATO_REMOTO_p1;
-                vIND_FUTURO = vIND_FUTURO_p1;
+                ptClause = " (P2 LIKE '%" + searchText + "%') ";
+                deClause = " (P3 LIKE '%" + searchText + "%') ";
+                frClause = " (P4 LIKE '%" + searchText + "%') ";
+                esClause = " (P5 LIKE '%" + searchText + "%') ";
             }
 
-            var vIND_CONDIZIONALE
+            var enClause
                 = " (P6 LIKE '%" + searchText + "%') ";
 
             {
-                sWhereClause.Add(vIND_CONDIZIONALE);
+                sWhereClause.Add(enClause);
 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
-                    sWhereClause.Add(vIND_FUTURO);
+                    sWhereClause.Add(esClause);
 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictFr", false))
-                    sWhereClause.Add(vIND_PASSATO_REMOTO);
+                    sWhereClause.Add(frClause);
 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictDe", false))
-                    sWhereClause.Add(vIND_IMPERFETTO);
+                    sWhereClause.Add(deClause);
 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
-                    sWhereClause.Add(vIND_PRESENTE);
+                    sWhereClause.Add(ptClause);
             }
 
             string myVarINF = "";
@@ -1957,7 +1944,7 @@ namespace veldeTec.Views
         {
             base.OnSizeAllocated(width, height); //must be called
 
-            string tmp = width > height ? "Landscape" : "Portrait";
+            string orientation = width > height ? "Landscape" : "Portrait";
 
             // Orientation is recomputed only when the size actually changes; the search bar widths
             // above read it.
@@ -1967,7 +1954,7 @@ namespace veldeTec.Views
                 _height = height;
 
                 if (App.IsAssert)
-                    DependencyService.Get<IMessage>().ShortAlert(tmp);
+                    DependencyService.Get<IMessage>().ShortAlert(orientation);
 
                 if (width > height)
                 {
