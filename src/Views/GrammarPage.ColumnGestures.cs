@@ -11,19 +11,19 @@ namespace veldeTec.Views
         /// wires 4 cells. T1 to T7 and I1 each wire 6 rows by 4 columns, which is 24 cells. Running
         /// every label once attaches 4 + 8 × 24 = 196 recognizers.
         /// </summary>
-        void SetupGestureRecognizers(string wslo)
+        void SetupGestureRecognizers(string tense)
         {
             // The labels are exact, case-sensitive strings, and there is no default branch. Any
             // other value returns without touching a control, and so does null, "t1" or "T8". A
             // null string matches no label and does not throw.
-            switch (wslo)
+            switch (tense)
             {
                 // "T0" wires only four cells: the Are cell of the io, tu, lu and no rows. This
                 // method gives no recognizer to any Ere, Ire or Rre cell of sloT0, or to its vo or
                 // lo rows. Taps on those cells reach no handler from here.
                 case "T0":
                     // Add appends to the view's recognizer list and does not replace what is
-                    // there. Calling this method twice with the same wslo leaves two
+                    // there. Calling this method twice with the same tense leaves two
                     // TapGestureRecognizers on each cell. Both commands then run on one tap, so
                     // OnClickConjCol is called twice. Call it once per grid per page instance.
                     this.sloT0ioAre.GestureRecognizers.Add(new TapGestureRecognizer
@@ -1329,7 +1329,7 @@ namespace veldeTec.Views
                         Command = new Command(() =>
                         {
                             // The string is a literal, as it is in every lambda of this method.
-                            // Nothing derives it from wslo, so changing the label "I1" would leave
+                            // Nothing derives it from tense, so changing the label "I1" would leave
                             // "sloT9" in place here and in the 23 lambdas below.
                             this.OnClickConjCol("sloT9");
                         }),
@@ -1501,7 +1501,7 @@ namespace veldeTec.Views
                         }),
                     });
                     // After this break, the method returns having touched only the cells of the
-                    // one grid chosen by wslo. Grids for other labels keep whatever recognizers
+                    // one grid chosen by tense. Grids for other labels keep whatever recognizers
                     // they already had.
                     break;
             }
