@@ -52,7 +52,7 @@ namespace veldeTec.Views
             if (!_isWebDownload[currentPageIndex])
             {
                 // Download extra sample from Cloud
-                this.RunCheck4ExtraFromWeb1(s);
+                this.CheckExtraFromWebForTense(s);
                 // Set Gesture
                 this.SetupGestureRecognizers(s);
                 // Set Flag as Downloaded

@@ -140,7 +140,7 @@ namespace veldeTec.Views
         }
         #endregion Grammar
 
-        private void RunCheck4ExtraFromWeb1(string tense)
+        private void CheckExtraFromWebForTense(string tense)
         {
             List<Label> objs = new List<Label>();
             List<RowDefinition> rows = new List<RowDefinition>();
@@ -261,7 +261,7 @@ namespace veldeTec.Views
 
             if (extraRow)
             {
-                // This call is not awaited. RunCheck4ExtraFromWeb1 returns before the request
+                // This call is not awaited. CheckExtraFromWebForTense returns before the request
                 // finishes, and labels and sections are filled in later, when the response
                 // arrives.
                 Check4ExtraFromWeb(objs, rows, appUid, mode, Version, package, idpslo, IsLog, extraRow);
@@ -415,7 +415,7 @@ namespace veldeTec.Views
                         {
                             var cnt = exc.Block;
                             // Block "1" to "4" map to objs[0] to objs[3], in the order the switch
-                            // in RunCheck4ExtraFromWeb1 added them. Any other Block value
+                            // in CheckExtraFromWebForTense added them. Any other Block value
                             // overwrites the first label and is marked with a leading "! ". If
                             // several entries share a block, the last one wins.
                             switch (cnt)

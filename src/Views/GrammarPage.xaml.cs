@@ -93,7 +93,7 @@ namespace veldeTec.Views
 
                 if (!_isWebDownload[currentPageIndex])
                 {
-                    RunCheck4ExtraFromWeb1(tense);
+                    CheckExtraFromWebForTense(tense);
 
                     SetupGestureRecognizers(tense);
 
