@@ -152,7 +152,7 @@ namespace veldeTec.Views
             string Version = App.IsPro ? "1" : "0";
             // sloT1g is only a placeholder. Every case that leads to a request assigns the real
             // layout.
-            StackLayout idpslo = sloT1g;
+            StackLayout extrasLayout = sloT1g;
             bool IsLog = false;
             // extraRow both gates the request and tells Check4ExtraFromWeb to add the spacer and
             // collapse empty rows.
@@ -167,7 +167,7 @@ namespace veldeTec.Views
             switch (tense)
             {
                 case "T1":
-                    idpslo = sloT1g;
+                    extrasLayout = sloT1g;
                     objs.Add(T1lbgrammar);
                     rows.Add(T1gvR0);
                     objs.Add(T1lbgrammar1);
@@ -178,7 +178,7 @@ namespace veldeTec.Views
                     rows.Add(T1gvR3);
                     break;
                 case "T2":
-                    idpslo = sloT2g;
+                    extrasLayout = sloT2g;
                     objs.Add(T2lbgrammar);
                     rows.Add(T2gvR0);
                     objs.Add(T2lbgrammar1);
@@ -189,7 +189,7 @@ namespace veldeTec.Views
                     rows.Add(T2gvR3);
                     break;
                 case "T3":
-                    idpslo = sloT3g;
+                    extrasLayout = sloT3g;
                     objs.Add(T3lbgrammar);
                     rows.Add(T3gvR0);
                     objs.Add(T3lbgrammar1);
@@ -200,7 +200,7 @@ namespace veldeTec.Views
                     rows.Add(T3gvR3);
                     break;
                 case "T4":
-                    idpslo = sloT4g;
+                    extrasLayout = sloT4g;
                     objs.Add(T4lbgrammar);
                     rows.Add(T4gvR0);
                     objs.Add(T4lbgrammar1);
@@ -211,7 +211,7 @@ namespace veldeTec.Views
                     rows.Add(T4gvR3);
                     break;
                 case "T5":
-                    idpslo = sloT5g;
+                    extrasLayout = sloT5g;
                     objs.Add(T5lbgrammar);
                     rows.Add(T5gvR0);
                     objs.Add(T5lbgrammar1);
@@ -222,7 +222,7 @@ namespace veldeTec.Views
                     rows.Add(T5gvR3);
                     break;
                 case "T6":
-                    idpslo = sloT6g;
+                    extrasLayout = sloT6g;
                     objs.Add(T6lbgrammar);
                     rows.Add(T6gvR0);
                     objs.Add(T6lbgrammar1);
@@ -233,7 +233,7 @@ namespace veldeTec.Views
                     rows.Add(T6gvR3);
                     break;
                 case "T7":
-                    idpslo = sloT7g;
+                    extrasLayout = sloT7g;
                     objs.Add(T7lbgrammar);
                     rows.Add(T7gvR0);
                     objs.Add(T7lbgrammar1);
@@ -244,7 +244,7 @@ namespace veldeTec.Views
                     rows.Add(T7gvR3);
                     break;
                 case "I1":
-                    idpslo = sloT9g;
+                    extrasLayout = sloT9g;
                     objs.Add(T9lbgrammar);
                     rows.Add(T9gvR0);
                     objs.Add(T9lbgrammar1);
@@ -264,7 +264,7 @@ namespace veldeTec.Views
                 // This call is not awaited. CheckExtraFromWebForTense returns before the request
                 // finishes, and labels and sections are filled in later, when the response
                 // arrives.
-                Check4ExtraFromWeb(objs, rows, appUid, mode, Version, package, idpslo, IsLog, extraRow);
+                Check4ExtraFromWeb(objs, rows, appUid, mode, Version, package, extrasLayout, IsLog, extraRow);
             }
         }
 
@@ -288,7 +288,7 @@ namespace veldeTec.Views
         #endregion Grammar
 
         private async Task Check4ExtraFromWeb(List<Label> objs, List<RowDefinition> rows, string appUid, string mode, string Version,
-            string gplaystr, StackLayout idpslo, bool IsLog= true, bool extraRow=false)
+            string gplaystr, StackLayout extrasLayout, bool IsLog= true, bool extraRow=false)
         {
             var gplaystrs = gplaystr.Split(' ');
             // package is built as "Lang tense -", so after splitting on spaces, index 1 is the
@@ -481,7 +481,7 @@ namespace veldeTec.Views
                             aux=0;
                             numseq = 1;
 
-                            idpslo.Children.Add(_llnotes);
+                            extrasLayout.Children.Add(_llnotes);
                             // From here on, entries are added to this new grid until the header
                             // changes again. Before the first section opens, they go into the
                             // initial standalone grid.
@@ -549,7 +549,7 @@ namespace veldeTec.Views
                                 LineBreakMode = LineBreakMode.WordWrap
                             }, aux, row++);
 
-                            idpslo.Children.Add(_ggimpedimento2);
+                            extrasLayout.Children.Add(_ggimpedimento2);
                         }
                     }
 
@@ -557,7 +557,7 @@ namespace veldeTec.Views
                     // server left empty have their rows shrunk to height zero, so they leave no
                     // gap. This relies on objs and rows both holding four items in matching order.
                     if (extraRow) {
-                        idpslo.Children.Add(new Label
+                        extrasLayout.Children.Add(new Label
                         {
                             Text = $"",
                             Margin = new Thickness(0, 2, 0, 2),
