@@ -153,7 +153,7 @@ namespace veldeTec.Views
             // sloT1g is only a placeholder. Every case that leads to a request assigns the real
             // layout.
             StackLayout extrasLayout = sloT1g;
-            bool IsLog = false;
+            bool isLog = false;
             // extraRow both gates the request and tells Check4ExtraFromWeb to add the spacer and
             // collapse empty rows.
             bool extraRow = true;
@@ -264,7 +264,7 @@ namespace veldeTec.Views
                 // This call is not awaited. CheckExtraFromWebForTense returns before the request
                 // finishes, and labels and sections are filled in later, when the response
                 // arrives.
-                Check4ExtraFromWeb(objs, rows, appUid, mode, Version, package, extrasLayout, IsLog, extraRow);
+                Check4ExtraFromWeb(objs, rows, appUid, mode, Version, package, extrasLayout, isLog, extraRow);
             }
         }
 
@@ -288,7 +288,7 @@ namespace veldeTec.Views
         #endregion Grammar
 
         private async Task Check4ExtraFromWeb(List<Label> objs, List<RowDefinition> rows, string appUid, string mode, string Version,
-            string gplaystr, StackLayout extrasLayout, bool IsLog= true, bool extraRow=false)
+            string gplaystr, StackLayout extrasLayout, bool isLog= true, bool extraRow=false)
         {
             var gplaystrs = gplaystr.Split(' ');
             // package is built as "Lang tense -", so after splitting on spaces, index 1 is the
@@ -321,7 +321,7 @@ namespace veldeTec.Views
                     gplaystr = gplaystr + " " + append_wDe + " " + append_wCaller;
 
                     // The boolean is sent as "1" or "0" because form fields carry only strings.
-                    var IsLog2 = IsLog ? "1" : "0";
+                    var isLogValue = isLog ? "1" : "0";
                     var client = new HttpClient();
                     var values = new Dictionary<string, string>
                         {
@@ -338,7 +338,7 @@ namespace veldeTec.Views
                         {"Idiom", DeviceInfo.Idiom.ToString()}, {"Model", DeviceInfo.Model},
                         {"Manufacturer", DeviceInfo.Manufacturer},
                         {"LastUpdate", sLastUpdate}, {"gplaystr", gplaystr},
-                        {"IsLog", IsLog2}
+                        {"IsLog", isLogValue}
                         };
 
                     var content = new FormUrlEncodedContent(values);
