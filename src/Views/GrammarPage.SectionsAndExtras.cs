@@ -294,7 +294,7 @@ namespace veldeTec.Views
             // package is built as "Lang tense -", so after splitting on spaces, index 1 is the
             // tense code. For example, "it T1 -" gives "T1". The server's Name values are compared
             // against this code.
-            string tenseG1 = gplaystrs[1]; // ignore en-US
+            string tenseCode = gplaystrs[1]; // ignore en-US
 
             var current = Xamarin.Essentials.Connectivity.NetworkAccess;
             try
@@ -406,19 +406,16 @@ namespace veldeTec.Views
                     int numseq = 1;
                     foreach (ExCounter exc in exCounter)
                     {
-                        var _name = exc.Name;
-
                         // Entries for this tense with the header "LA GRAMMATICA" fill the four
                         // fixed grammar labels instead of building a note section. The continue
                         // keeps them out of the dynamic notes below.
-                        if (_name == tenseG1 && exc.Header=="LA GRAMMATICA")
+                        if (exc.Name == tenseCode && exc.Header=="LA GRAMMATICA")
                         {
-                            var cnt = exc.Block;
                             // Block "1" to "4" map to objs[0] to objs[3], in the order the switch
                             // in CheckExtraFromWebForTense added them. Any other Block value
                             // overwrites the first label and is marked with a leading "! ". If
                             // several entries share a block, the last one wins.
-                            switch (cnt)
+                            switch (exc.Block)
                             {
                                 case "1":
                                     objs[0].Text = exc.Text;
