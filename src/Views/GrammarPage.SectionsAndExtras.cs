@@ -393,7 +393,7 @@ namespace veldeTec.Views
                     // An empty lastHeader makes the first entry with a non-empty header always
                     // open a section.
                     string lastHeader = "";
-                    Grid _ggimpedimento2 = new Grid
+                    Grid notesGrid = new Grid
                     {
                         HorizontalOptions = LayoutOptions.FillAndExpand,
                         VerticalOptions = LayoutOptions.Fill,
@@ -401,9 +401,9 @@ namespace veldeTec.Views
                         Margin = new Thickness(10, 0, 10, 10),
                     };
 
-                    var aux = 0;
+                    var column = 0;
                     var row = 1;
-                    int numseq = 1;
+                    int titleNumber = 1;
                     foreach (ExCounter exc in exCounter)
                     {
                         // Entries for this tense with the header "LA GRAMMATICA" fill the four
@@ -472,39 +472,39 @@ namespace veldeTec.Views
                             });
 
                             // Row, column and numbering restart for every section, so each
-                            // section's titles count from "1.". The column index aux stays 0
+                            // section's titles count from "1.". The column index stays 0
                             // throughout, which keeps the grid single-column.
                             row = 1;
-                            aux=0;
-                            numseq = 1;
+                            column=0;
+                            titleNumber = 1;
 
                             extrasLayout.Children.Add(_llnotes);
                             // From here on, entries are added to this new grid until the header
                             // changes again. Before the first section opens, they go into the
                             // initial standalone grid.
-                            _ggimpedimento2 = _ggnotes;
+                            notesGrid = _ggnotes;
                         }
 
                         var _text = exc.Text;
                         if (!string.IsNullOrWhiteSpace(_text))
                         {
-                            Label _lNotes1 = new Label();
+                            Label titleLabel = new Label();
                             if (!string.IsNullOrWhiteSpace(exc.Title))
                             {
-                                _ggimpedimento2.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                                _lNotes1 = new Label
+                                notesGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                                titleLabel = new Label
                                 {
-                                    Text = $"{numseq}. {exc.Title}",
+                                    Text = $"{titleNumber}. {exc.Title}",
                                     Margin = new Thickness(0, 2, 0, 2),
                                     FontSize = Device.GetNamedSize(NamedSize.Default, typeof(Label)),
                                     HorizontalOptions = LayoutOptions.StartAndExpand,
                                     LineBreakMode = LineBreakMode.WordWrap
                                 };
-                                // Titles are numbered with numseq, for example "1. Title", then
+                                // Titles are numbered with titleNumber, for example "1. Title", then
                                 // "2. Title". Entries without a title take no number and leave the
                                 // count unchanged.
-                                _ggimpedimento2.Children.Add(_lNotes1, aux, row++);
-                                numseq++;
+                                notesGrid.Children.Add(titleLabel, column, row++);
+                                titleNumber++;
                             }
                             // A subtitle is used only when a title exists. A subtitle starting
                             // with "http" is not shown as text. Instead, it turns the title label
@@ -515,38 +515,38 @@ namespace veldeTec.Views
                                 var uri = exc.Subtitle;
                                 if(uri.StartsWith("http"))
                                 {
-                                    _lNotes1.Text += " ☁";
-                                    _lNotes1.GestureRecognizers.Add(new TapGestureRecognizer
+                                    titleLabel.Text += " ☁";
+                                    titleLabel.GestureRecognizers.Add(new TapGestureRecognizer
                                     {
                                         Command = new Command(() => Device.OpenUri(new Uri(uri)))
                                     });
                                 }
                                 else
                                 {
-                                    _ggimpedimento2.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                                    _ggimpedimento2.Children.Add(new Label
+                                    notesGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                                    notesGrid.Children.Add(new Label
                                     {
                                         Text = $"{exc.Subtitle}",
                                         Margin = new Thickness(0, 2, 0, 2),
                                         FontSize = Device.GetNamedSize(NamedSize.Default, typeof(Label)),
                                         HorizontalOptions = LayoutOptions.StartAndExpand,
                                         LineBreakMode = LineBreakMode.WordWrap
-                                    }, aux, row++);
+                                    }, column, row++);
                                 }
                             }
                             // Every entry with non-blank Text adds one auto-height row. Entries
                             // with blank Text add nothing at all, not even their title.
-                            _ggimpedimento2.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                            _ggimpedimento2.Children.Add(new Label
+                            notesGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                            notesGrid.Children.Add(new Label
                             {
                                 Text = $"{_text}",
                                 Margin = new Thickness(0, 2, 0, 2),
                                 FontSize = Device.GetNamedSize(NamedSize.Default, typeof(Label)),
                                 HorizontalOptions = LayoutOptions.StartAndExpand,
                                 LineBreakMode = LineBreakMode.WordWrap
-                            }, aux, row++);
+                            }, column, row++);
 
-                            extrasLayout.Children.Add(_ggimpedimento2);
+                            extrasLayout.Children.Add(notesGrid);
                         }
                     }
 
