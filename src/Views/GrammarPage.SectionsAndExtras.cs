@@ -274,15 +274,15 @@ namespace veldeTec.Views
         /// "  +  " when closed, padded with trailing spaces. For example, an opened grammar section
         /// reads "  -  LA GRAMMATICA               ".
         /// </summary>
-        protected void OnClickHeader(Label lgrammar, Grid ggrammar, string title = "GENERAL",
+        protected void OnClickHeader(Label headerLabel, Grid sectionGrid, string title = "GENERAL",
                                    ScrollView scrollView = null)
         {
             // The scroll view is toggled on its own rather than set from the grid, so it must
             // start in the same state as the grid.
             if (scrollView != null) 
                 scrollView.IsVisible = !scrollView.IsVisible;
-            ggrammar.IsVisible = !ggrammar.IsVisible;
-            lgrammar.Text = (ggrammar.IsVisible ? "  -  " : "  +  ") + title + "               ";
+            sectionGrid.IsVisible = !sectionGrid.IsVisible;
+            headerLabel.Text = (sectionGrid.IsVisible ? "  -  " : "  +  ") + title + "               ";
         }
 
         #endregion Grammar
