@@ -16,9 +16,7 @@ namespace veldeTec.Views
         /// </summary>
         private void OnCurrentPageChanged(object sender, EventArgs e)
         {
-            int pos = Children.IndexOf(this.CurrentPage);
-
-            currentPageIndex = pos;
+            currentPageIndex = Children.IndexOf(this.CurrentPage);
 
             // Debug info
             string info = String.Format("({0} / {1} / {2})", currentPageIndex, _orientation, Children[currentPageIndex].Title);

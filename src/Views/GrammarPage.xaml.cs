@@ -42,9 +42,7 @@ namespace veldeTec.Views
 
                 // IndexOf gives the position in Children, so the tense mapping below depends on
                 // the tab order declared in XAML.
-                int top = Children.IndexOf(CurrentPage);
-
-                this.currentPageIndex = top;
+                this.currentPageIndex = Children.IndexOf(CurrentPage);
 
                 string msg = String.Format("({0} / {1} / {2})", currentPageIndex, _orientation, Children[currentPageIndex].Title);
 
