@@ -179,12 +179,12 @@ namespace veldeTec.Views
             }
             else
             {
-                DateTime ldt = System.DateTime.Now;
+                DateTime now = System.DateTime.Now;
                 // Roughly half of the appearances show the full-screen ad; for example 10:17 gives
                 // 10 + 17 = 27, odd, so no ad is shown.
-                int m = ldt.Minute + ldt.Second;
+                int minutePlusSecond = now.Minute + now.Second;
 
-                if ((m % 2) == 0)
+                if ((minutePlusSecond % 2) == 0)
                 {
                     DependencyService.Get<IAdInterstitial>().ShowAd();
                 }
