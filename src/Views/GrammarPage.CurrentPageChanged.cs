@@ -26,21 +26,21 @@ namespace veldeTec.Views
                 DependencyService.Get<IMessage>().ShortAlert(info);
             }
 
-            string s = "";
+            string tense = "";
             // Indexes 1 to 8 map to lesson keys; every other index, including 0, gets an empty key
             // and is flagged as done, so it never downloads or sets up gestures.
             switch (currentPageIndex)
             {
-                case 1: s = "T1"; break;
-                case 2: s = "T2"; break;
-                case 3: s = "T3"; break;
-                case 4: s = "T4"; break;
-                case 5: s = "T5"; break;
-                case 6: s = "T6"; break;
-                case 7: s = "T7"; break;
-                case 8: s = "I1"; break;
+                case 1: tense = "T1"; break;
+                case 2: tense = "T2"; break;
+                case 3: tense = "T3"; break;
+                case 4: tense = "T4"; break;
+                case 5: tense = "T5"; break;
+                case 6: tense = "T6"; break;
+                case 7: tense = "T7"; break;
+                case 8: tense = "I1"; break;
                 default:
-                    s = "";
+                    tense = "";
                     _isWebDownload[currentPageIndex] = true;
                     break;
             }
@@ -50,9 +50,9 @@ namespace veldeTec.Views
             if (!_isWebDownload[currentPageIndex])
             {
                 // Download extra sample from Cloud
-                this.CheckExtraFromWebForTense(s);
+                this.CheckExtraFromWebForTense(tense);
                 // Set Gesture
-                this.SetupGestureRecognizers(s);
+                this.SetupGestureRecognizers(tense);
                 // Set Flag as Downloaded
                 _isWebDownload[currentPageIndex] = true;
             }
