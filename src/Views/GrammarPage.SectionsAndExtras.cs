@@ -304,7 +304,7 @@ namespace veldeTec.Views
                     var baseAddress = Preferences.Get("comrentetecivEs1_uriServer", "https://www.rentetec.example/");
                     var com = "com.rentetec.SpanishVerbsRef/";
                     var pdoFunction = "_readTableEx.php";
-                    var urlx = baseAddress + com + pdoFunction;
+                    var url = baseAddress + com + pdoFunction;
                     // If the install date or last update date was never stored, the current time
                     // is sent instead. Both are formatted as "yyyy-MM-dd HH:mm:ss", for example
                     // "2020-01-31 14:05:09".
@@ -342,7 +342,7 @@ namespace veldeTec.Views
                         };
 
                     var content = new FormUrlEncodedContent(values);
-                    var response = await client.PostAsync(urlx, content);
+                    var response = await client.PostAsync(url, content);
                     var responseString = await response.Content.ReadAsStringAsync();
 
                     // A 406 is only logged here. It then also fails the OK check below and returns
