@@ -147,7 +147,7 @@ namespace veldeTec.Views
             // The preferences key is "package_version". Line 152 replaces it with the value stored
             // under that key, or an empty string if nothing is stored.
             string appUid = AppInfo.PackageName + "_" + AppInfo.VersionString;
-            string package = "";
+            string gplaystr = "";
             string mode = "5";
             string Version = App.IsPro ? "1" : "0";
             // sloT1g is only a placeholder. Every case that leads to a request assigns the real
@@ -159,7 +159,7 @@ namespace veldeTec.Views
             bool extraRow = true;
 
             appUid = Preferences.Get(appUid, string.Empty);
-            package = App.Lang + " " + tense + " -";
+            gplaystr = App.Lang + " " + tense + " -";
 
             // Each tense selects its own section layout, four fixed labels and their four row
             // definitions. "I1" maps to the T9 controls. Any other tense sets extraRow to false,
@@ -264,7 +264,7 @@ namespace veldeTec.Views
                 // This call is not awaited. CheckExtraFromWebForTense returns before the request
                 // finishes, and labels and sections are filled in later, when the response
                 // arrives.
-                Check4ExtraFromWeb(objs, rows, appUid, mode, Version, package, extrasLayout, isLog, extraRow);
+                Check4ExtraFromWeb(objs, rows, appUid, mode, Version, gplaystr, extrasLayout, isLog, extraRow);
             }
         }
 
@@ -291,7 +291,7 @@ namespace veldeTec.Views
             string gplaystr, StackLayout extrasLayout, bool isLog= true, bool extraRow=false)
         {
             var gplaystrs = gplaystr.Split(' ');
-            // package is built as "Lang tense -", so after splitting on spaces, index 1 is the
+            // gplaystr is built as "Lang tense -", so after splitting on spaces, index 1 is the
             // tense code. For example, "it T1 -" gives "T1". The server's Name values are compared
             // against this code.
             string tenseCode = gplaystrs[1]; // ignore en-US
