@@ -140,26 +140,26 @@ namespace veldeTec.Views
         }
         #endregion Grammar
 
-        private void RunCheck4ExtraFromWeb1(string tense)
+        private void CheckExtraFromWebForTense(string tense)
         {
             List<Label> objs = new List<Label>();
             List<RowDefinition> rows = new List<RowDefinition>();
             // The preferences key is "package_version". Line 152 replaces it with the value stored
             // under that key, or an empty string if nothing is stored.
             string appUid = AppInfo.PackageName + "_" + AppInfo.VersionString;
-            string package = "";
+            string gplaystr = "";
             string mode = "5";
             string Version = App.IsPro ? "1" : "0";
             // sloT1g is only a placeholder. Every case that leads to a request assigns the real
             // layout.
-            StackLayout idpslo = sloT1g;
-            bool IsLog = false;
+            StackLayout extrasLayout = sloT1g;
+            bool isLog = false;
             // extraRow both gates the request and tells Check4ExtraFromWeb to add the spacer and
             // collapse empty rows.
             bool extraRow = true;
 
             appUid = Preferences.Get(appUid, string.Empty);
-            package = App.Lang + " " + tense + " -";
+            gplaystr = App.Lang + " " + tense + " -";
 
             // Each tense selects its own section layout, four fixed labels and their four row
             // definitions. "I1" maps to the T9 controls. Any other tense sets extraRow to false,
@@ -167,7 +167,7 @@ namespace veldeTec.Views
             switch (tense)
             {
                 case "T1":
-                    idpslo = sloT1g;
+                    extrasLayout = sloT1g;
                     objs.Add(T1lbgrammar);
                     rows.Add(T1gvR0);
                     objs.Add(T1lbgrammar1);
@@ -178,7 +178,7 @@ namespace veldeTec.Views
                     rows.Add(T1gvR3);
                     break;
                 case "T2":
-                    idpslo = sloT2g;
+                    extrasLayout = sloT2g;
                     objs.Add(T2lbgrammar);
                     rows.Add(T2gvR0);
                     objs.Add(T2lbgrammar1);
@@ -189,7 +189,7 @@ namespace veldeTec.Views
                     rows.Add(T2gvR3);
                     break;
                 case "T3":
-                    idpslo = sloT3g;
+                    extrasLayout = sloT3g;
                     objs.Add(T3lbgrammar);
                     rows.Add(T3gvR0);
                     objs.Add(T3lbgrammar1);
@@ -200,7 +200,7 @@ namespace veldeTec.Views
                     rows.Add(T3gvR3);
                     break;
                 case "T4":
-                    idpslo = sloT4g;
+                    extrasLayout = sloT4g;
                     objs.Add(T4lbgrammar);
                     rows.Add(T4gvR0);
                     objs.Add(T4lbgrammar1);
@@ -211,7 +211,7 @@ namespace veldeTec.Views
                     rows.Add(T4gvR3);
                     break;
                 case "T5":
-                    idpslo = sloT5g;
+                    extrasLayout = sloT5g;
                     objs.Add(T5lbgrammar);
                     rows.Add(T5gvR0);
                     objs.Add(T5lbgrammar1);
@@ -222,7 +222,7 @@ namespace veldeTec.Views
                     rows.Add(T5gvR3);
                     break;
                 case "T6":
-                    idpslo = sloT6g;
+                    extrasLayout = sloT6g;
                     objs.Add(T6lbgrammar);
                     rows.Add(T6gvR0);
                     objs.Add(T6lbgrammar1);
@@ -233,7 +233,7 @@ namespace veldeTec.Views
                     rows.Add(T6gvR3);
                     break;
                 case "T7":
-                    idpslo = sloT7g;
+                    extrasLayout = sloT7g;
                     objs.Add(T7lbgrammar);
                     rows.Add(T7gvR0);
                     objs.Add(T7lbgrammar1);
@@ -244,7 +244,7 @@ namespace veldeTec.Views
                     rows.Add(T7gvR3);
                     break;
                 case "I1":
-                    idpslo = sloT9g;
+                    extrasLayout = sloT9g;
                     objs.Add(T9lbgrammar);
                     rows.Add(T9gvR0);
                     objs.Add(T9lbgrammar1);
@@ -261,10 +261,10 @@ namespace veldeTec.Views
 
             if (extraRow)
             {
-                // This call is not awaited. RunCheck4ExtraFromWeb1 returns before the request
+                // This call is not awaited. CheckExtraFromWebForTense returns before the request
                 // finishes, and labels and sections are filled in later, when the response
                 // arrives.
-                Check4ExtraFromWeb(objs, rows, appUid, mode, Version, package, idpslo, IsLog, extraRow);
+                Check4ExtraFromWeb(objs, rows, appUid, mode, Version, gplaystr, extrasLayout, isLog, extraRow);
             }
         }
 
@@ -274,27 +274,27 @@ namespace veldeTec.Views
         /// "  +  " when closed, padded with trailing spaces. For example, an opened grammar section
         /// reads "  -  LA GRAMMATICA               ".
         /// </summary>
-        protected void OnClickHeader(Label lgrammar, Grid ggrammar, string title = "GENERAL",
+        protected void OnClickHeader(Label headerLabel, Grid sectionGrid, string title = "GENERAL",
                                    ScrollView scrollView = null)
         {
             // The scroll view is toggled on its own rather than set from the grid, so it must
             // start in the same state as the grid.
             if (scrollView != null) 
                 scrollView.IsVisible = !scrollView.IsVisible;
-            ggrammar.IsVisible = !ggrammar.IsVisible;
-            lgrammar.Text = (ggrammar.IsVisible ? "  -  " : "  +  ") + title + "               ";
+            sectionGrid.IsVisible = !sectionGrid.IsVisible;
+            headerLabel.Text = (sectionGrid.IsVisible ? "  -  " : "  +  ") + title + "               ";
         }
 
         #endregion Grammar
 
         private async Task Check4ExtraFromWeb(List<Label> objs, List<RowDefinition> rows, string appUid, string mode, string Version,
-            string gplaystr, StackLayout idpslo, bool IsLog= true, bool extraRow=false)
+            string gplaystr, StackLayout extrasLayout, bool isLog= true, bool extraRow=false)
         {
             var gplaystrs = gplaystr.Split(' ');
-            // package is built as "Lang tense -", so after splitting on spaces, index 1 is the
+            // gplaystr is built as "Lang tense -", so after splitting on spaces, index 1 is the
             // tense code. For example, "it T1 -" gives "T1". The server's Name values are compared
             // against this code.
-            string tenseG1 = gplaystrs[1]; // ignore en-US
+            string tenseCode = gplaystrs[1]; // ignore en-US
 
             var current = Xamarin.Essentials.Connectivity.NetworkAccess;
             try
@@ -304,7 +304,7 @@ namespace veldeTec.Views
                     var baseAddress = Preferences.Get("comrentetecivEs1_uriServer", "https://www.rentetec.example/");
                     var com = "com.rentetec.SpanishVerbsRef/";
                     var pdoFunction = "_readTableEx.php";
-                    var urlx = baseAddress + com + pdoFunction;
+                    var url = baseAddress + com + pdoFunction;
                     // If the install date or last update date was never stored, the current time
                     // is sent instead. Both are formatted as "yyyy-MM-dd HH:mm:ss", for example
                     // "2020-01-31 14:05:09".
@@ -321,7 +321,7 @@ namespace veldeTec.Views
                     gplaystr = gplaystr + " " + append_wDe + " " + append_wCaller;
 
                     // The boolean is sent as "1" or "0" because form fields carry only strings.
-                    var IsLog2 = IsLog ? "1" : "0";
+                    var isLogValue = isLog ? "1" : "0";
                     var client = new HttpClient();
                     var values = new Dictionary<string, string>
                         {
@@ -338,11 +338,11 @@ namespace veldeTec.Views
                         {"Idiom", DeviceInfo.Idiom.ToString()}, {"Model", DeviceInfo.Model},
                         {"Manufacturer", DeviceInfo.Manufacturer},
                         {"LastUpdate", sLastUpdate}, {"gplaystr", gplaystr},
-                        {"IsLog", IsLog2}
+                        {"IsLog", isLogValue}
                         };
 
                     var content = new FormUrlEncodedContent(values);
-                    var response = await client.PostAsync(urlx, content);
+                    var response = await client.PostAsync(url, content);
                     var responseString = await response.Content.ReadAsStringAsync();
 
                     // A 406 is only logged here. It then also fails the OK check below and returns
@@ -393,7 +393,7 @@ namespace veldeTec.Views
                     // An empty lastHeader makes the first entry with a non-empty header always
                     // open a section.
                     string lastHeader = "";
-                    Grid _ggimpedimento2 = new Grid
+                    Grid notesGrid = new Grid
                     {
                         HorizontalOptions = LayoutOptions.FillAndExpand,
                         VerticalOptions = LayoutOptions.Fill,
@@ -401,24 +401,21 @@ namespace veldeTec.Views
                         Margin = new Thickness(10, 0, 10, 10),
                     };
 
-                    var aux = 0;
+                    var column = 0;
                     var row = 1;
-                    int numseq = 1;
+                    int titleNumber = 1;
                     foreach (ExCounter exc in exCounter)
                     {
-                        var _name = exc.Name;
-
                         // Entries for this tense with the header "LA GRAMMATICA" fill the four
                         // fixed grammar labels instead of building a note section. The continue
                         // keeps them out of the dynamic notes below.
-                        if (_name == tenseG1 && exc.Header=="LA GRAMMATICA")
+                        if (exc.Name == tenseCode && exc.Header=="LA GRAMMATICA")
                         {
-                            var cnt = exc.Block;
                             // Block "1" to "4" map to objs[0] to objs[3], in the order the switch
-                            // in RunCheck4ExtraFromWeb1 added them. Any other Block value
+                            // in CheckExtraFromWebForTense added them. Any other Block value
                             // overwrites the first label and is marked with a leading "! ". If
                             // several entries share a block, the last one wins.
-                            switch (cnt)
+                            switch (exc.Block)
                             {
                                 case "1":
                                     objs[0].Text = exc.Text;
@@ -475,39 +472,39 @@ namespace veldeTec.Views
                             });
 
                             // Row, column and numbering restart for every section, so each
-                            // section's titles count from "1.". The column index aux stays 0
+                            // section's titles count from "1.". The column index stays 0
                             // throughout, which keeps the grid single-column.
                             row = 1;
-                            aux=0;
-                            numseq = 1;
+                            column=0;
+                            titleNumber = 1;
 
-                            idpslo.Children.Add(_llnotes);
+                            extrasLayout.Children.Add(_llnotes);
                             // From here on, entries are added to this new grid until the header
                             // changes again. Before the first section opens, they go into the
                             // initial standalone grid.
-                            _ggimpedimento2 = _ggnotes;
+                            notesGrid = _ggnotes;
                         }
 
                         var _text = exc.Text;
                         if (!string.IsNullOrWhiteSpace(_text))
                         {
-                            Label _lNotes1 = new Label();
+                            Label titleLabel = new Label();
                             if (!string.IsNullOrWhiteSpace(exc.Title))
                             {
-                                _ggimpedimento2.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                                _lNotes1 = new Label
+                                notesGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                                titleLabel = new Label
                                 {
-                                    Text = $"{numseq}. {exc.Title}",
+                                    Text = $"{titleNumber}. {exc.Title}",
                                     Margin = new Thickness(0, 2, 0, 2),
                                     FontSize = Device.GetNamedSize(NamedSize.Default, typeof(Label)),
                                     HorizontalOptions = LayoutOptions.StartAndExpand,
                                     LineBreakMode = LineBreakMode.WordWrap
                                 };
-                                // Titles are numbered with numseq, for example "1. Title", then
+                                // Titles are numbered with titleNumber, for example "1. Title", then
                                 // "2. Title". Entries without a title take no number and leave the
                                 // count unchanged.
-                                _ggimpedimento2.Children.Add(_lNotes1, aux, row++);
-                                numseq++;
+                                notesGrid.Children.Add(titleLabel, column, row++);
+                                titleNumber++;
                             }
                             // A subtitle is used only when a title exists. A subtitle starting
                             // with "http" is not shown as text. Instead, it turns the title label
@@ -518,38 +515,38 @@ namespace veldeTec.Views
                                 var uri = exc.Subtitle;
                                 if(uri.StartsWith("http"))
                                 {
-                                    _lNotes1.Text += " ☁";
-                                    _lNotes1.GestureRecognizers.Add(new TapGestureRecognizer
+                                    titleLabel.Text += " ☁";
+                                    titleLabel.GestureRecognizers.Add(new TapGestureRecognizer
                                     {
                                         Command = new Command(() => Device.OpenUri(new Uri(uri)))
                                     });
                                 }
                                 else
                                 {
-                                    _ggimpedimento2.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                                    _ggimpedimento2.Children.Add(new Label
+                                    notesGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                                    notesGrid.Children.Add(new Label
                                     {
                                         Text = $"{exc.Subtitle}",
                                         Margin = new Thickness(0, 2, 0, 2),
                                         FontSize = Device.GetNamedSize(NamedSize.Default, typeof(Label)),
                                         HorizontalOptions = LayoutOptions.StartAndExpand,
                                         LineBreakMode = LineBreakMode.WordWrap
-                                    }, aux, row++);
+                                    }, column, row++);
                                 }
                             }
                             // Every entry with non-blank Text adds one auto-height row. Entries
                             // with blank Text add nothing at all, not even their title.
-                            _ggimpedimento2.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                            _ggimpedimento2.Children.Add(new Label
+                            notesGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                            notesGrid.Children.Add(new Label
                             {
                                 Text = $"{_text}",
                                 Margin = new Thickness(0, 2, 0, 2),
                                 FontSize = Device.GetNamedSize(NamedSize.Default, typeof(Label)),
                                 HorizontalOptions = LayoutOptions.StartAndExpand,
                                 LineBreakMode = LineBreakMode.WordWrap
-                            }, aux, row++);
+                            }, column, row++);
 
-                            idpslo.Children.Add(_ggimpedimento2);
+                            extrasLayout.Children.Add(notesGrid);
                         }
                     }
 
@@ -557,7 +554,7 @@ namespace veldeTec.Views
                     // server left empty have their rows shrunk to height zero, so they leave no
                     // gap. This relies on objs and rows both holding four items in matching order.
                     if (extraRow) {
-                        idpslo.Children.Add(new Label
+                        extrasLayout.Children.Add(new Label
                         {
                             Text = $"",
                             Margin = new Thickness(0, 2, 0, 2),

@@ -42,9 +42,7 @@ namespace veldeTec.Views
 
                 // IndexOf gives the position in Children, so the tense mapping below depends on
                 // the tab order declared in XAML.
-                int top = Children.IndexOf(CurrentPage);
-
-                this.currentPageIndex = top;
+                this.currentPageIndex = Children.IndexOf(CurrentPage);
 
                 string msg = String.Format("({0} / {1} / {2})", currentPageIndex, _orientation, Children[currentPageIndex].Title);
 
@@ -93,7 +91,7 @@ namespace veldeTec.Views
 
                 if (!_isWebDownload[currentPageIndex])
                 {
-                    RunCheck4ExtraFromWeb1(tense);
+                    CheckExtraFromWebForTense(tense);
 
                     SetupGestureRecognizers(tense);
 
@@ -181,12 +179,12 @@ namespace veldeTec.Views
             }
             else
             {
-                DateTime ldt = System.DateTime.Now;
+                DateTime now = System.DateTime.Now;
                 // Roughly half of the appearances show the full-screen ad; for example 10:17 gives
                 // 10 + 17 = 27, odd, so no ad is shown.
-                int m = ldt.Minute + ldt.Second;
+                int minutePlusSecond = now.Minute + now.Second;
 
-                if ((m % 2) == 0)
+                if ((minutePlusSecond % 2) == 0)
                 {
                     DependencyService.Get<IAdInterstitial>().ShowAd();
                 }
