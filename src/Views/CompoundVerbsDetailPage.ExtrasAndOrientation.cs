@@ -30,17 +30,17 @@ namespace veldeTec.Views
                     DateTime comrentetecivEsDBStamp = Xamarin.Essentials.Preferences.Get("comrentetecivEs1InitDbDate", DateTime.Now);
                     string comrentetecivEsDBStamp_str = string.Format("{0:yyyy-MM-dd HH:mm:ss}", comrentetecivEsDBStamp);
 
-                    DateTime LastUpdate3 = Xamarin.Essentials.Preferences.Get("comrentetecivEs1UpdateLastDate", DateTime.Now);
-                    string LastUpdate3_str = string.Format("{0:yyyy-MM-dd HH:mm:ss}", LastUpdate3);
+                    DateTime lastUpdate = Xamarin.Essentials.Preferences.Get("comrentetecivEs1UpdateLastDate", DateTime.Now);
+                    string lastUpdateText = string.Format("{0:yyyy-MM-dd HH:mm:ss}", lastUpdate);
 
                     // Append to dataString info if unlocked D or not
                     string _readTable3Format = Xamarin.Essentials.Preferences.Get("comrentetecivEs1_IsUnlockDictDe", false) ? "de" : "";
 
                     // Append Tap Selected at the end of the dataString
-                    string _onConfRowIdx = App.pageCallerSearch;
+                    string callerSearch = App.pageCallerSearch;
                     // The three parts are joined with single spaces, so an empty unlock flag or
                     // caller value still leaves its separator, e.g. "abc  x".
-                    gplaystr = gplaystr + " " + _readTable3Format + " " + _onConfRowIdx;
+                    gplaystr = gplaystr + " " + _readTable3Format + " " + callerSearch;
 
 
                     HttpClient client = new HttpClient();
@@ -67,7 +67,7 @@ namespace veldeTec.Views
                             { "Idiom", DeviceInfo.Idiom.ToString() },
                             { "Model", DeviceInfo.Model },
                             { "Manufacturer", DeviceInfo.Manufacturer },
-                            {"LastUpdate", LastUpdate3_str},
+                            {"LastUpdate", lastUpdateText},
                             {"gplaystr",   gplaystr},
                     };
                     var content = new FormUrlEncodedContent(postData);
@@ -95,32 +95,32 @@ namespace veldeTec.Views
                     }
 
 
-                    var sqlCounters = JsonConvert.DeserializeObject<List<ExCounter>>(result);
+                    var fetchedEntries = JsonConvert.DeserializeObject<List<ExCounter>>(result);
 
                     // Each parsed item is copied field by field into a new ExCounter and appended
                     // to exCounter, so entries from earlier calls on the same page stay in the
                     // list and are rendered again below.
-                    foreach (ExCounter item in sqlCounters)
+                    foreach (ExCounter item in fetchedEntries)
                     {
-                        ExCounter xcex4 = new ExCounter();
-                        xcex4.id = item.id;
-                        xcex4.Lang = item.Lang;
-                        xcex4.Name = item.Name;
-                        xcex4.Inf = item.Inf;
-                        xcex4.Header = item.Header;
-                        xcex4.Title = item.Title;
-                        xcex4.Subtitle = item.Subtitle;
-                        xcex4.Text = item.Text;
-                        xcex4.Block = item.Block;
-                        xcex4.Textlen = item.Textlen;
+                        ExCounter entry = new ExCounter();
+                        entry.id = item.id;
+                        entry.Lang = item.Lang;
+                        entry.Name = item.Name;
+                        entry.Inf = item.Inf;
+                        entry.Header = item.Header;
+                        entry.Title = item.Title;
+                        entry.Subtitle = item.Subtitle;
+                        entry.Text = item.Text;
+                        entry.Block = item.Block;
+                        entry.Textlen = item.Textlen;
 
-                        exCounter.Add(xcex4);
+                        exCounter.Add(entry);
                     }
 
                     // This logs the request content object, not the response text held in result.
                     Console.Out.WriteLine("Response Body: \r\n {0}", content);
 
-                    string marker_ = "";
+                    string currentHeader = "";
                     Grid ggnotes = new Grid();
                     int row = 0;
                     int col = 0;
@@ -158,9 +158,9 @@ namespace veldeTec.Views
 
                         // TG items are skipped both here and below, so they neither open a section
                         // nor add a note line.
-                        if (marker_ != exc.Header && exc.Name != "TG")
+                        if (currentHeader != exc.Header && exc.Name != "TG")
                         {
-                            marker_ = exc.Header;
+                            currentHeader = exc.Header;
 
                             Label _llnotes = new Label
                             {
@@ -279,9 +279,9 @@ namespace veldeTec.Views
         {
             base.OnSizeAllocated(width, height);
 
-            string womsg = width > height ? "Landscape" : "Portrait";
+            string sizeMessage = width > height ? "Landscape" : "Portrait";
 
-            womsg = "OnSizeAllocated() " + womsg;
+            sizeMessage = "OnSizeAllocated() " + sizeMessage;
 
             // _width and _height record the last size seen, so the alert and orientation update
             // run only when the size really changes; the layout is reapplied on every call.
@@ -290,7 +290,7 @@ namespace veldeTec.Views
                 _width = width;
                 _height = height;
 
-                if (App.IsAssert) DependencyService.Get<IMessage>().ShortAlert(womsg);
+                if (App.IsAssert) DependencyService.Get<IMessage>().ShortAlert(sizeMessage);
 
 
                 // A square size counts as Portrait.
@@ -317,13 +317,13 @@ namespace veldeTec.Views
                 case "Portrait":
                     newOrientation = StackOrientation.Vertical;
                     idlblSubTitle.IsVisible = true;
-                    // IndexOf returns -1 when there is no '+', which gives 1 here, so _cat is
+                    // IndexOf returns -1 when there is no '+', which gives 1 here, so textStart is
                     // never -1 and that part of the test below is always true.
-                    int _cat = viewModel.SubTitle.IndexOf('+') + 2;
+                    int textStart = viewModel.SubTitle.IndexOf('+') + 2;
                     viewModel.Title = viewModel.GInf1;
 
                     // The subtitle is rewritten only while _isInitOrientation is false.
-                    if (_cat != -1 && !_isInitOrientation)
+                    if (textStart != -1 && !_isInitOrientation)
                     {
                         _isInitOrientation = false;
 
