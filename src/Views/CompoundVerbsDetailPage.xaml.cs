@@ -150,10 +150,10 @@ namespace veldeTec.Views
 			return;
 		}
 
-		DateTime td = DateTime.Now;
+		DateTime now = DateTime.Now;
 		// Shows an interstitial on roughly one appearance in three, for example at 10:14:07, where
 		// 14 + 7 = 21 is divisible by 3.
-		if ((td.Minute + td.Second) % 3 == 0) { DependencyService.Get<IAdInterstitial>().ShowAd(); }
+		if ((now.Minute + now.Second) % 3 == 0) { DependencyService.Get<IAdInterstitial>().ShowAd(); }
 	}
 
 	async void Save_Clicked(object sender, EventArgs e)
@@ -166,9 +166,9 @@ namespace veldeTec.Views
 
 		// The lookup decides the toggle direction: no match adds a favourite, and any match
 		// removes all matching rows.
-		var iteM      = await ShowQryResults_Favourites(item.Inf, item.Name, "1");
+		var matches      = await ShowQryResults_Favourites(item.Inf, item.Name, "1");
 		string msg = "";
-		if (iteM.Count == 0)
+		if (matches.Count == 0)
 		{
 			TagFav.Text = "\u2764"; msg = "Tagged as favourite";
 			LogFavourite(item.Inf, item.Name);
@@ -176,7 +176,7 @@ namespace veldeTec.Views
 		else
 		{
 			TagFav.Text = "\u2661"; msg = "Untagged as favourite";
-			foreach (var it in iteM) { await App.serviceItems.DeleteItem(it); }
+			foreach (var it in matches) { await App.serviceItems.DeleteItem(it); }
 		}
 		DependencyService.Get<IMessage>().ShortAlert(msg);
 	}
@@ -232,8 +232,8 @@ namespace veldeTec.Views
 			// Deletes every row of the oldest infinitive and tense pair, including duplicates, not
 			// just the one row read above.
 			mQry = "SELECT * FROM Item WHERE  Inf = '" + EscapeSql(itemInf2Del) + "' AND  Name = '" + EscapeSql(itemName2Del) + "' AND  Type = '" + marker + "'";
-			var iteM = await App.serviceItems.GetQryResult(mQry);
-			foreach (var it in iteM) { await App.serviceItems.DeleteItem(it); }
+			var matches = await App.serviceItems.GetQryResult(mQry);
+			foreach (var it in matches) { await App.serviceItems.DeleteItem(it); }
 			if (App.IsAssert)
 			{
 				string dBugs = "FAV removed items based on LIFO: '" + itemInf2Del + "' (" + itemName2Del + ") Last on: " + itemLastAccess2Del.ToString() + " (" + items.Count.ToString() + " > " + (Preferences.Get("comrentetecivEs1HistFav", App.IsPro ? App.favP : App.favB)).ToString() + ")";
@@ -291,7 +291,7 @@ namespace veldeTec.Views
 	private async void CopyShare_Clicked(object sender, EventArgs e)
 	{
 		string msg    = "";
-		ToolbarItem d = (ToolbarItem)sender;
+		ToolbarItem toolbarItem = (ToolbarItem)sender;
 
 		string p1 = viewModel.p1to6[0] + "\n";
 		string p2 = viewModel.p1to6[1] + "\n";
@@ -300,8 +300,8 @@ namespace veldeTec.Views
 		string p5 = viewModel.p1to6[4] + "\n";
 		string p6 = viewModel.p1to6[5] + "\n";
 
-		string GG = "\nGERUNDIO\n" + viewModel.GGerundio   + "\n";
-		string GP = "\nPARTICIPIO\n" + viewModel.GParticipio + "\n";
+		string gerundSection = "\nGERUNDIO\n" + viewModel.GGerundio   + "\n";
+		string participleSection = "\nPARTICIPIO\n" + viewModel.GParticipio + "\n";
 
 		// Non-finite forms share only the first line; the other persons are cleared.
 		if (viewModel.Item.Name == "GERUNDIO" || viewModel.Item.Name == "PARTICIPIO")
@@ -310,15 +310,15 @@ namespace veldeTec.Views
 		}
 		// Avoids repeating the gerund or participle when it is the form being shared; the
 		// participle case keeps a newline so the text still ends with one.
-		if (viewModel.Item.Name == "GERUNDIO") { GG = ""; }
-		if (viewModel.Item.Name == "PARTICIPIO") { GP = "\n"; }
+		if (viewModel.Item.Name == "GERUNDIO") { gerundSection = ""; }
+		if (viewModel.Item.Name == "PARTICIPIO") { participleSection = "\n"; }
 
 		string subject  = "http://www.rentetec.com\n" + AppInfo.Name + " " + AppInfo.VersionString + "\n";
-		string message  = subject + "\nINFINITIVO\n" + viewModel.Item.Inf + "\n\n" + viewModel.Item.Name + "\n" + p1 + p2 + p3 + p4 + p5 + p6 + GG + GP;
+		string message  = subject + "\nINFINITIVO\n" + viewModel.Item.Inf + "\n\n" + viewModel.Item.Name + "\n" + p1 + p2 + p3 + p4 + p5 + p6 + gerundSection + participleSection;
 
 		// The action is chosen by the toolbar item's Text, so renaming an item in XAML silently
 		// disables its action and shows an empty alert.
-		switch (d.Text)
+		switch (toolbarItem.Text)
 		{
 			case ("Copy to clipboard"): msg = "Copied to clipboard"; await Clipboard.SetTextAsync(message); break;
 			case ("Share")            : msg = "Ready to share";      await Share.RequestAsync(message);     break;
@@ -326,17 +326,17 @@ namespace veldeTec.Views
 				msg = "Ready to email";
 				try
 				{
-					List<string> recepient  = new List<string>();
+					List<string> recipients  = new List<string>();
 					// Adds an empty recipient so the mail composer opens with the To field left
 					// for the user.
-					recepient.Add("");
-					var message0 = new EmailMessage
+					recipients.Add("");
+					var emailMessage = new EmailMessage
 					{
 						Subject = subject + " " + viewModel.Item.Inf,
 						Body    = message,
-						To      = recepient
+						To      = recipients
 					};
-					await Email.ComposeAsync(message0);
+					await Email.ComposeAsync(emailMessage);
 				}
 				catch (FeatureNotSupportedException fnsEx) { msg = fnsEx.ToString() + " - Email is not supported on this device"; }
 				catch (Exception ex) { msg = ex.ToString() + " - Unknown error: Email failed."; }
