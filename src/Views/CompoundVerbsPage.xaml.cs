@@ -68,7 +68,7 @@ namespace veldeTec.Views
 
             // The auxiliary code comes from P5 of the last PARTICIPIO row of this verb; the prefix
             // search also finds other verbs. It stays "0" when there is none.
-            List<Counter> qryResult2 = await ShowQryResults1(item.Inf, "0", "PARTICIPIO");
+            List<Counter> qryResult2 = await ShowQryResults_ByPrefix(item.Inf, "0", "PARTICIPIO");
             string aux = "0";
             foreach (var itm in qryResult2)
             {
@@ -108,10 +108,10 @@ namespace veldeTec.Views
             }
             else
             {
-                DateTime MyTime = DateTime.Now;
+                DateTime now = DateTime.Now;
                 // The sum of minute and second is even about half the time, so the interstitial
                 // shows on roughly every other appearance.
-                if ((MyTime.Minute + MyTime.Second) % 2 == 0)
+                if ((now.Minute + now.Second) % 2 == 0)
                     DependencyService.Get<IAdInterstitial>().ShowAd();
             }
             // Loads only when the list is empty, so returning from the detail page keeps the
@@ -188,34 +188,34 @@ namespace veldeTec.Views
                 // "fatto".
                 int k = mstr.IndexOf(' ');
                 string auxh = "";
-                string tiempo = "";
+                string typedTense = "";
                 if (k!=-1)
                 {
                     auxh = mstr.Substring(0,k).Trim();
                     mstr = mstr.Substring(k).Trim();
 
                     // Later matches overwrite earlier ones because Contains tests substrings, so
-                    // the last table that matches sets tiempo. "abbiamo" and "siamo" appear in
+                    // the last table that matches sets typedTense. "abbiamo" and "siamo" appear in
                     // both T1 and T6, "aveste" and "foste" in both T3 and T7, so each row below
                     // keeps the label of its own tense.
-                    if (T1.Any(auxh.Contains)) tiempo = "IND. PASSATO PROSSIMO";
+                    if (T1.Any(auxh.Contains)) typedTense = "IND. PASSATO PROSSIMO";
 
-                    if (T2.Any(auxh.Contains)) tiempo = "IND. TRAPASSATO PROSSIMO";
+                    if (T2.Any(auxh.Contains)) typedTense = "IND. TRAPASSATO PROSSIMO";
 
-                    if (T3.Any(auxh.Contains)) tiempo = "IND. TRAPASSATO REMOTO";
+                    if (T3.Any(auxh.Contains)) typedTense = "IND. TRAPASSATO REMOTO";
 
-                    if (T4.Any(auxh.Contains)) tiempo = "IND. FUTURO ANTERIORE";
+                    if (T4.Any(auxh.Contains)) typedTense = "IND. FUTURO ANTERIORE";
 
-                    if (T5.Any(auxh.Contains)) tiempo = "IND. CONDIZIONALE PASSATO";
+                    if (T5.Any(auxh.Contains)) typedTense = "IND. CONDIZIONALE PASSATO";
 
-                    if (T6.Any(auxh.Contains)) tiempo = "CONG. PASSATO";
+                    if (T6.Any(auxh.Contains)) typedTense = "CONG. PASSATO";
 
-                    if (T7.Any(auxh.Contains)) tiempo = "CONG. TRAPASSATO";
+                    if (T7.Any(auxh.Contains)) typedTense = "CONG. TRAPASSATO";
                 }
 
                 ItemsListView.BeginRefresh();
 
-                var qryResult = await ShowQryResults1(mstr, "0","PARTICIPIO");
+                var qryResult = await ShowQryResults_ByPrefix(mstr, "0","PARTICIPIO");
 
 
                 if (qryResult.Count != 0)
@@ -229,19 +229,19 @@ namespace veldeTec.Views
 
                     bool IsSearchRegVerbForms = Preferences.Get("comrentetecivEs1_IsSearchRegVerbForms", false);
 
-                    int hiti = 0;
+                    int regularHits = 0;
                     string _Type = "";
-                    int _idx = 0;
+                    int addedRows = 0;
 
                     bool T1abbiamo = false;
                     bool T1siamo = false;
 
-                    string werben = "avere";
+                    string auxiliary = "avere";
                         // Both auxiliary conjugations are fetched once per keystroke and reused
                         // for every matching participle. Each one yields one row per tense, with
                         // its six persons in P1..P6.
-                        List<Counter> qryResult5 = await ShowQryResults1("avere", "0");
-                        List<Counter> qryResult6 = await ShowQryResults1("essere", "0");
+                        List<Counter> qryResult5 = await ShowQryResults_ByPrefix("avere", "0");
+                        List<Counter> qryResult6 = await ShowQryResults_ByPrefix("essere", "0");
 
                     // A later keystroke's search has replaced this one, so its rows are not shown.
                     if (SearchContent.Text != e.NewTextValue) { ItemsListView.EndRefresh(); return; }
@@ -273,12 +273,12 @@ namespace veldeTec.Views
                                     break;
                             }
 
-                        if (iw == 1) werben = "avere"; 
-                        if (iw == 2) werben = "essere";
+                        if (iw == 1) auxiliary = "avere"; 
+                        if (iw == 2) auxiliary = "essere";
 
                         _Type = "";
                         List<Counter> v1 = qryResult5;
-                        if (werben.Equals("essere")) {
+                        if (auxiliary.Equals("essere")) {
                             v1 = qryResult6;
                         }
                             foreach (var it1 in v1)
@@ -357,7 +357,7 @@ namespace veldeTec.Views
                             m.Name = _Type;
                             string add = "";
                             string and = "";
-                            if (werben.Equals("avere")) { add = and = it.P1; }
+                            if (auxiliary.Equals("avere")) { add = and = it.P1; }
                             else { add = it.P1 + "/a"; and = it.P1.Substring(0,it.P1.Length-1) + "i/e"; }
                             
                             m.P1 = it1.P1 + " " + add;
@@ -366,13 +366,12 @@ namespace veldeTec.Views
                             m.P4 = it1.P4 + " " + and;
                             m.P5 = it1.P5 + " " + and;
                             m.P6 = it1.P6 + " " + and;
-                            var aa = m.P5;
-                            m.Type = m.P1 + ", " + m.P2 + ", " + m.P3 + ", " + m.P4 + ", " + aa + ", " + m.P6;
+                            m.Type = m.P1 + ", " + m.P2 + ", " + m.P3 + ", " + m.P4 + ", " + m.P5 + ", " + m.P6;
 
                             if (App.IsAssert) m.Type = " v" + it.Version + " " + m.Type;
 
 
-                            if (tiempo == "")
+                            if (typedTense == "")
                             {
                                 viewModel.Items.Add(m);
                             }
@@ -390,18 +389,18 @@ namespace veldeTec.Views
                                     // label.
                                     if ((auxh.Equals("abbiamo") & T1abbiamo) || (auxh.Equals("siamo") & T1siamo)) m.Name = "IND. PASSATO PROSSIMO";
                                     viewModel.Items.Add(m);
-                                    _idx++;
+                                    addedRows++;
                                 }
                             }
 
                         }
-                        // hiti counts regular verbs when regular forms are excluded, so rrr below
+                        // regularHits counts regular verbs when regular forms are excluded, so remainingHits below
                         // is the number of remaining hits.
                         if (it.IsIrreg == 0)
                             {
                                 iRegVerb++;
                                 if (!IsSearchRegVerbForms)
-                                    hiti++;
+                                    regularHits++;
                                 else
                                     it.Type = "*" + it.Type;
                             }                        
@@ -409,17 +408,17 @@ namespace veldeTec.Views
                     }
                     ItemsListView.ItemsSource = viewModel.Items;
 
-                    int rrr = (qryResult.Count - hiti);
+                    int remainingHits = (qryResult.Count - regularHits);
 
-                    Debug.WriteLine("_idx/rr: " + _idx + " " + rrr);
+                    Debug.WriteLine("_idx/rr: " + addedRows + " " + remainingHits);
 
                     lbl.Text = "";
                     if (App.IsPro)
                     {
-                        if (rrr != 0)
+                        if (remainingHits != 0)
                         {
                             lbl.Text = "";
-                            if (App.IsAssert) lbl.Text = "Hits: " + rrr + "/" + qryResult.Count + "  R: " + iRegVerb + "  I: " + iIrregVerb;
+                            if (App.IsAssert) lbl.Text = "Hits: " + remainingHits + "/" + qryResult.Count + "  R: " + iRegVerb + "  I: " + iIrregVerb;
 
                         }
 
@@ -427,7 +426,7 @@ namespace veldeTec.Views
                     else
                     {
 
-                        if (App.IsAssert) lbl.Text += "Hits: " + rrr + "/" + qryResult.Count + "  R: " + iRegVerb + "  I: " + iIrregVerb;
+                        if (App.IsAssert) lbl.Text += "Hits: " + remainingHits + "/" + qryResult.Count + "  R: " + iRegVerb + "  I: " + iIrregVerb;
                     }
                 }
                 else
@@ -563,7 +562,7 @@ namespace veldeTec.Views
         /// too. Infinitives written in parentheses are excluded. Free users only see Version 0
         /// rows.
         /// </summary>
-        async Task<List<Counter>> ShowQryResults1(string searchText, string marker, string name = "")
+        async Task<List<Counter>> ShowQryResults_ByPrefix(string searchText, string marker, string name = "")
         {
             string qrystr;
 
