@@ -71,14 +71,14 @@ namespace veldeTec.Views
             // throws.
             if (lbGGerundio.Text[0] == '!')
             {
-                var inf = lbGGerundio.Text.Substring(1);
+                var text = lbGGerundio.Text.Substring(1);
                 lbGGerundio.FormattedText = new FormattedString
                 {
                     Spans =
                     {
                         new Span
                         {
-                            Text = inf,
+                            Text = text,
                             FontSize = 16,
                             FontAttributes = FontAttributes.Italic,
                             ForegroundColor = Color.Blue
@@ -89,14 +89,14 @@ namespace veldeTec.Views
             // Same '!' marker rule as the gerund. The participle text must also be non-empty.
             if (lbGParticipio.Text[0] == '!')
             {
-                var inf = lbGParticipio.Text.Substring(1);
+                var text = lbGParticipio.Text.Substring(1);
                 lbGParticipio.FormattedText = new FormattedString
                 {
                     Spans =
                     {
                         new Span
                         {
-                            Text = inf,
+                            Text = text,
                             FontSize = 16,
                             FontAttributes = FontAttributes.Italic,
                             ForegroundColor = Color.Blue
@@ -216,11 +216,11 @@ namespace veldeTec.Views
                 ldict.Text = gdict.IsVisible ? "  -  IL SIGNIFICATO" : "  +  IL SIGNIFICATO";
             }
 
-            int auxC = 0;
-            int auxR = 0;
+            int column = 0;
+            int row = 0;
             // Unlocked dictionary languages are collected in a fixed ES, FR, DE, PT order. Entry k
             // of mDict is labelled with dl[k], so mDict must hold no more entries than there are
-            // unlocked languages. Otherwise dl[auxR] is out of range.
+            // unlocked languages. Otherwise dl[row] is out of range.
             var dl = new List<string>();
             if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
             {
@@ -238,19 +238,19 @@ namespace veldeTec.Views
             {
                 dl.Add("PT");
             }
-            var p = new string[] { "-" };
+            var separator = new string[] { "-" };
             // Hyphens are removed from the infinitive, for example "a-ma-re" becomes "amare".
-            mInf = string.Join("", lbGInf.Text.Split(p, StringSplitOptions.None));
-            foreach (var i in viewModel.mDict)
+            mInf = string.Join("", lbGInf.Text.Split(separator, StringSplitOptions.None));
+            foreach (var meaning in viewModel.mDict)
             {
-                var mD = dl[auxR] + " - " + i;
+                var meaningText = dl[row] + " - " + meaning;
                 gdict.RowDefinitions.Add(new RowDefinition
                 {
                     Height = new GridLength(1, GridUnitType.Star)
                 });
                 var lb = new Label
                 {
-                    Text = mD,
+                    Text = meaningText,
                     Margin = new Thickness(0, 2, 0, 2),
                     FontSize = 14,
                     HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -258,13 +258,13 @@ namespace veldeTec.Views
                 };
                 // An empty meaning is shown as "LANG - ... ☁", marking it as content still to come
                 // online.
-                if (string.IsNullOrEmpty(i))
+                if (string.IsNullOrEmpty(meaning))
                 {
                     lb.Text += "... ☁";
                 }
                 // Each label's tap handler is chosen by its language code. A code outside these
                 // four gets no handler.
-                switch (dl[auxR])
+                switch (dl[row])
                 {
                     case "DE":
                         lb.GestureRecognizers.Add(new TapGestureRecognizer
@@ -294,7 +294,7 @@ namespace veldeTec.Views
                 // Meanings always go in column 0. The pre-increment puts the first one in row 1,
                 // leaving row 0 for what is already in the grid, and also advances the index into
                 // dl.
-                gdict.Children.Add(lb, auxC, ++auxR);
+                gdict.Children.Add(lb, column, ++row);
             }
 
             var tnn = "";
@@ -376,8 +376,8 @@ namespace veldeTec.Views
             {
                 // An interstitial is shown only when minute plus second is divisible by 3. For
                 // example, 10:20 gives 30, so the ad is shown, while 10:21 gives 31, so it is not.
-                DateTime fecha = DateTime.Now;
-                if ((fecha.Minute + fecha.Second) % 3 == 0)
+                DateTime now = DateTime.Now;
+                if ((now.Minute + now.Second) % 3 == 0)
                 {
                     DependencyService.Get<Services.IAdInterstitial>().ShowAd();
                 }
