@@ -304,7 +304,7 @@ namespace veldeTec.Views
             string[] words = gplaystr.Split( ' ' );
             // gplaystr must contain at least two space-separated words. The second one is the
             // tense used to pick the grammar blocks.
-            string tenseG1 = words[1];
+            string tenseCode = words[1];
 
   		//Make ckeck only if connected with network
   		var current = Connectivity.NetworkAccess;
@@ -323,7 +323,7 @@ namespace veldeTec.Views
             string LastUpdate = string.Format("{0:yyyy-MM-dd HH:mm:ss}", dt_LastUpdate);
             string isUnlockDe = Preferences.Get("comrentetecivEs1_IsUnlockDictDe",false) ? "de" : "";
             string rcnt = App.pageCallerSearch;
-            // Appended after tenseG1 was read, so these extra words do not change the tense match.
+            // Appended after tenseCode was read, so these extra words do not change the tense match.
             gplaystr = gplaystr + " " + isUnlockDe + " " + rcnt; 
 
 			var httpClient = new HttpClient();
@@ -392,7 +392,7 @@ namespace veldeTec.Views
 				foreach (ExCounter exc in exCounter) {
 					// Grammar rows fill the four fixed labels by Block and get no section of their
 					// own. An unknown Block overwrites the first label with a "! " prefix.
-					if (exc.Name == tenseG1 && exc.Header == "LA GRAMMATICA") {
+					if (exc.Name == tenseCode && exc.Header == "LA GRAMMATICA") {
 						switch (exc.Block) {
 							case "1":
 								lbgrammar.Text = exc.Text;
@@ -427,15 +427,15 @@ namespace veldeTec.Views
 						idpslo.Children.Add(_llnotes);
                         aux = _ggnotes;
 					}
-					string itemT = exc.Text;
-					if (!string.IsNullOrWhiteSpace(itemT)) {
+					string noteText = exc.Text;
+					if (!string.IsNullOrWhiteSpace(noteText)) {
 						////Title
-						Label ggnotelablet = new Label();
+						Label titleLabel = new Label();
 						// Only titled rows are numbered, and cntr advances only here.
 						if (!string.IsNullOrWhiteSpace(exc.Title)) {
 						    aux.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-							ggnotelablet = new Label {Text = cntr+". "+exc.Title, Margin = new Thickness(0, 2, 0, 2), FontSize = Device.GetNamedSize(NamedSize.Default, typeof(Label)), HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap};
-							aux.Children.Add(ggnotelablet, c, r++);
+							titleLabel = new Label {Text = cntr+". "+exc.Title, Margin = new Thickness(0, 2, 0, 2), FontSize = Device.GetNamedSize(NamedSize.Default, typeof(Label)), HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap};
+							aux.Children.Add(titleLabel, c, r++);
 							cntr++;
 						}
 						if (!string.IsNullOrWhiteSpace(exc.Subtitle) && !string.IsNullOrWhiteSpace(exc.Title)) {
@@ -446,8 +446,8 @@ namespace veldeTec.Views
 							bool isUrl = url.StartsWith("http");
 							//url
 							if (isUrl) {
-								ggnotelablet.Text += " ☁";
-								ggnotelablet.GestureRecognizers.Add(new TapGestureRecognizer {Command = new Command(() => Device.OpenUri(new Uri(url))) });
+								titleLabel.Text += " ☁";
+								titleLabel.GestureRecognizers.Add(new TapGestureRecognizer {Command = new Command(() => Device.OpenUri(new Uri(url))) });
 							}
 							else {
 								aux.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
@@ -456,7 +456,7 @@ namespace veldeTec.Views
 						}
 						////Text
 						aux.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-						aux.Children.Add(new Label {Text = itemT, Margin = new Thickness(0, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap}, c, r++);
+						aux.Children.Add(new Label {Text = noteText, Margin = new Thickness(0, 2, 0, 2), FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap}, c, r++);
 					}
 					idpslo.Children.Add(aux);
 				}
@@ -492,15 +492,15 @@ namespace veldeTec.Views
         protected override void OnSizeAllocated(double width, double height)
         {
             base.OnSizeAllocated(width, height);
-            string aux = (width > height) ? "Landscape" : "Portrait";
-            aux = "OnSizeAllocated() " + aux;
+            string sizeMessage = (width > height) ? "Landscape" : "Portrait";
+            sizeMessage = "OnSizeAllocated() " + sizeMessage;
             // Orientation is only recomputed when the size actually changes, because
             // OnSizeAllocated can fire repeatedly with the same values.
             if ((_width != width || _height != height)){
                 _width = width;
                 _height = height;
                 if(App.IsAssert){
-                    DependencyService.Get<IMessage>().ShortAlert(aux);
+                    DependencyService.Get<IMessage>().ShortAlert(sizeMessage);
                 }
                 if (width > height) {
                     _orientation = "Landscape";
@@ -515,11 +515,11 @@ namespace veldeTec.Views
         }
 
         protected void ShowColumnsInLandscape() {
-            var so = StackOrientation.Vertical;
+            var newOrientation = StackOrientation.Vertical;
             switch (_orientation)
             {
                 case "Portrait":
-                    so = StackOrientation.Vertical;
+                    newOrientation = StackOrientation.Vertical;
                     idlblSubTitle.IsVisible = true;
                     // The result is at least 1, because IndexOf returns -1 when there is no '+'.
                     int index = viewModel.SubTitle.IndexOf('+') + 2;
@@ -532,7 +532,7 @@ namespace veldeTec.Views
                     }
                 break;
                 case "Landscape":    
-                    so = StackOrientation.Horizontal;
+                    newOrientation = StackOrientation.Horizontal;
                     idlblSubTitle.IsVisible = false;
                     idpsloG2.IsVisible = true;
                     // In landscape the subtitle is hidden and merged into the page title instead.
@@ -540,7 +540,7 @@ namespace veldeTec.Views
                     idlblSubTitle.Text = (viewModel.SubTitle).Replace('+', '-');
             break;
             }
-            idpsloHV.Orientation = so;
+            idpsloHV.Orientation = newOrientation;
         }
 
         private async void Save_ClickedNote(object sender, EventArgs e)
@@ -562,8 +562,8 @@ namespace veldeTec.Views
             // starting value; with no note, LastAccess and Notes keep their defaults.
             string s = await util.InputBox(Navigation, item1.LastAccess, viewModel.GInf1, viewModel.Item.Name, item1.Notes);
             string msg = s;
-            bool test = true;
-            // test == false means save. Clearing an existing note saves the blank input, while
+            bool skipSave = true;
+            // skipSave == false means save. Clearing an existing note saves the blank input, while
             // blank input over no note, or a cancel, saves nothing.
             if (string.IsNullOrEmpty(s) || string.IsNullOrEmpty(s.Trim()))
             {
@@ -580,7 +580,7 @@ namespace veldeTec.Views
                     else
                     {
                         msg = "(... => blank)";
-                        test = false;
+                        skipSave = false;
                     }
                 }
             }
@@ -593,10 +593,10 @@ namespace veldeTec.Views
                 }
                 else
                 {
-                    test = false;
+                    skipSave = false;
                 }
             }
-            if (test == false && s != "{{-1}}") //Save it
+            if (skipSave == false && s != "{{-1}}") //Save it
             {
                 Util.SaveNotes(viewModel.GInf1, viewModel.Item.Name, s);
                 msg = "Saved";
