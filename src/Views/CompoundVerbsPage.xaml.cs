@@ -253,28 +253,28 @@ namespace veldeTec.Views
                     {
                         if (it.P1=="") continue;
                         
-                            var iw = 0;
+                            var auxiliaryChoice = 0;
                             // P5 of the participle row selects the auxiliary: "0" gives avere, and
                             // "1" or "2" give essere. With any other value, verbs whose infinitive
                             // ends in "rsi" take essere and all others take avere.
                             switch (it.P5)
                             {
                                 case "0":
-                                    iw = 1;
+                                    auxiliaryChoice = 1;
                                     break;
                                 case "1":
-                                    iw = 2;
+                                    auxiliaryChoice = 2;
                                     break;
                                 case "2":
-                                    iw = 2;
+                                    auxiliaryChoice = 2;
                                     break;
                                 default:
-                                    if (it.Inf.EndsWith("rsi")) iw = 2; else iw = 1;
+                                    if (it.Inf.EndsWith("rsi")) auxiliaryChoice = 2; else auxiliaryChoice = 1;
                                     break;
                             }
 
-                        if (iw == 1) auxiliary = "avere"; 
-                        if (iw == 2) auxiliary = "essere";
+                        if (auxiliaryChoice == 1) auxiliary = "avere"; 
+                        if (auxiliaryChoice == 2) auxiliary = "essere";
 
                         _Type = "";
                         List<Counter> v1 = qryResult5;

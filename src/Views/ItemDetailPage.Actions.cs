@@ -366,8 +366,8 @@ namespace veldeTec.Views
 				Console.Out.WriteLine("Check4ExtraFromWeb(): Response contained empty body... // "+responseString+" //");
 				return;
 			} else {
-				var exCounterL = JsonConvert.DeserializeObject<List<ExCounter>>(responseString);
-				foreach(var i in exCounterL)
+				var fetchedEntries = JsonConvert.DeserializeObject<List<ExCounter>>(responseString);
+				foreach(var i in fetchedEntries)
 				{
 					ExCounter user = new ExCounter();
 					user.id = i.id;
