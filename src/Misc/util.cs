@@ -151,7 +151,7 @@ namespace veldeTec.Misc
             TaskCompletionSource<string> tcs = new TaskCompletionSource<string>();
 
             // Create a image for the header
-            Image holdIcon = new Image
+            Image headerIcon = new Image
             {
                 Source = "baseline_create_black_24.png",
                 HorizontalOptions = LayoutOptions.Start,
@@ -160,10 +160,10 @@ namespace veldeTec.Misc
             // A DateTime left at its default is read as "never accessed" and the label stays blank.
             string sLastAccess = string.Format("{0:ddd MMM dd yyyy HH:mm:ss}", lastAccess);
             if(lastAccess == default(DateTime)) { sLastAccess = ""; } else { sLastAccess = "Last on: " + sLastAccess; }
-            Label holdLblLast = new Label { Text = sLastAccess, LineBreakMode = LineBreakMode.WordWrap, HorizontalOptions = LayoutOptions.Center, FontSize = 12 };
+            Label lastAccessLabel = new Label { Text = sLastAccess, LineBreakMode = LineBreakMode.WordWrap, HorizontalOptions = LayoutOptions.Center, FontSize = 12 };
 
             // Create a label for the message
-            Label holdLbl = new Label
+            Label infLabel = new Label
             {
                 Text = inf ?? "",
                 LineBreakMode = LineBreakMode.WordWrap,
@@ -173,7 +173,7 @@ namespace veldeTec.Misc
             };
 
             // Create a label for the Tense
-            Label holdLblT = new Label
+            Label tenseLabel = new Label
             {
                 Text = tense ?? "",
                 LineBreakMode = LineBreakMode.WordWrap,
@@ -253,7 +253,7 @@ namespace veldeTec.Misc
             };
 
             // Create the buttons in a horizontal layout
-            StackLayout hlayouth = new StackLayout
+            StackLayout buttonLayout = new StackLayout
             {
                 Orientation = StackOrientation.Horizontal,
                 Children = { btnYes, btnNo },
@@ -269,7 +269,7 @@ namespace veldeTec.Misc
                 VerticalOptions = LayoutOptions.StartAndExpand,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 Orientation = StackOrientation.Vertical,
-                Children = { holdIcon, holdLbl, holdLblT, txtInput, lblCharCount, holdLblLast, hlayouth },
+                Children = { headerIcon, infLabel, tenseLabel, txtInput, lblCharCount, lastAccessLabel, buttonLayout },
                 Spacing = 5
             };
 
@@ -344,22 +344,22 @@ namespace veldeTec.Misc
             // Only one group is removed per save, even when the count exceeds the limit by more.
             if (items.Count > maxHistFav)
             {
-                string itemInf2Del = "";
-                string itemName2Del = "";
-                DateTime itemLastAccess2Del = DateTime.Now;
+                string oldestInf = "";
+                string oldestName = "";
+                DateTime oldestLastAccess = DateTime.Now;
                 // Takes the first row only, which is the oldest under the ascending sort.
                 foreach (Item qryRes in items)
                 {
-                    itemInf2Del = qryRes.Inf;
-                    itemName2Del = qryRes.Name;
-                    itemLastAccess2Del = qryRes.LastAccess;
+                    oldestInf = qryRes.Inf;
+                    oldestName = qryRes.Name;
+                    oldestLastAccess = qryRes.LastAccess;
                     break;
                 }
 
                 // By record of the oldest inf, name, notes type
                 qry = "SELECT * FROM Item WHERE " +
-                      " Inf = '" + EscapeSql(itemInf2Del) + "' AND " +
-                      " Name = '" + EscapeSql(itemName2Del) + "' AND " +
+                      " Inf = '" + EscapeSql(oldestInf) + "' AND " +
+                      " Name = '" + EscapeSql(oldestName) + "' AND " +
                       " Type = '" + itemType + "'";
                 // Every note in the oldest group is deleted, not just one row.
                 List<Item> itemsDel = await App.serviceItems.GetQryResult(qry);
@@ -374,9 +374,9 @@ namespace veldeTec.Misc
                 if (App.IsAssert)
                 {
                     // show toast
-                    string msgintro = "NOTES removed items based on LIFO: '" + itemInf2Del + "' (" +
-                                          itemName2Del + ") Last on: " + itemLastAccess2Del.ToString() + " (" + items.Count.ToString() + " > " + maxHistFav.ToString() + ")";
-                    DependencyService.Get<IMessage>().LongAlert(msgintro);
+                    string message = "NOTES removed items based on LIFO: '" + oldestInf + "' (" +
+                                          oldestName + ") Last on: " + oldestLastAccess.ToString() + " (" + items.Count.ToString() + " > " + maxHistFav.ToString() + ")";
+                    DependencyService.Get<IMessage>().LongAlert(message);
                 }
             }
 
