@@ -65,7 +65,7 @@ namespace veldeTec.ViewModels
                 var items = await ItemsDataStore.GetQryResult(qry, args);
 
                 var bc = new util();
-                List<Item> n = await bc.GetNotes("","");
+                List<Item> notes = await bc.GetNotes("","");
 
                 foreach (var item in items)
                 {
@@ -77,7 +77,7 @@ namespace veldeTec.ViewModels
                     item.Notes = templstr+" "+item.IconNotes;
                     item.IconNotes = "";
 
-                    if (n.Any(o => o.Inf.Equals(item.Inf)&&o.Name.Equals(item.Name)))
+                    if (notes.Any(o => o.Inf.Equals(item.Inf)&&o.Name.Equals(item.Name)))
                         item.IconNotes = "✐";
 
                     Items.Add(item);

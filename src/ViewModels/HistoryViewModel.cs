@@ -90,8 +90,8 @@ namespace veldeTec.ViewModels
                 veldeTec.Misc.util Util = new veldeTec.Misc.util();
                 // Both lookups use empty arguments and are fetched once, then matched per row in
                 // memory.
-                List<Item> F = await Util.GetFavourite("", "", "");
-                List<Item> N = await Util.GetNotes("", "");
+                List<Item> favourites = await Util.GetFavourite("", "", "");
+                List<Item> notes = await Util.GetNotes("", "");
 
 
                 foreach (var item in items)
@@ -102,22 +102,22 @@ namespace veldeTec.ViewModels
                     item.Views = item.Count.ToString();
 
 
-                    if (F.Count() >= 1)
+                    if (favourites.Count() >= 1)
                     {
                         // Only the first matching favourite counts: Type "1" gives a full heart,
                         // any other type the other heart mark.
-                        var F_result = F.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name));
-                        foreach (var x in F_result)
+                        var matchingFavourites = favourites.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name));
+                        foreach (var x in matchingFavourites)
                         {
                             if (x.Type == "1") { item.Marker = "❤"; break; }
                             else { item.Marker = "❣"; break; }
                         }
                     }
-                    if (N.Count() >= 1)
+                    if (notes.Count() >= 1)
                     {
                         // Any matching note, however many, sets the same single icon.
-                        var N_result = N.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name));
-                        foreach (var x in N_result)
+                        var matchingNotes = notes.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name));
+                        foreach (var x in matchingNotes)
                         {
                             item.IconNotes = "✐";
                             break;

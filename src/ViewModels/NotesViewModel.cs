@@ -43,7 +43,7 @@ namespace veldeTec.ViewModels
                 var mode = "2";
                 var qry = "";
                 var sby = " Inf, LastAccess DESC";
-                var xxx = "";
+                var orderSuffix = "";
 
                 switch (SortBy)
                 {
@@ -59,25 +59,25 @@ namespace veldeTec.ViewModels
                     qry = "SELECT *, MAX(LastAccess) FROM Item WHERE " +
                             " Type = '"+mode+"'" +
                             " GROUP BY Inf, Name " +
-                            " ORDER BY "+sby+xxx;
+                            " ORDER BY "+sby+orderSuffix;
                 else {
                     var safeText = searchText.Replace("'", "''");
-                    var more = " OR " +
+                    var notesFilter = " OR " +
                                 " (Notes LIKE '%"+safeText+"%') ";
                     qry = "SELECT *, MAX(LastAccess) FROM Item WHERE " +
                             " Type = '"+mode+"'"+
                             " AND " +
                             " ( " +
                                 " Inf LIKE '"+safeText+"%'"+
-                                more+" )" +
+                                notesFilter+" )" +
                             " GROUP BY Inf, Name " +
-                            " ORDER BY "+sby+xxx;
+                            " ORDER BY "+sby+orderSuffix;
                 }
 
                 var items = await ItemsDataStore.GetQryResult(qry);
 
                 var bc = new util();
-                List<Item> f = await bc.GetFavourite("","","");
+                List<Item> favourites = await bc.GetFavourite("","","");
 
                 foreach (var item in items)
                 {
@@ -88,11 +88,11 @@ namespace veldeTec.ViewModels
                         templstr = templstr.Replace('\n',' ');
                     item.Notes = templstr;
 
-                    if (f.Count>=1)
-                        foreach (var j in f.Where(o => o.Inf.Equals(item.Inf)&&o.Name.Equals(item.Name)))
+                    if (favourites.Count>=1)
+                        foreach (var favourite in favourites.Where(o => o.Inf.Equals(item.Inf)&&o.Name.Equals(item.Name)))
                         {
 
-                            if (j.Type=="1")
+                            if (favourite.Type=="1")
                                 item.IconNotes = "❤";
                             else
                                 item.IconNotes = "❣";
