@@ -65,22 +65,22 @@ namespace veldeTec.Views
 
             // Invocazione ItemDetail
 
-            var ivRis = new List<Counter>();
+            var type1Rows = new List<Counter>();
 
             foreach (Counter results in await ShowQryResults_ItemDetailView(item.Inf, item.Name, "1"))
             {
-                ivRis.Add(results);
+                type1Rows.Add(results);
             }
 
-            // The infinitive ending picks the model verb whose rows are loaded as ivIrr, next to
+            // The infinitive ending picks the model verb whose rows are loaded as modelRows, next to
             // this verb's own rows. "rre" verbs follow the credere model.
-            var it = item.Inf.Length;
+            var infLength = item.Inf.Length;
             var tableIrreg = "(abitare)";
 
             // è infinito?
 
-            var cfr = item.Inf.Substring(it - 3);
-            switch (cfr)
+            var ending = item.Inf.Substring(infLength - 3);
+            switch (ending)
             {
                 case "are":
                     tableIrreg = "(abitare)";
@@ -95,8 +95,8 @@ namespace veldeTec.Views
                 // Reflexive infinitives need four letters to find the model, e.g. "lavarsi" ends
                 // in "arsi", so the abitare model is used.
                 case "rsi":
-                    cfr = item.Inf.Substring(it - 4);
-                    switch (cfr)
+                    ending = item.Inf.Substring(infLength - 4);
+                    switch (ending)
                     {
                         case "arsi":
                             tableIrreg = "(abitare)";
@@ -113,9 +113,9 @@ namespace veldeTec.Views
                 // For "(parlare)", with a length of 9, Substring(5, 3) gives "are". Other entries
                 // keep the abitare default.
                 default:
-                    if (item.Inf[0] != '(' || item.Inf[it - 1] != ')')
+                    if (item.Inf[0] != '(' || item.Inf[infLength - 1] != ')')
                         break;
-                    switch (item.Inf.Substring(it - 4, 3))
+                    switch (item.Inf.Substring(infLength - 4, 3))
                     {
                         case "are":
                             tableIrreg = "(abitare)";
@@ -130,10 +130,10 @@ namespace veldeTec.Views
                     break;
             }
 
-            var ivIrr = new List<Counter>();
+            var modelRows = new List<Counter>();
             foreach (Counter results in await ShowQryResults_ItemDetailView(tableIrreg, item.Name, "0"))
             {
-                ivIrr.Add(results);
+                modelRows.Add(results);
             }
 
 
@@ -201,10 +201,10 @@ namespace veldeTec.Views
             var type = "0"; // Coniugazione semplice
             // Only the auxiliary's simple-tense person rows are wanted, so its gerund and
             // participle rows are left out.
-            var f = " AND " + " (" + " Name <> 'GERUNDIO'" + " AND " + " Name <> 'PARTICIPIO'" + " )";
+            var personRowsFilter = " AND " + " (" + " Name <> 'GERUNDIO'" + " AND " + " Name <> 'PARTICIPIO'" + " )";
 
             var qry = "SELECT * FROM Counter WHERE " + " (" + " (" + " Inf " + " = '" + verbaux + "' " +
-              " )" + " AND " + " (" + " Type" + " =" + " '" + type + "'" + ")" + f + " )" + " ORDER BY Inf";
+              " )" + " AND " + " (" + " Type" + " =" + " '" + type + "'" + ")" + personRowsFilter + " )" + " ORDER BY Inf";
 
             var con = await App.service.GetQryResult(qry);
             var auxe = new Counter();
@@ -267,10 +267,10 @@ namespace veldeTec.Views
             counterelem.P5 = auxe.P5 + " " + Participio1;
             counterelem.P6 = auxe.P6 + " " + Participio1;
 
-            var ccounter = new List<Counter>();
+            var tenseRows = new List<Counter>();
             foreach (Counter results in await ShowQryResults_ItemDetailView(item.Inf, item.Name, "0"))
             {
-                ccounter.Add(results);
+                tenseRows.Add(results);
             }
 
             // This tells the detail page that it was opened from the history, and which search to
@@ -283,7 +283,7 @@ namespace veldeTec.Views
             }
             else
             {
-                await Navigation.PushAsync(new ItemDetailPage(new ItemDetailViewModel(ccounter[0], ivRis, ivIrr[0], Gerundio, Participio, Dict, Meaning, aux)));
+                await Navigation.PushAsync(new ItemDetailPage(new ItemDetailViewModel(tenseRows[0], type1Rows, modelRows[0], Gerundio, Participio, Dict, Meaning, aux)));
             }
         }
 
@@ -581,11 +581,11 @@ namespace veldeTec.Views
             if (num > maxfav)
                 num = maxfav;
 
-            var twotext = $"{"History"}: {num}";
+            var message = $"{"History"}: {num}";
             if (App.IsAssert)
-                twotext = $"{"History"}: {num} ({results.Count} {App.favP} {App.favB})";
+                message = $"{"History"}: {num} ({results.Count} {App.favP} {App.favB})";
 
-            DependencyService.Get<IMessage>().ShortAlert(twotext);
+            DependencyService.Get<IMessage>().ShortAlert(message);
         }
 
         private async void CopyShare_Clicked(object sender, EventArgs e)
@@ -593,14 +593,14 @@ namespace veldeTec.Views
             DependencyService.Get<IMessage>().ShortAlert("Standby...");
 
             var i = 0;
-            var b = "";
+            var copyText = "";
             // The items are copied in the order currently shown, numbered from 1. Each entry takes
             // three tab-separated lines followed by a blank line.
             foreach (var p in viewModel.Items)
             {
                 i++;
 
-                b += $"{i}. {p.Inf}\t{p.Views}\n{p.Name}\t{p.Marker}\n{p.Type}\t{p.IconNotes}\n\n";
+                copyText += $"{i}. {p.Inf}\t{p.Views}\n{p.Name}\t{p.Marker}\n{p.Type}\t{p.IconNotes}\n\n";
             }
 
             var order = "";
@@ -613,10 +613,10 @@ namespace veldeTec.Views
                 case 2:
                     { order = "by views"; break; }
             }
-            var m1 = "http://www.rentetec.com" + "\n" + AppInfo.Name + " " + AppInfo.VersionString + "\n";
+            var appHeader = "http://www.rentetec.com" + "\n" + AppInfo.Name + " " + AppInfo.VersionString + "\n";
             // The header gives the sort order and the entry count, e.g. "History (by date 12)".
             var title = $"{"History"}" + $" ({order} {i})\n\n";
-            await Clipboard.SetTextAsync(m1 + title + b);
+            await Clipboard.SetTextAsync(appHeader + title + copyText);
             var msg = $"{"Copied to clipboard"}";
             DependencyService.Get<IMessage>().ShortAlert(msg);
         }
