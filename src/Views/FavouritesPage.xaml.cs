@@ -61,14 +61,14 @@ namespace veldeTec.Views
 
 			#region Formen
 
-			var ss = new List<Counter>();
-			foreach (var a in await ShowQryResults_ItemDetailView(item.Inf, item.Name, "1")) ss.Add(a);
+			var type1Rows = new List<Counter>();
+			foreach (var a in await ShowQryResults_ItemDetailView(item.Inf, item.Name, "1")) type1Rows.Add(a);
 
 
-			int index = item.Inf.Length; string dict = "(abitare)";
+			int infLength = item.Inf.Length; string dict = "(abitare)";
 			// The last three letters pick the model verb (abitare, credere or dormire). Inf must
 			// be at least three characters long or Substring throws.
-			string termine = item.Inf.Substring(index - 3); // 'are' / 'rre' / 'ere' / 'ire' / 'rsi' / '*are' / '*ere' / '*ire'
+			string termine = item.Inf.Substring(infLength - 3); // 'are' / 'rre' / 'ere' / 'ire' / 'rsi' / '*are' / '*ere' / '*ire'
 			switch (termine)
 			{
 				case "are": dict = "(abitare)"; break;
@@ -76,7 +76,7 @@ namespace veldeTec.Views
 				case "ire": dict = "(dormire)"; break;
 				// Reflexive infinitives end in "rsi", so one more letter is read to tell arsi,
 				// ersi and irsi apart.
-				case "rsi": termine = item.Inf.Substring(index - 4); // 'arsi' / 'ersi' / irsi'
+				case "rsi": termine = item.Inf.Substring(infLength - 4); // 'arsi' / 'ersi' / irsi'
 					switch (termine)
 					{
 						case "arsi": dict = "(abitare)"; break;
@@ -87,8 +87,8 @@ namespace veldeTec.Views
 				default: // *are / *ere / *ire
 					// An infinitive in parentheses, such as "(xxxare)", ends with ")". Its ending
 					// is then the three letters just before that last character.
-					if ((item.Inf[0] == '(') && (item.Inf[index - 1] == ')')) 
-						switch (item.Inf.Substring(index - 4, 3)) 
+					if ((item.Inf[0] == '(') && (item.Inf[infLength - 1] == ')')) 
+						switch (item.Inf.Substring(infLength - 4, 3)) 
 						{ 
 							case "are": dict = "(abitare)"; break; 
 							case "ere": dict = "(credere)"; break; 
@@ -98,8 +98,8 @@ namespace veldeTec.Views
 			} //switch
 
 
-			var s1 = new List<Counter>();
-			foreach (var a in await ShowQryResults_ItemDetailView(dict, item.Name, "0")) s1.Add(a);
+			var modelRows = new List<Counter>();
+			foreach (var a in await ShowQryResults_ItemDetailView(dict, item.Name, "0")) modelRows.Add(a);
 
 			#endregion
 
@@ -150,11 +150,11 @@ namespace veldeTec.Views
 			} //switch
 
 
-			string Promonimaler = "0";
+			string simpleTenseType = "0";
 			string notInQ = " AND  (  Name <> 'GERUNDIO' AND  Name <> 'PARTICIPIO' ) ";
 			// This loads every simple-tense row of the chosen auxiliary. Gerund and participle
 			// rows are left out, so only person-by-person forms remain.
-			string qry = "SELECT * FROM Counter WHERE  (  (  Inf  = '" + supAux + "'  )  AND  (  Type = '" + Promonimaler + "' ) " + notInQ + " )  ORDER BY Inf";
+			string qry = "SELECT * FROM Counter WHERE  (  (  Inf  = '" + supAux + "'  )  AND  (  Type = '" + simpleTenseType + "' ) " + notInQ + " )  ORDER BY Inf";
 			var results = await App.service.GetQryResult(qry);
 
 
@@ -193,8 +193,8 @@ namespace veldeTec.Views
 
 			#region push Date
 
-			var ccounter = new List<Counter>();
-			foreach (var a in await ShowQryResults_ItemDetailView(item.Inf, item.Name, "0")) ccounter.Add(a);
+			var tenseRows = new List<Counter>();
+			foreach (var a in await ShowQryResults_ItemDetailView(item.Inf, item.Name, "0")) tenseRows.Add(a);
 
 			// This records that the detail page was opened from favourites, along with the search
 			// text active at the time.
@@ -202,7 +202,7 @@ namespace veldeTec.Views
 			App.pageCallerSearch = SearchContent.Text;
 
 			if (IsCompoundTense) await Navigation.PushAsync(new CompoundVerbsDetailPage(new CompoundVerbsDetailViewModel(c, Gerundio, aux, PastParticiple, Dict, Meaning)));
-			else await Navigation.PushAsync(new ItemDetailPage(new ItemDetailViewModel(ccounter[0], ss, s1[0], Gerundio, PastParticiple, Dict, Meaning, aux)));
+			else await Navigation.PushAsync(new ItemDetailPage(new ItemDetailViewModel(tenseRows[0], type1Rows, modelRows[0], Gerundio, PastParticiple, Dict, Meaning, aux)));
 
 
 			#endregion
@@ -321,7 +321,7 @@ namespace veldeTec.Views
                     #region Result Processing
 
 					var util = new Misc.util();
-					var ergebnis = await util.GetNotes("", "");
+					var allNotes = await util.GetNotes("", "");
 
 					// A later keystroke's search has replaced this one, so its rows are not shown. The list
 					// is cleared after the last await, so rows of another search never mix with these.
@@ -343,7 +343,7 @@ namespace veldeTec.Views
 						a.Notes = notes + " " + a.IconNotes; a.IconNotes = "";
 						// The pencil mark appears when at least one note exists for the same Inf
 						// and Name.
-						if (ergebnis.Count >= 1) { foreach (var aa in ergebnis.Where(o => (o.Inf.Equals(a.Inf) && o.Name.Equals(a.Name)))) { a.IconNotes = "✐"; break; } }
+						if (allNotes.Count >= 1) { foreach (var note in allNotes.Where(o => (o.Inf.Equals(a.Inf) && o.Name.Equals(a.Name)))) { a.IconNotes = "✐"; break; } }
 
 						viewModel.Items.Add(a);
 					} // foreach (var a in resultss)
@@ -422,9 +422,9 @@ namespace veldeTec.Views
 		void OnClick(object sender, EventArgs e)
 		{
 			var oldSortBy = SortBy;
-			var ts = (ToolbarItem)sender;
+			var toolbarItem = (ToolbarItem)sender;
 			string sortTip = "";
-			switch (ts.Text)
+			switch (toolbarItem.Text)
 			{
 				case "Sort alphabetically": SortBy = 0; sortTip = "(alphabetically) "; break;
 				case "Sort by date": SortBy = 1; sortTip = "(by date) "; break;
