@@ -236,8 +236,8 @@ namespace veldeTec.Views
 
                 // Strips the LIKE wildcards and the single quote so they can't change the query
                 // pattern. For example, "a_b%" becomes "ab".
-                char[] trimval = { '_', '%', '\'' };
-                MySBStringProperty = String.Join("", MySBStringProperty.Split(trimval));
+                char[] charsToTrim = { '_', '%', '\'' };
+                MySBStringProperty = String.Join("", MySBStringProperty.Split(charsToTrim));
                 ItemsListView.BeginRefresh();
 
                 // "2" is the Type value that marks note rows. GetNotesInfo uses the same value.
@@ -370,10 +370,10 @@ namespace veldeTec.Views
         void OnClick(object sender, EventArgs e)
         {
             int oldSortBy = SortBy;
-            var item = (ToolbarItem)sender;
+            var toolbarItem = (ToolbarItem)sender;
 
             string combostr = "";
-            switch (item.Text)
+            switch (toolbarItem.Text)
             {
                 case "Sort alphabetically":
                     SortBy = 0;
@@ -463,27 +463,27 @@ namespace veldeTec.Views
                     + item.Type + "\t" + item.IconNotes + "\n\n";
             }
 
-            string keepThis = "";
+            string sortText = "";
             switch (SortBy)
             {
                 case 0:
-                    keepThis = "alphabetically";
+                    sortText = "alphabetically";
                     break;
                 case 1:
-                    keepThis = "by date";
+                    sortText = "by date";
                     break;
                 // Sort 2 is labelled here but is never set by this page.
                 case 2:
-                    keepThis = "by views";
+                    sortText = "by views";
                     break;
             }
 
             var appheader = $"http://www.vendor.example\n{AppInfo.Name} {AppInfo.VersionString}\n";
-            var dollarPart = String.Format("Notes ({0} {1})\n\n", keepThis, count);
-            await Clipboard.SetTextAsync(appheader + dollarPart + bufferText);
+            var header = String.Format("Notes ({0} {1})\n\n", sortText, count);
+            await Clipboard.SetTextAsync(appheader + header + bufferText);
 
-            var decision = "Copied to clipboard";
-            DependencyService.Get<IMessage>().ShortAlert(decision);
+            var message = "Copied to clipboard";
+            DependencyService.Get<IMessage>().ShortAlert(message);
         }
 
         #endregion
