@@ -53,17 +53,17 @@ namespace veldeTec.ViewModels
                 Items.Clear();
                 string Type = "0";
                 string Qry;
-                string CommaOrder = " Inf";
+                string orderBy = " Inf";
                 switch (SortBy)
                 {
                     case 0:
-                        CommaOrder = " Inf";
+                        orderBy = " Inf";
                         break;
                     case 1:
-                        CommaOrder = " LastAccess DESC";
+                        orderBy = " LastAccess DESC";
                         break;
                     case 2:
-                        CommaOrder = " Count DESC";
+                        orderBy = " Count DESC";
                         break;
                     default:
                         break;
@@ -72,7 +72,7 @@ namespace veldeTec.ViewModels
                 {
                     Qry = "SELECT Inf, Name, MAX(LastAccess) AS LastAccess, COUNT(*) AS Count FROM Item WHERE " +
                         " Type = '" + Type + "' GROUP BY Inf, Name " +
-                        " ORDER BY " + CommaOrder;
+                        " ORDER BY " + orderBy;
                 }
                 else
                 {
@@ -83,7 +83,7 @@ namespace veldeTec.ViewModels
                         " Type = '" + Type + "' " +
                         " AND " +
                         " Inf " + "LIKE '" + safeSearch + "%'" + " GROUP BY Inf, Name " +
-                        " ORDER BY " + CommaOrder;
+                        " ORDER BY " + orderBy;
                 }
                 
                 var items = await ItemsDataStore.GetQryResult(Qry);
