@@ -53,17 +53,17 @@ namespace veldeTec.ViewModels
                 Items.Clear();
                 string Type = "0";
                 string Qry;
-                string CommaOrder = " Inf";
+                string orderBy = " Inf";
                 switch (SortBy)
                 {
                     case 0:
-                        CommaOrder = " Inf";
+                        orderBy = " Inf";
                         break;
                     case 1:
-                        CommaOrder = " LastAccess DESC";
+                        orderBy = " LastAccess DESC";
                         break;
                     case 2:
-                        CommaOrder = " Count DESC";
+                        orderBy = " Count DESC";
                         break;
                     default:
                         break;
@@ -72,7 +72,7 @@ namespace veldeTec.ViewModels
                 {
                     Qry = "SELECT Inf, Name, MAX(LastAccess) AS LastAccess, COUNT(*) AS Count FROM Item WHERE " +
                         " Type = '" + Type + "' GROUP BY Inf, Name " +
-                        " ORDER BY " + CommaOrder;
+                        " ORDER BY " + orderBy;
                 }
                 else
                 {
@@ -83,15 +83,15 @@ namespace veldeTec.ViewModels
                         " Type = '" + Type + "' " +
                         " AND " +
                         " Inf " + "LIKE '" + safeSearch + "%'" + " GROUP BY Inf, Name " +
-                        " ORDER BY " + CommaOrder;
+                        " ORDER BY " + orderBy;
                 }
                 
                 var items = await ItemsDataStore.GetQryResult(Qry);
                 veldeTec.Misc.util Util = new veldeTec.Misc.util();
                 // Both lookups use empty arguments and are fetched once, then matched per row in
                 // memory.
-                List<Item> F = await Util.GetFavourite("", "", "");
-                List<Item> N = await Util.GetNotes("", "");
+                List<Item> favourites = await Util.GetFavourite("", "", "");
+                List<Item> notes = await Util.GetNotes("", "");
 
 
                 foreach (var item in items)
@@ -102,22 +102,22 @@ namespace veldeTec.ViewModels
                     item.Views = item.Count.ToString();
 
 
-                    if (F.Count() >= 1)
+                    if (favourites.Count() >= 1)
                     {
                         // Only the first matching favourite counts: Type "1" gives a full heart,
                         // any other type the other heart mark.
-                        var F_result = F.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name));
-                        foreach (var x in F_result)
+                        var matchingFavourites = favourites.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name));
+                        foreach (var x in matchingFavourites)
                         {
                             if (x.Type == "1") { item.Marker = "❤"; break; }
                             else { item.Marker = "❣"; break; }
                         }
                     }
-                    if (N.Count() >= 1)
+                    if (notes.Count() >= 1)
                     {
                         // Any matching note, however many, sets the same single icon.
-                        var N_result = N.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name));
-                        foreach (var x in N_result)
+                        var matchingNotes = notes.Where(o => o.Inf.Equals(item.Inf) && o.Name.Equals(item.Name));
+                        foreach (var x in matchingNotes)
                         {
                             item.IconNotes = "✐";
                             break;
