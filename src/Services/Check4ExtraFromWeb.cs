@@ -23,11 +23,11 @@ namespace veldeTec.Services
             {
                 if (current == NetworkAccess.Internet)
                 {
-                    var mUri = Preferences.Get("comrentetecivEs1_uriServer", "https://www.verbsref.example/");
-                    var mPath1 = "com.rentetec.SpanishVerbsRef/";
-                    var mPath2 = "_readTableEx.php";
+                    var serverUri = Preferences.Get("comrentetecivEs1_uriServer", "https://www.verbsref.example/");
+                    var appFolder = "com.rentetec.SpanishVerbsRef/";
+                    var scriptName = "_readTableEx.php";
 
-                    var uri = mUri+mPath1+mPath2;
+                    var uri = serverUri+appFolder+scriptName;
 
                     System.DateTime InstallDate = Preferences.Get("comrentetecivEs1InitDbDate",DateTime.Now);
                     string InstallDatestr = String.Format("{0:yyyy-MM-dd HH:mm:ss}", InstallDate);
@@ -39,16 +39,16 @@ namespace veldeTec.Services
                     var actpage = App.pageCallerSearch;
                     gplaystr = gplaystr+" "+mExt+" "+actpage;
 
-                    var md = "c4ex";
+                    var requestKind = "c4ex";
                     if (mode=="6")
-                        md = "c4wo";
+                        requestKind = "c4wo";
                     if (mode=="0")
-                        md = "c4os";
+                        requestKind = "c4os";
 
                     var client = new HttpClient();
                     var requestContent = new Dictionary<string, string> {
                         { "InstallVersion", Version},
-                        { "IsUpdate", md},
+                        { "IsUpdate", requestKind},
                         { "mode", mode },
                         { "InstallDate", InstallDatestr},
                         { "appUid", appUid },
@@ -91,12 +91,12 @@ namespace veldeTec.Services
 
                     if (mode=="0")
                     {
-                        var List = JsonConvert.DeserializeObject<List<ExCounter>>(result);
+                        var rows = JsonConvert.DeserializeObject<List<ExCounter>>(result);
 
-                        var first = 0;
-                        foreach (var item in List)
+                        var rowIndex = 0;
+                        foreach (var item in rows)
                         {
-                            if (first==0)
+                            if (rowIndex==0)
                             {
                                 var sep = new char[]{' '};
                                 var sList = item.Name.Split(sep);
@@ -143,11 +143,11 @@ namespace veldeTec.Services
                                 App.uriB = "https://"+_uriB;
                                 Preferences.Set("comrentetecivEs1_uriB",_uriB);
 
-                                first++;
+                                rowIndex++;
                             }
                             else
                             {
-                                if (first==1)
+                                if (rowIndex==1)
                                 {
                                     Preferences.Set("comrentetecivEs1webDictUriDefault", item.Name+"|"+item.Text);
                                 }
@@ -157,7 +157,7 @@ namespace veldeTec.Services
 
                                 App.webDictUri.Add(item.Name,item.Text);
 
-                                first++;
+                                rowIndex++;
                             }
                         }
                     }
