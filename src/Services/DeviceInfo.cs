@@ -12,12 +12,12 @@ namespace veldeTec.Services
         public async Task Discover(string appUid, int mode)
         {
             var current = Connectivity.NetworkAccess;
-            var snackbar = "Connection to internet is available";
+            var message = "Connection to internet is available";
 
             if (current == NetworkAccess.Internet)
             {
                 System.DateTime InstallDate = Preferences.Get("comrentetecivEs1InitDbDate",DateTime.Now);
-                string str = String.Format("{0:yyyy-MM-dd HH:mm:ss}", InstallDate);
+                string installDateText = String.Format("{0:yyyy-MM-dd HH:mm:ss}", InstallDate);
 
                 var client = new HttpClient();
                 var requestContent = new Dictionary<string, string> {
@@ -36,15 +36,15 @@ namespace veldeTec.Services
                     { "AppInfoBuildString", AppInfo.BuildString },
 
                     { "AppUid", Preferences.Get(appUid,String.Empty) },
-                    { "InstallDate", str},
+                    { "InstallDate", installDateText},
                     { "InstallVersion", App.IsPro ? "1" : "0" }
                 };
 
-                var mUri = Preferences.Get("comrentetecivEs1_uriServer", "https://www.verbsref.example/");
-                var mPath1 = "com.rentetec.ItalianVerbsRef/";
-                var mPath2 = "DiscoverDeviceInfo.php";
+                var serverUri = Preferences.Get("comrentetecivEs1_uriServer", "https://www.verbsref.example/");
+                var appFolder = "com.rentetec.ItalianVerbsRef/";
+                var scriptName = "DiscoverDeviceInfo.php";
 
-                var uri = mUri+mPath1+mPath2;
+                var uri = serverUri+appFolder+scriptName;
 
                 var content = new FormUrlEncodedContent(requestContent);
                 var response = await client.PostAsync(uri, content);
@@ -55,8 +55,8 @@ namespace veldeTec.Services
             {
                 if (App.IsAssert)
                 {
-                    snackbar = "DeviceInfo: No connection to internet is available";
-                    DependencyService.Get<IMessage>().LongAlert(snackbar);
+                    message = "DeviceInfo: No connection to internet is available";
+                    DependencyService.Get<IMessage>().LongAlert(message);
                 }
             }
         }
