@@ -29,8 +29,7 @@ namespace veldeTec.Services
 
         public async Task<List<Counter>> GetQryResult(string qry)
         {
-            var value = await repository.GetQryResult(qry).ConfigureAwait(true);
-            return value;
+            return await repository.GetQryResult(qry).ConfigureAwait(true);
         }
     }
 }
