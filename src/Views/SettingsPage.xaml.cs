@@ -205,14 +205,14 @@ namespace veldeTec.Views
                     url = url + "com.rentetec.ItalianVerbsRef/";
                     url = url + "_it-IT_readTable2.php";
 
-                    var InitDbDateTime = Preferences.Get("comrentetecivEs1InitDbDate", DateTime.Now);
-                    string initDbDateTime1 = String.Format("{0:yyyy-MM-dd HH:mm:ss}", InitDbDateTime);
+                    var installDate = Preferences.Get("comrentetecivEs1InitDbDate", DateTime.Now);
+                    string installDateText = String.Format("{0:yyyy-MM-dd HH:mm:ss}", installDate);
 
-                    var resultx = await ShowQryResults();
+                    var countRows = await QueryCounterRowCount();
                     long rcount = 0;
                     // rcount is the number of Counter rows, read from the single COUNT row. An
                     // empty result leaves it at 0.
-                    if (resultx.Count != 0) { rcount = resultx[0].Version; }
+                    if (countRows.Count != 0) { rcount = countRows[0].Version; }
                     // On the first check after advanced features are unlocked, -1 is sent in place
                     // of the row count. The flag is set before the request, so a failed request
                     // still uses up this one-time signal.
@@ -239,7 +239,7 @@ namespace veldeTec.Views
                         {"InstallVersion", Version},
                         {"IsUpdate", "ocup"},
                         {"mode", "1"},
-                        {"InstallDate", initDbDateTime1},
+                        {"InstallDate", installDateText},
                         {"appUid", appUid},
                         //db info
                         {"rcount", rcount.ToString()},
@@ -381,7 +381,7 @@ namespace veldeTec.Views
         /// <summary>
         /// The count is aliased as Version so the single row maps onto Counter.Version.
         /// </summary>
-        private async Task<List<Counter>> ShowQryResults()
+        private async Task<List<Counter>> QueryCounterRowCount()
         {
             string cmd = "SELECT COUNT(*) AS Version FROM Counter";
             return await App.service.GetQryResult(cmd);
