@@ -21,9 +21,9 @@ namespace veldeTec.ViewModels
             tapCommand = new Command(OnTapped);
         }
 
-        void OnTapped(object s)
+        void OnTapped(object parameter)
         { 
-            if (s.ToString()=="pgMore")
+            if (parameter.ToString()=="pgMore")
                 Device.OpenUri(new Uri(App.uriA));
         }
     }

@@ -21,19 +21,19 @@ namespace veldeTec.ViewModels
             tapCommand = new Command(OnTapped);
         }
 
-        void OnTapped(object s)
+        void OnTapped(object parameter)
         { 
-            if (s.ToString()=="glupdate")
+            if (parameter.ToString()=="glupdate")
             {
                 System.DateTime UpdateLastDate = Preferences.Get("comrentetecivEs1UpdateLastDate",DateTime.Now);
-                string str = String.Format("{0:yyyy-MM-dd HH:mm:ss}", UpdateLastDate);                
+                string message = String.Format("{0:yyyy-MM-dd HH:mm:ss}", UpdateLastDate);                
 
                 int UpdateLastDateCount = Preferences.Get("comrentetecivEs1UpdateLastDateCount",-1);
-                str = str + " (" + UpdateLastDateCount.ToString() + ")";
+                message = message + " (" + UpdateLastDateCount.ToString() + ")";
 
-                Clipboard.SetTextAsync(str);
+                Clipboard.SetTextAsync(message);
 
-                DependencyService.Get<IMessage>().LongAlert(str);
+                DependencyService.Get<IMessage>().LongAlert(message);
             }
         }
     }
