@@ -19,8 +19,8 @@ namespace veldeTec.ViewModels
             AppInfoVersionString = (App.IsPro ? "PRO " : "BASIC ") + "EDITION Version " + AppInfo.VersionString;
 
             // If the install date was never stored, the current time is shown instead.
-            DateTime InitDb = Preferences.Get("comrentetecivEs1InitDbDate", DateTime.Now);
-            InitDbDate = "Installed on " + string.Format("{0:ddd MMM dd yyyy HH:mm:ss}", InitDb);
+            DateTime installDate = Preferences.Get("comrentetecivEs1InitDbDate", DateTime.Now);
+            InitDbDate = "Installed on " + string.Format("{0:ddd MMM dd yyyy HH:mm:ss}", installDate);
 
 
             // Opens App.uriA in the external browser or handler chosen by the device.
