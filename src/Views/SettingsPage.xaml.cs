@@ -208,7 +208,7 @@ namespace veldeTec.Views
                     var installDate = Preferences.Get("comrentetecivEs1InitDbDate", DateTime.Now);
                     string installDateText = String.Format("{0:yyyy-MM-dd HH:mm:ss}", installDate);
 
-                    var countRows = await QueryCounterRowCount();
+                    var countRows = await ShowQryResults();
                     long rcount = 0;
                     // rcount is the number of Counter rows, read from the single COUNT row. An
                     // empty result leaves it at 0.
@@ -381,7 +381,7 @@ namespace veldeTec.Views
         /// <summary>
         /// The count is aliased as Version so the single row maps onto Counter.Version.
         /// </summary>
-        private async Task<List<Counter>> QueryCounterRowCount()
+        private async Task<List<Counter>> ShowQryResults()
         {
             string cmd = "SELECT COUNT(*) AS Version FROM Counter";
             return await App.service.GetQryResult(cmd);
