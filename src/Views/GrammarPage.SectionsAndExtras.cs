@@ -144,8 +144,8 @@ namespace veldeTec.Views
         {
             List<Label> objs = new List<Label>();
             List<RowDefinition> rows = new List<RowDefinition>();
-            // The preferences key is "package_version". Line 152 replaces it with the value stored
-            // under that key, or an empty string if nothing is stored.
+            // The preferences key is "package_version". The Preferences.Get below replaces it with the
+            // value stored under that key, or an empty string if nothing is stored.
             string appUid = AppInfo.PackageName + "_" + AppInfo.VersionString;
             string gplaystr = "";
             string mode = "5";

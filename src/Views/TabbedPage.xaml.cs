@@ -34,7 +34,7 @@ namespace veldeTec.Views
                     viewModel.Title = heading = "VERBO + PREPOSIZIONE";
                     txt = "Go to the " + pageName + " page and use the Advanced Filter plus (+) switch to search for verbs with a given preposition e.g. +di, +in, etc.";
                     // This rebuilds the same hint as spans so that "HOME" and "(+)" can be bold;
-                    // the txt built just above is overwritten at line 52.
+                    // the txt built just above is overwritten after the switch.
                     searchTerm = "(+)"; heading = viewModel.Title = "VERBO + PREPOSIZIONE"; hintStart = "Go to the "; hintMiddle = " page and use the Advanced Filter plus ";
                     hintEnd = " switch to search for verbs with a given preposition e.g. +di, +con, +in, etc.";
                     break;
