@@ -15,7 +15,7 @@ namespace veldeTec.Services
         {
         }
 
-        public async void Check4ExtraFromWeb1(string appUid, string mode, string Version, string gplaystr)
+        public async void CheckExtraFromWeb(string appUid, string mode, string Version, string gplaystr)
         {
             var current = Connectivity.NetworkAccess;
 

@@ -103,7 +103,7 @@ namespace veldeTec.Views
                     App.pageCallerSearch = callLabel;
 
                     var check4e = new veldeTec.Services.Check4ExtraFromWeb();
-                    check4e.Check4ExtraFromWeb1(id, mode.ToString(), IsFromPehaps, s_debugString);
+                    check4e.CheckExtraFromWeb(id, mode.ToString(), IsFromPehaps, s_debugString);
 
                     // Only seed the default when nothing was loaded, so Add cannot hit a duplicate
                     // key here.
@@ -387,7 +387,7 @@ namespace veldeTec.Views
                 App.pageCallerSearch = item.Inf;
 
                 var check4e = new veldeTec.Services.Check4ExtraFromWeb();
-                check4e.Check4ExtraFromWeb1(nameSpaceVersion, mode.ToString(), IsFromPehaps, s_debugString);
+                check4e.CheckExtraFromWeb(nameSpaceVersion, mode.ToString(), IsFromPehaps, s_debugString);
 
                 int index = args.SelectedItemIndex;
                 // Keys are stored as bare host names, so the scheme and the '/' are added here.

@@ -72,14 +72,14 @@ namespace veldeTec.Views
                     // The tab title is passed as the tense name to fetch.
                     if (curTitle != "GENERAL")
                     {
-                        this.RunCheck4ExtraFromWeb2(curTitle, this.viewModel.counter.Inf, doPresent);
+                        this.CheckExtraFromWebForTense(curTitle, this.viewModel.counter.Inf, doPresent);
                     }
                     else
                     {
                         // The GENERAL tab has no tense of its own, so it fetches the gerund and
                         // the participle content instead.
-                        this.RunCheck4ExtraFromWeb2("GERUNDIO", this.viewModel.counter.Inf, doPresent);
-                        this.RunCheck4ExtraFromWeb2("PARTICIPIO", this.viewModel.counter.Inf, doPresent);
+                        this.CheckExtraFromWebForTense("GERUNDIO", this.viewModel.counter.Inf, doPresent);
+                        this.CheckExtraFromWebForTense("PARTICIPIO", this.viewModel.counter.Inf, doPresent);
                     }
                     this._isWebDownload[this.currentPageIndex] = true;
                 }
@@ -90,12 +90,12 @@ namespace veldeTec.Views
                     {
                         if (curTitle != "GENERAL")
                         {
-                            this.RunCheck4ExtraFromWeb2(curTitle, this.viewModel.counter.Inf, doPresent);
+                            this.CheckExtraFromWebForTense(curTitle, this.viewModel.counter.Inf, doPresent);
                         }
                         else
                         {
-                            this.RunCheck4ExtraFromWeb2("GERUNDIO", this.viewModel.counter.Inf, doPresent);
-                            this.RunCheck4ExtraFromWeb2("PARTICIPIO", this.viewModel.counter.Inf, doPresent);
+                            this.CheckExtraFromWebForTense("GERUNDIO", this.viewModel.counter.Inf, doPresent);
+                            this.CheckExtraFromWebForTense("PARTICIPIO", this.viewModel.counter.Inf, doPresent);
                         }
                     }
                 }

@@ -99,12 +99,12 @@ namespace veldeTec.Views
                         // gerund and the participle blocks instead.
                         if (pageTitle != "GENERAL")
                         {
-                            RunCheck4ExtraFromWeb2(pageTitle, viewModel.counter.Inf, isLog: isLog);
+                            CheckExtraFromWebForTense(pageTitle, viewModel.counter.Inf, isLog: isLog);
                         }
                         else
                         {
-                            RunCheck4ExtraFromWeb2("GERUNDIO", viewModel.counter.Inf, isLog: isLog);
-                            RunCheck4ExtraFromWeb2("PARTICIPIO", viewModel.counter.Inf, isLog: isLog);
+                            CheckExtraFromWebForTense("GERUNDIO", viewModel.counter.Inf, isLog: isLog);
+                            CheckExtraFromWebForTense("PARTICIPIO", viewModel.counter.Inf, isLog: isLog);
                         }
                         _isWebDownload[currentPageIndex] = true;
                     } else
@@ -115,12 +115,12 @@ namespace veldeTec.Views
                         {
                             if (pageTitle != "GENERAL")
                             {
-                                RunCheck4ExtraFromWeb2(pageTitle, viewModel.counter.Inf, isLog: isLog);
+                                CheckExtraFromWebForTense(pageTitle, viewModel.counter.Inf, isLog: isLog);
                             }
                             else
                             {
-                                RunCheck4ExtraFromWeb2("GERUNDIO", viewModel.counter.Inf, isLog: isLog);
-                                RunCheck4ExtraFromWeb2("PARTICIPIO", viewModel.counter.Inf, isLog: isLog);
+                                CheckExtraFromWebForTense("GERUNDIO", viewModel.counter.Inf, isLog: isLog);
+                                CheckExtraFromWebForTense("PARTICIPIO", viewModel.counter.Inf, isLog: isLog);
                             }
                         }
                         _isWebDownload[currentPageIndex] = true;
@@ -463,7 +463,7 @@ namespace veldeTec.Views
             await App.serviceItems.AddNewItem(item);
         }
 
-        private void RunCheck4ExtraFromWeb2(string tense, string inf, bool isLog)
+        private void CheckExtraFromWebForTense(string tense, string inf, bool isLog)
         {
             var objs = new List<Label>();
             var rows = new List<RowDefinition>();
