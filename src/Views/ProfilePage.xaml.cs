@@ -10,7 +10,7 @@ namespace veldeTec.Views
     public partial class ProfilePage : ContentPage
     {
         /// <summary>
-        /// Settings page. Each switch mirrors one boolean preference under a "comrentetecivEs1_"
+        /// Profile page. Each switch mirrors one boolean preference under a "comrentetecivEs1_"
         /// key, and the keys must match whatever reads them elsewhere.
         /// </summary>
         public ProfilePage()
