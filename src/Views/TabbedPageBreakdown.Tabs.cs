@@ -88,7 +88,7 @@ namespace veldeTec.Views
             // infinitive.
             var queryRows = await ShowQryResults_ItemDetailView();
             int tag0 = 0, tag1 = 1, tag2 = 0, tag3 = 2, tag4 = 3;
-            var alvma = "-aux-";
+            var auxiliary = "-aux-";
             var prepositionText = "-Meaning-";
             var meaning = "-Dict-";
             var labert = new List<string>();
@@ -175,9 +175,9 @@ namespace veldeTec.Views
             if (ce.Name.Equals("PARTICIPIO")) 
             {
                 // In a participle row, P6 feeds the preposition block (split on '|' later) and P5
-                // carries the auxiliary code read by the switch on `alvma`.
+                // carries the auxiliary code read by the switch on `auxiliary`.
                 prepositionText = ce.P6;
-                alvma = ce.P5;
+                auxiliary = ce.P5;
             }
 
             if (ce.Name.Equals("GERUNDIO"))
@@ -248,7 +248,7 @@ namespace veldeTec.Views
 
             
                 prepositionText = ce.P6;
-                alvma = ce.P5;
+                auxiliary = ce.P5;
             
                 // The joined participle is stored here because the compound-tense tiles of later
                 // tabs read `_participio`. It has to be set before those tabs are built.
@@ -385,16 +385,16 @@ namespace veldeTec.Views
 
             // The auxiliary code from the participle row becomes text. Any other value falls back
             // to essere for -rsi infinitives and to avere for the rest.
-            switch (alvma)
+            switch (auxiliary)
             {
-                case "0": alvma = "avere"; break;
-                case "1": alvma = "essere"; break;
-                case "2": alvma = "avere / essere"; break;
+                case "0": auxiliary = "avere"; break;
+                case "1": auxiliary = "essere"; break;
+                case "2": auxiliary = "avere / essere"; break;
                 default:
                     if (viewModel.counter.Inf.EndsWith("rsi"))
-                        alvma = "essere";
+                        auxiliary = "essere";
                     else
-                        alvma = "avere";
+                        auxiliary = "avere";
 
                     break;
             }
@@ -409,7 +409,7 @@ namespace veldeTec.Views
             var essereNote = "";
 
             // The agreement note is added whenever essere may be used, including "avere / essere".
-            if (!"avere".Equals(alvma))
+            if (!"avere".Equals(auxiliary))
                 essereNote = "Note that the participle will either keep its original -o ending or change to -a, -i or -e when " +
                                "the auxiliary is <essere>. ";
 
@@ -856,7 +856,7 @@ namespace veldeTec.Views
 
                         var auxiliaryLabel = new Label
                         {
-                            Text = alvma, Margin = new Thickness(5, 2, 0, 2),
+                            Text = auxiliary, Margin = new Thickness(5, 2, 0, 2),
                             FontSize = 16, HorizontalOptions = LayoutOptions.StartAndExpand, LineBreakMode = LineBreakMode.WordWrap,
                             VerticalTextAlignment = TextAlignment.Center,
                         };
@@ -1496,18 +1496,18 @@ namespace veldeTec.Views
                     tileCol = 1;
 
                     // The participle without dashes: "parl-ato" becomes "parlato".
-                    var aiws1 = string.Join("", _participio.Split(new char[] { '-' }));
+                    var participle = string.Join("", _participio.Split(new char[] { '-' }));
 
-                    var asw1 = aiws1;
-                    var sw1 = asw1;
+                    var singularParticiple = participle;
+                    var pluralParticiple = singularParticiple;
 
                     // When essere may be the auxiliary, singular forms add "/a" and plural forms
                     // swap the last letter for "i/e". "andato" becomes "andato/a" and "andati/e".
                     // An empty participle is left as is.
-                    if ("avere" != alvma)
+                    if ("avere" != auxiliary)
                     {
-                        asw1 += "/a";
-                        if (!string.IsNullOrEmpty(sw1)) sw1 = sw1.Substring(0, sw1.Length - 1) + "i/e";
+                        singularParticiple += "/a";
+                        if (!string.IsNullOrEmpty(pluralParticiple)) pluralParticiple = pluralParticiple.Substring(0, pluralParticiple.Length - 1) + "i/e";
                     }
 
                     // Each simple tense gets the tile for its compound tense. Tenses not listed
@@ -1523,11 +1523,11 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
 
                             chartLayoutTile.RowDefinitions.Add(_r1);
-                            lblspiegel1.Text = (alvma == "avere" ? "ho " : "sono ") + asw1;
+                            lblspiegel1.Text = (auxiliary == "avere" ? "ho " : "sono ") + singularParticiple;
 
                             // For a verb that takes both auxiliaries, the avere form is added
                             // after the essere form, with the participle unchanged.
-                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  ho " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel1.Text += "  |  ho " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1539,17 +1539,17 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r2);
-                            lblspiegel2.Text = (alvma == "avere" ? "hai " : "sei ") + asw1;
+                            lblspiegel2.Text = (auxiliary == "avere" ? "hai " : "sei ") + singularParticiple;
                             
-                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  hai " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel2.Text += "  |  hai " + participle;
 
                             lblspiegel2.Text = reflTu + lblspiegel2.Text;
                             chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r3);
-                            lblspiegel3.Text = (alvma == "avere" ? "ha " : "è ") + asw1;
+                            lblspiegel3.Text = (auxiliary == "avere" ? "ha " : "è ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  ha " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel3.Text += "  |  ha " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1560,18 +1560,18 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r4);
-                            lblspiegel4.Text = (alvma == "avere" ? "abbiamo " : "siamo ") + sw1;
+                            lblspiegel4.Text = (auxiliary == "avere" ? "abbiamo " : "siamo ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  abbiamo " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel4.Text += "  |  abbiamo " + participle;
                             
                             lblspiegel4.Text = reflNoi + lblspiegel4.Text;
 
                             chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r5);
-                            lblspiegel5.Text = (alvma == "avere" ? "avete " : "siete ") + sw1;
+                            lblspiegel5.Text = (auxiliary == "avere" ? "avete " : "siete ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  avete " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel5.Text += "  |  avete " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1582,9 +1582,9 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r6);
-                            lblspiegel6.Text = (alvma == "avere" ? "hanno " : "sono ") + sw1;
+                            lblspiegel6.Text = (auxiliary == "avere" ? "hanno " : "sono ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  hanno " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel6.Text += "  |  hanno " + participle;
                             
                             lblspiegel6.Text = reflLoro + lblspiegel6.Text;
                             chartLayoutTile.Children.Add(lblspiegel6, tileCol, tileRow++);
@@ -1601,9 +1601,9 @@ namespace veldeTec.Views
                             lblspiegel.Text = "IND. TRAPASSATO PROSSIMO";
                             chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
                             chartLayoutTile.RowDefinitions.Add(_r1);
-                            lblspiegel1.Text = (alvma == "avere" ? "avevo " : "ero ") + asw1;
+                            lblspiegel1.Text = (auxiliary == "avere" ? "avevo " : "ero ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  avevo " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel1.Text += "  |  avevo " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1614,18 +1614,18 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r2);
-                            lblspiegel2.Text = (alvma == "avere" ? "avevi " : "eri ") + asw1;
+                            lblspiegel2.Text = (auxiliary == "avere" ? "avevi " : "eri ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  avevi " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel2.Text += "  |  avevi " + participle;
                             
                             lblspiegel2.Text = reflTu + lblspiegel2.Text;
                             
                             chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r3);
-                            lblspiegel3.Text = (alvma == "avere" ? "aveva " : "era ") + asw1;
+                            lblspiegel3.Text = (auxiliary == "avere" ? "aveva " : "era ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  aveva " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel3.Text += "  |  aveva " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1636,18 +1636,18 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r4);
-                            lblspiegel4.Text = (alvma == "avere" ? "avevamo " : "eravamo ") + sw1;
+                            lblspiegel4.Text = (auxiliary == "avere" ? "avevamo " : "eravamo ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  avevamo " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel4.Text += "  |  avevamo " + participle;
 
                             lblspiegel4.Text = reflNoi + lblspiegel4.Text;
                             
                             chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r5);
-                            lblspiegel5.Text = (alvma == "avere" ? "avevate " : "eravate ") + sw1;
+                            lblspiegel5.Text = (auxiliary == "avere" ? "avevate " : "eravate ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  avevate " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel5.Text += "  |  avevate " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1659,9 +1659,9 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r6);
-                            lblspiegel6.Text = (alvma == "avere" ? "avevano " : "erano ") + sw1;
+                            lblspiegel6.Text = (auxiliary == "avere" ? "avevano " : "erano ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  avevano " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel6.Text += "  |  avevano " + participle;
                             
                             lblspiegel6.Text = reflLoro + lblspiegel6.Text;
                             
@@ -1679,9 +1679,9 @@ namespace veldeTec.Views
                             lblspiegel.Text = "IND. TRAPASSATO REMOTO";
                             chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
                             chartLayoutTile.RowDefinitions.Add(_r1);
-                            lblspiegel1.Text = (alvma == "avere" ? "ebbi " : "fui ") + asw1;
+                            lblspiegel1.Text = (auxiliary == "avere" ? "ebbi " : "fui ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  ebbi " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel1.Text += "  |  ebbi " + participle;
 
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1693,18 +1693,18 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r2);
-                            lblspiegel2.Text = (alvma == "avere" ? "avesti " : "fosti ") + asw1;
+                            lblspiegel2.Text = (auxiliary == "avere" ? "avesti " : "fosti ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  avesti " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel2.Text += "  |  avesti " + participle;
                             
                             lblspiegel2.Text = reflTu + lblspiegel2.Text;
                             
                             chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r3);
-                            lblspiegel3.Text = (alvma == "avere" ? "ebbe " : "fu ") + asw1;
+                            lblspiegel3.Text = (auxiliary == "avere" ? "ebbe " : "fu ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  ebbe " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel3.Text += "  |  ebbe " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1716,18 +1716,18 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r4);
-                            lblspiegel4.Text = (alvma == "avere" ? "avemmo/ebbimo " : "fummo ") + sw1; 
+                            lblspiegel4.Text = (auxiliary == "avere" ? "avemmo/ebbimo " : "fummo ") + pluralParticiple; 
 
-                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  avemmo/ebbimo " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel4.Text += "  |  avemmo/ebbimo " + participle;
                             
                             lblspiegel4.Text = reflNoi + lblspiegel4.Text;
                             
                             chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r5);
-                            lblspiegel5.Text = (alvma == "avere" ? "aveste " : "foste ") + sw1;
+                            lblspiegel5.Text = (auxiliary == "avere" ? "aveste " : "foste ") + pluralParticiple;
                             
-                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  aveste " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel5.Text += "  |  aveste " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1739,9 +1739,9 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r6);
-                            lblspiegel6.Text = (alvma == "avere" ? "ebbero " : "furono ") + sw1;
+                            lblspiegel6.Text = (auxiliary == "avere" ? "ebbero " : "furono ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  ebbero " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel6.Text += "  |  ebbero " + participle;
                             
                             lblspiegel6.Text = reflLoro + lblspiegel6.Text;
                             
@@ -1759,9 +1759,9 @@ namespace veldeTec.Views
                             lblspiegel.Text = "IND. FUTURO ANTERIORE";
                             chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
                             chartLayoutTile.RowDefinitions.Add(_r1);
-                            lblspiegel1.Text = (alvma == "avere" ? "avrò " : "sarò ") + asw1;
+                            lblspiegel1.Text = (auxiliary == "avere" ? "avrò " : "sarò ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  avrò " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel1.Text += "  |  avrò " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1773,18 +1773,18 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r2);
-                            lblspiegel2.Text = (alvma == "avere" ? "avrai " : "sarai ") + asw1;
+                            lblspiegel2.Text = (auxiliary == "avere" ? "avrai " : "sarai ") + singularParticiple;
                             
-                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  avrai " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel2.Text += "  |  avrai " + participle;
                             
                             lblspiegel2.Text = reflTu + lblspiegel2.Text;
                             
                             chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r3);
-                            lblspiegel3.Text = (alvma == "avere" ? "avrà " : "sarà ") + asw1;
+                            lblspiegel3.Text = (auxiliary == "avere" ? "avrà " : "sarà ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  avrà " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel3.Text += "  |  avrà " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1796,18 +1796,18 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r4);
-                            lblspiegel4.Text = (alvma == "avere" ? "avremo " : "saremo ") + sw1;
+                            lblspiegel4.Text = (auxiliary == "avere" ? "avremo " : "saremo ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  avremo " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel4.Text += "  |  avremo " + participle;
 
                             lblspiegel4.Text = reflNoi + lblspiegel4.Text;
                             
                             chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r5);
-                            lblspiegel5.Text = (alvma == "avere" ? "avrete " : "sarete ") + sw1;
+                            lblspiegel5.Text = (auxiliary == "avere" ? "avrete " : "sarete ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  avrete " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel5.Text += "  |  avrete " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1819,9 +1819,9 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r6);
-                            lblspiegel6.Text = (alvma == "avere" ? "avranno " : "saranno ") + sw1;
+                            lblspiegel6.Text = (auxiliary == "avere" ? "avranno " : "saranno ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  avranno " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel6.Text += "  |  avranno " + participle;
                             
                             lblspiegel6.Text = reflLoro + lblspiegel6.Text;
                             
@@ -1840,9 +1840,9 @@ namespace veldeTec.Views
                             
                             chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
                             chartLayoutTile.RowDefinitions.Add(_r1);
-                            lblspiegel1.Text = (alvma == "avere" ? "avrei " : "sarei ") + asw1;
+                            lblspiegel1.Text = (auxiliary == "avere" ? "avrei " : "sarei ") + singularParticiple;
                             
-                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  avrei " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel1.Text += "  |  avrei " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1854,18 +1854,18 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r2);
-                            lblspiegel2.Text = (alvma == "avere" ? "avresti " : "saresti ") + asw1;
+                            lblspiegel2.Text = (auxiliary == "avere" ? "avresti " : "saresti ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  avresti " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel2.Text += "  |  avresti " + participle;
                             
                             lblspiegel2.Text = reflTu + lblspiegel2.Text;
                             
                             chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r3);
-                            lblspiegel3.Text = (alvma == "avere" ? "avrebbe " : "sarebbe ") + asw1;
+                            lblspiegel3.Text = (auxiliary == "avere" ? "avrebbe " : "sarebbe ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  avrebbe " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel3.Text += "  |  avrebbe " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1877,18 +1877,18 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r4);
-                            lblspiegel4.Text = (alvma == "avere" ? "avremmo " : "saremmo ") + sw1;
+                            lblspiegel4.Text = (auxiliary == "avere" ? "avremmo " : "saremmo ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  avremmo " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel4.Text += "  |  avremmo " + participle;
 
                             lblspiegel4.Text = reflNoi + lblspiegel4.Text;
                             
                             chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r5);
-                            lblspiegel5.Text = (alvma == "avere" ? "avreste " : "sareste ") + sw1;
+                            lblspiegel5.Text = (auxiliary == "avere" ? "avreste " : "sareste ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  avreste " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel5.Text += "  |  avreste " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1900,9 +1900,9 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r6);
-                            lblspiegel6.Text = (alvma == "avere" ? "avrebbero " : "sarebbero ") + sw1;
+                            lblspiegel6.Text = (auxiliary == "avere" ? "avrebbero " : "sarebbero ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  avrebbero " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel6.Text += "  |  avrebbero " + participle;
 
                             lblspiegel6.Text = reflLoro + lblspiegel6.Text;
 
@@ -1920,9 +1920,9 @@ namespace veldeTec.Views
                             lblspiegel.Text = "CONG. PASSATO";
                             chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
                             chartLayoutTile.RowDefinitions.Add(_r1);
-                            lblspiegel1.Text = (alvma == "avere" ? "abbia " : "sia ") + asw1;
+                            lblspiegel1.Text = (auxiliary == "avere" ? "abbia " : "sia ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  abbia " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel1.Text += "  |  abbia " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1934,18 +1934,18 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r2);
-                            lblspiegel2.Text = (alvma == "avere" ? "abbia " : "sia ") + asw1;
+                            lblspiegel2.Text = (auxiliary == "avere" ? "abbia " : "sia ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  abbia " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel2.Text += "  |  abbia " + participle;
                             
                             lblspiegel2.Text = reflTu + lblspiegel2.Text;
                             
                             chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r3);
-                            lblspiegel3.Text = (alvma == "avere" ? "abbia " : "sia ") + asw1;
+                            lblspiegel3.Text = (auxiliary == "avere" ? "abbia " : "sia ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  abbia " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel3.Text += "  |  abbia " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1957,18 +1957,18 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r4);
-                            lblspiegel4.Text = (alvma == "avere" ? "abbiamo " : "siamo ") + sw1;
+                            lblspiegel4.Text = (auxiliary == "avere" ? "abbiamo " : "siamo ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  abbiamo " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel4.Text += "  |  abbiamo " + participle;
 
                             lblspiegel4.Text = reflNoi + lblspiegel4.Text;
                             
                             chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r5);
-                            lblspiegel5.Text = (alvma == "avere" ? "abbiate " : "siate ") + sw1;
+                            lblspiegel5.Text = (auxiliary == "avere" ? "abbiate " : "siate ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  abbiate " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel5.Text += "  |  abbiate " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -1980,9 +1980,9 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r6);
-                            lblspiegel6.Text = (alvma == "avere" ? "abbiano " : "siano ") + sw1;
+                            lblspiegel6.Text = (auxiliary == "avere" ? "abbiano " : "siano ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  abbiano " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel6.Text += "  |  abbiano " + participle;
 
                             lblspiegel6.Text = reflLoro + lblspiegel6.Text;
 
@@ -2000,9 +2000,9 @@ namespace veldeTec.Views
                             lblspiegel.Text = "CONG. TRAPASSATO";
                             chartLayoutTile.Children.Add(lblspiegel, tileCol, 0);
                             chartLayoutTile.RowDefinitions.Add(_r1);
-                            lblspiegel1.Text = (alvma == "avere" ? "avessi " : "fossi ") + asw1;
+                            lblspiegel1.Text = (auxiliary == "avere" ? "avessi " : "fossi ") + singularParticiple;
                             
-                            if ("avere / essere" == alvma) lblspiegel1.Text += "  |  avessi " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel1.Text += "  |  avessi " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -2014,18 +2014,18 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel1, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r2);
-                            lblspiegel2.Text = (alvma == "avere" ? "avessi " : "fossi ") + asw1;
+                            lblspiegel2.Text = (auxiliary == "avere" ? "avessi " : "fossi ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel2.Text += "  |  avessi " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel2.Text += "  |  avessi " + participle;
                             
                             lblspiegel2.Text = reflTu + lblspiegel2.Text;
                             
                             chartLayoutTile.Children.Add(lblspiegel2, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r3);
-                            lblspiegel3.Text = (alvma == "avere" ? "avesse " : "fosse ") + asw1;
+                            lblspiegel3.Text = (auxiliary == "avere" ? "avesse " : "fosse ") + singularParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel3.Text += "  |  avesse " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel3.Text += "  |  avesse " + participle;
                             
                             boxView = new BoxView { Color = Color.FromRgb(240, 240, 240) };
                             
@@ -2037,18 +2037,18 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel3, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r4);
-                            lblspiegel4.Text = (alvma == "avere" ? "avessimo " : "fossimo ") + sw1;
+                            lblspiegel4.Text = (auxiliary == "avere" ? "avessimo " : "fossimo ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel4.Text += "  |  avessimo " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel4.Text += "  |  avessimo " + participle;
 
                             lblspiegel4.Text = reflNoi + lblspiegel4.Text;
                             
                             chartLayoutTile.Children.Add(lblspiegel4, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r5);
-                            lblspiegel5.Text = (alvma == "avere" ? "aveste " : "foste ") + sw1;
+                            lblspiegel5.Text = (auxiliary == "avere" ? "aveste " : "foste ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel5.Text += "  |  aveste " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel5.Text += "  |  aveste " + participle;
                             
                             boxView = new BoxView 
                             { 
@@ -2064,9 +2064,9 @@ namespace veldeTec.Views
                             chartLayoutTile.Children.Add(lblspiegel5, tileCol, tileRow++);
                             
                             chartLayoutTile.RowDefinitions.Add(_r6);
-                            lblspiegel6.Text = (alvma == "avere" ? "avessero " : "fossero ") + sw1;
+                            lblspiegel6.Text = (auxiliary == "avere" ? "avessero " : "fossero ") + pluralParticiple;
 
-                            if ("avere / essere" == alvma) lblspiegel6.Text += "  |  avessero " + aiws1;
+                            if ("avere / essere" == auxiliary) lblspiegel6.Text += "  |  avessero " + participle;
 
                             lblspiegel6.Text = reflLoro + lblspiegel6.Text;
 
