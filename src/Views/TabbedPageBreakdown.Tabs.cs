@@ -101,7 +101,7 @@ namespace veldeTec.Views
             var tabTenses = new List<Counter>();
             // Assumes at least one row matches the selected tense; `selectedTenseRows[0]` throws on an empty
             // list.
-            var ce = new Counter { Inf = selectedTenseRows[0].Inf, Name = selectedTenseRows[0].Name, IsIrreg = selectedTenseRows[0].IsIrreg };
+            var mergedRow = new Counter { Inf = selectedTenseRows[0].Inf, Name = selectedTenseRows[0].Name, IsIrreg = selectedTenseRows[0].IsIrreg };
             var labert1 = new List<string>();
             var labert2 = new List<string>();
             var labert3 = new List<string>();
@@ -120,21 +120,21 @@ namespace veldeTec.Views
             // 4, so "parlo".Substring(4) gives "o".
             var stemLength = stem.Length;
 
-            foreach (var mora in selectedTenseRows)
+            foreach (var tenseRow in selectedTenseRows)
             {
-                p1 = mora.P1;
-                p2 = mora.P2;
-                p3 = mora.P3;
-                p4 = mora.P4;
-                p5 = mora.P5;
-                p6 = mora.P6;
+                p1 = tenseRow.P1;
+                p2 = tenseRow.P2;
+                p3 = tenseRow.P3;
+                p4 = tenseRow.P4;
+                p5 = tenseRow.P5;
+                p6 = tenseRow.P6;
 
                 // The imperfect of avere is forced to count as regular. This mutates the row, so
                 // the later star marker and the IsIrreg sum both see it as regular.
                 if (viewModel.counter.Inf.Equals("avere") && viewModel.counter.Name.Equals("IND. IMPERFETTO"))
-                    mora.IsIrreg = 0;
+                    tenseRow.IsIrreg = 0;
 
-                if (mora.IsIrreg == 0)
+                if (tenseRow.IsIrreg == 0)
                 {
                     // A regular form is rebuilt as stem + optional dash + the part after the stem:
                     // "parlo" becomes "parl-o". Each non-empty form must be at least `stemLength`
@@ -142,7 +142,7 @@ namespace veldeTec.Views
                     p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
                     // For participle and gerund rows only P1 is a verb form. P2–P6 carry other
                     // data (translations, auxiliary code, meaning), so they are not split.
-                    if (!mora.Name.Equals("GERUNDIO") && !mora.Name.Equals("PARTICIPIO"))
+                    if (!tenseRow.Name.Equals("GERUNDIO") && !tenseRow.Name.Equals("PARTICIPIO"))
                     {
                         p2 = !string.IsNullOrEmpty(p2) ? stem + dash + p2.Substring(stemLength) : p2;
                         p3 = !string.IsNullOrEmpty(p3) ? stem + dash + p3.Substring(stemLength) : p3;
@@ -160,56 +160,56 @@ namespace veldeTec.Views
                 labert6.Add(p6);
                 // The sum stays 0 only if every row in the group is regular. The star markers
                 // further down test for exactly 0.
-                ce.IsIrreg += mora.IsIrreg;
+                mergedRow.IsIrreg += tenseRow.IsIrreg;
             }
 
             // Rows with different spellings of the same person are merged into "a | b". Distinct
             // keeps identical variants from repeating.
-            ce.P1 = string.Join(" | ", labert1.Distinct().ToArray());
-            ce.P2 = string.Join(" | ", labert2.Distinct().ToArray());
-            ce.P3 = string.Join(" | ", labert3.Distinct().ToArray());
-            ce.P4 = string.Join(" | ", labert4.Distinct().ToArray());
-            ce.P5 = string.Join(" | ", labert5.Distinct().ToArray());
-            ce.P6 = string.Join(" | ", labert6.Distinct().ToArray());
+            mergedRow.P1 = string.Join(" | ", labert1.Distinct().ToArray());
+            mergedRow.P2 = string.Join(" | ", labert2.Distinct().ToArray());
+            mergedRow.P3 = string.Join(" | ", labert3.Distinct().ToArray());
+            mergedRow.P4 = string.Join(" | ", labert4.Distinct().ToArray());
+            mergedRow.P5 = string.Join(" | ", labert5.Distinct().ToArray());
+            mergedRow.P6 = string.Join(" | ", labert6.Distinct().ToArray());
 
-            if (ce.Name.Equals("PARTICIPIO")) 
+            if (mergedRow.Name.Equals("PARTICIPIO")) 
             {
                 // In a participle row, P6 feeds the preposition block (split on '|' later) and P5
                 // carries the auxiliary code read by the switch on `auxiliary`.
-                prepositionText = ce.P6;
-                auxiliary = ce.P5;
+                prepositionText = mergedRow.P6;
+                auxiliary = mergedRow.P5;
             }
 
-            if (ce.Name.Equals("GERUNDIO"))
+            if (mergedRow.Name.Equals("GERUNDIO"))
             {
                 // In a gerund row, P6 is the meaning and P2–P5 are dictionary translations (P5 ES,
                 // P4 FR, P3 DE, P2 PT). They must be added in the order ES, FR, DE, PT, matching the
                 // `pronoms` list built in the GENERAL block, because the two lists are paired by index.
-                meaning = ce.P6;
+                meaning = mergedRow.P6;
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
-                    labert.Add(ce.P5);
+                    labert.Add(mergedRow.P5);
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictFr", false))
-                    labert.Add(ce.P4);
+                    labert.Add(mergedRow.P4);
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictDe", false))
-                    labert.Add(ce.P3);
+                    labert.Add(mergedRow.P3);
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
-                    labert.Add(ce.P2);
+                    labert.Add(mergedRow.P2);
             }
             
 
             // The selected tense is always the first entry of `tabTenses`, so it becomes the first tab; a
             // selected participle or gerund is not added twice below.
-            tabTenses.Add(ce);
+            tabTenses.Add(mergedRow);
 
             // The participle group follows right after the selected tense. This keeps participle
             // and gerund adjacent in `tabTenses`, which the GENERAL block depends on.
             if (participleRows.Count > 0 && !item.Name.Equals("PARTICIPIO"))
             {
-                ce = new Counter
+                mergedRow = new Counter
                      { Inf = participleRows[0].Inf, Name = participleRows[0].Name, IsIrreg = participleRows[0].IsIrreg };
                 labert1 = new List<string>();
                 labert2 = new List<string>();
@@ -218,17 +218,17 @@ namespace veldeTec.Views
                 labert5 = new List<string>();
                 labert6 = new List<string>();
 
-                foreach (var mora in participleRows)
+                foreach (var tenseRow in participleRows)
                 {
-                    p1 = mora.P1;
-                    p2 = mora.P2;
-                    p3 = mora.P3;
-                    p4 = mora.P4;
-                    p5 = mora.P5;
-                    p6 = mora.P6;
+                    p1 = tenseRow.P1;
+                    p2 = tenseRow.P2;
+                    p3 = tenseRow.P3;
+                    p4 = tenseRow.P4;
+                    p5 = tenseRow.P5;
+                    p6 = tenseRow.P6;
 
                     // Only P1 is a verb form here, so only P1 is split into stem and ending.
-                    if (mora.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
+                    if (tenseRow.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
 
                     labert1.Add(p1);
                     labert2.Add(p2);
@@ -236,31 +236,31 @@ namespace veldeTec.Views
                     labert4.Add(p4);
                     labert5.Add(p5);
                     labert6.Add(p6);
-                    ce.IsIrreg += mora.IsIrreg;
+                    mergedRow.IsIrreg += tenseRow.IsIrreg;
                 }
 
-                ce.P1 = string.Join(" | ", labert1.Distinct().ToArray());
-                ce.P2 = string.Join(" | ", labert2.Distinct().ToArray());
-                ce.P3 = string.Join(" | ", labert3.Distinct().ToArray());
-                ce.P4 = string.Join(" | ", labert4.Distinct().ToArray());
-                ce.P5 = string.Join(" | ", labert5.Distinct().ToArray());
-                ce.P6 = string.Join(" | ", labert6.Distinct().ToArray());
+                mergedRow.P1 = string.Join(" | ", labert1.Distinct().ToArray());
+                mergedRow.P2 = string.Join(" | ", labert2.Distinct().ToArray());
+                mergedRow.P3 = string.Join(" | ", labert3.Distinct().ToArray());
+                mergedRow.P4 = string.Join(" | ", labert4.Distinct().ToArray());
+                mergedRow.P5 = string.Join(" | ", labert5.Distinct().ToArray());
+                mergedRow.P6 = string.Join(" | ", labert6.Distinct().ToArray());
 
             
-                prepositionText = ce.P6;
-                auxiliary = ce.P5;
+                prepositionText = mergedRow.P6;
+                auxiliary = mergedRow.P5;
             
                 // The joined participle is stored here because the compound-tense tiles of later
                 // tabs read `_participio`. It has to be set before those tabs are built.
-                this._participio = ce.P1;
+                this._participio = mergedRow.P1;
 
-                tabTenses.Add(ce);
+                tabTenses.Add(mergedRow);
             }
 
             // The gerund group comes right after the participle group.
             if (gerundRows.Count > 0 && !item.Name.Equals("GERUNDIO"))
             {
-                ce = new Counter
+                mergedRow = new Counter
                      { Inf = gerundRows[0].Inf, Name = gerundRows[0].Name, IsIrreg = gerundRows[0].IsIrreg };
                 labert1 = new List<string>();
                 labert2 = new List<string>();
@@ -269,16 +269,16 @@ namespace veldeTec.Views
                 labert5 = new List<string>();
                 labert6 = new List<string>();
 
-                foreach (var mora in gerundRows)
+                foreach (var tenseRow in gerundRows)
                 {
-                    p1 = mora.P1;
-                    p2 = mora.P2;
-                    p3 = mora.P3;
-                    p4 = mora.P4;
-                    p5 = mora.P5;
-                    p6 = mora.P6;
+                    p1 = tenseRow.P1;
+                    p2 = tenseRow.P2;
+                    p3 = tenseRow.P3;
+                    p4 = tenseRow.P4;
+                    p5 = tenseRow.P5;
+                    p6 = tenseRow.P6;
 
-                    if (mora.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
+                    if (tenseRow.IsIrreg == 0) p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
 
                     labert1.Add(p1);
                     labert2.Add(p2);
@@ -286,33 +286,33 @@ namespace veldeTec.Views
                     labert4.Add(p4);
                     labert5.Add(p5);
                     labert6.Add(p6);
-                    ce.IsIrreg += mora.IsIrreg;
+                    mergedRow.IsIrreg += tenseRow.IsIrreg;
                 }
 
-                ce.P1 = string.Join(" | ", labert1.Distinct().ToArray());
-                ce.P2 = string.Join(" | ", labert2.Distinct().ToArray());
-                ce.P3 = string.Join(" | ", labert3.Distinct().ToArray());
-                ce.P4 = string.Join(" | ", labert4.Distinct().ToArray());
-                ce.P5 = string.Join(" | ", labert5.Distinct().ToArray());
-                ce.P6 = string.Join(" | ", labert6.Distinct().ToArray());
+                mergedRow.P1 = string.Join(" | ", labert1.Distinct().ToArray());
+                mergedRow.P2 = string.Join(" | ", labert2.Distinct().ToArray());
+                mergedRow.P3 = string.Join(" | ", labert3.Distinct().ToArray());
+                mergedRow.P4 = string.Join(" | ", labert4.Distinct().ToArray());
+                mergedRow.P5 = string.Join(" | ", labert5.Distinct().ToArray());
+                mergedRow.P6 = string.Join(" | ", labert6.Distinct().ToArray());
 
                 // The gerund's meaning and translations override anything taken from the selected
                 // tense.
-                meaning = ce.P6;
+                meaning = mergedRow.P6;
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictEs", false))
-                    labert.Add(ce.P5);
+                    labert.Add(mergedRow.P5);
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictFr", false))
-                    labert.Add(ce.P4);
+                    labert.Add(mergedRow.P4);
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictDe", false))
-                    labert.Add(ce.P3);
+                    labert.Add(mergedRow.P3);
                 
                 if (Preferences.Get("comrentetecivEs1_IsUnlockDictPt", false))
-                    labert.Add(ce.P2);
+                    labert.Add(mergedRow.P2);
                 
-                tabTenses.Add(ce);
+                tabTenses.Add(mergedRow);
             }
             
 
@@ -329,26 +329,26 @@ namespace veldeTec.Views
                     labert4 = new List<string>();
                     labert5 = new List<string>();
                     labert6 = new List<string>();
-                    ce = new Counter();
+                    mergedRow = new Counter();
 
                     var curTenses = new List<Counter>();
                     curTenses.AddRange(otherTenseRows.Where(o => o.Name.Equals(curTense)));
                     
-                    foreach (var mora in curTenses)
+                    foreach (var tenseRow in curTenses)
                     {
-                        p1 = mora.P1;
-                        p2 = mora.P2;
-                        p3 = mora.P3;
-                        p4 = mora.P4;
-                        p5 = mora.P5;
-                        p6 = mora.P6;
+                        p1 = tenseRow.P1;
+                        p2 = tenseRow.P2;
+                        p3 = tenseRow.P3;
+                        p4 = tenseRow.P4;
+                        p5 = tenseRow.P5;
+                        p6 = tenseRow.P6;
 
                         // Same avere imperfetto override as above, applied when that tense is not
                         // the selected one.
                         if (viewModel.counter.Inf.Equals("avere") && curTense.Equals("IND. IMPERFETTO"))
-                            mora.IsIrreg = 0;
+                            tenseRow.IsIrreg = 0;
 
-                        if (mora.IsIrreg == 0)
+                        if (tenseRow.IsIrreg == 0)
                         {
                             p1 = !string.IsNullOrEmpty(p1) ? stem + dash + p1.Substring(stemLength) : p1;
                             p2 = !string.IsNullOrEmpty(p2) ? stem + dash + p2.Substring(stemLength) : p2;
@@ -364,21 +364,21 @@ namespace veldeTec.Views
                         labert4.Add(p4);
                         labert5.Add(p5);
                         labert6.Add(p6);
-                        ce.IsIrreg += mora.IsIrreg;
+                        mergedRow.IsIrreg += tenseRow.IsIrreg;
                     }
 
                     // A tense with no rows gets no entry and therefore no tab.
                     if (curTenses.Count > 0)
                     {
-                        ce.P1 = string.Join(" | ", labert1.Distinct().ToArray());
-                        ce.P2 = string.Join(" | ", labert2.Distinct().ToArray());
-                        ce.P3 = string.Join(" | ", labert3.Distinct().ToArray());
-                        ce.P4 = string.Join(" | ", labert4.Distinct().ToArray());
-                        ce.P5 = string.Join(" | ", labert5.Distinct().ToArray());
-                        ce.P6 = string.Join(" | ", labert6.Distinct().ToArray());
+                        mergedRow.P1 = string.Join(" | ", labert1.Distinct().ToArray());
+                        mergedRow.P2 = string.Join(" | ", labert2.Distinct().ToArray());
+                        mergedRow.P3 = string.Join(" | ", labert3.Distinct().ToArray());
+                        mergedRow.P4 = string.Join(" | ", labert4.Distinct().ToArray());
+                        mergedRow.P5 = string.Join(" | ", labert5.Distinct().ToArray());
+                        mergedRow.P6 = string.Join(" | ", labert6.Distinct().ToArray());
 
-                        ce.Name = curTense;
-                        tabTenses.Add(ce);
+                        mergedRow.Name = curTense;
+                        tabTenses.Add(mergedRow);
                     }
                 }
             }
