@@ -26,8 +26,8 @@ namespace veldeTec.Views
             var heading = ""; var txt = ""; var pageName = "HOME"; var dateText = "";
             var hintStart = ""; var hintMiddle = ""; var hintEnd = ""; var searchTerm = "";
 
-            // Any mode other than "verbPrep" or "aux" leaves hintStart, hintMiddle, searchTerm and hintEnd empty, so the
-            // hint label shows only "HOME" and no title is set.
+            // Any mode other than "verbPrep" or "aux" leaves hintStart, hintMiddle, searchTerm and
+            // hintEnd empty, so the hint label shows only "HOME" and no title is set.
             switch (viewModel.Mode)
             {
                 case "verbPrep":

@@ -92,8 +92,8 @@ namespace veldeTec.Views
             var prepositionText = "-Meaning-";
             var meaning = "-Dict-";
             var labert = new List<string>();
-            // `selectedTenseRows` holds the rows for the selected tense. `participleRows` and `gerundRows` hold the participle and
-            // gerund rows of the same verb.
+            // `selectedTenseRows` holds the rows for the selected tense. `participleRows` and
+            // `gerundRows` hold the participle and gerund rows of the same verb.
             var selectedTenseRows = queryRows.Where(o => o.Name.Equals(item.Name)).ToList();
             var verbRows = queryRows.Where(o => o.Inf.Equals(item.Inf)).ToList();
             var participleRows = verbRows.Where(o => o.Name.Equals("PARTICIPIO")).ToList();
@@ -695,8 +695,8 @@ namespace veldeTec.Views
                     P1l.Text = r.P1;
 
                     // The GENERAL layout is built only when participle and gerund come one after
-                    // the other, in either order. It reads `pairedTense`, `pairedForm`, `pairedEnding` and `pairedIrregular`,
-                    // which were saved from the previous iteration.
+                    // the other, in either order. It reads `pairedTense`, `pairedForm`, `pairedEnding`
+                    // and `pairedIrregular`, which were saved from the previous iteration.
                     if (r.Name.Equals("GERUNDIO") && previousTense.Equals("PARTICIPIO") || r.Name.Equals("PARTICIPIO") && previousTense.Equals("GERUNDIO"))
                     {
                         var rowInt = 0;
